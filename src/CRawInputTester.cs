@@ -1,0 +1,100 @@
+using UnityEngine;
+using GartaLio.ObmeLio;
+
+/// <summary>
+/// Debug panel showing raw Unity joystick buttons and axes by device index, bypassing the maps.
+/// </summary>
+public class CRawInputTester : MonoBehaviour {
+    private const float LINE_HEIGHT = 20;
+    private const float LINE_WIDTH = 150;
+
+    [SerializeField]
+    private int _joystickNum;
+
+    private CInputTester _inputTester = null;
+    private Vector2 _scrollPos = Vector2.zero;
+
+    // Use this for initialization
+    void Awake () {
+        _inputTester = GetComponent<CInputTester>();
+    }
+
+    void OnGUI() {
+        string[] joysticks = Input.GetJoystickNames();
+        // Really simple value clamp
+        if (_joystickNum < 0) {
+            _joystickNum = 0;
+        } else if (_joystickNum >= joysticks.Length) {
+            _joystickNum = joysticks.Length - 1;
+        }
+        Rect labelRect1 = new Rect(30, 5, Screen.width, 30);
+        Rect buttonRect1 = new Rect(labelRect1.x + 5, labelRect1.y, LINE_HEIGHT, LINE_HEIGHT);
+
+        for (int i = 0; i < joysticks.Length; i++) {
+            if (GUI.Button(buttonRect1, (i+1).ToString())) {
+                _joystickNum = i;
+            }
+            buttonRect1.x += buttonRect1.width + 5;
+        }
+
+        if (_inputTester != null) {
+            buttonRect1.width = 80;
+            if (GUI.Button(buttonRect1, "ObmeLio")) {
+                _inputTester.enabled = true;
+                enabled = false;
+            }
+            buttonRect1.x += buttonRect1.width + 5;
+        }
+
+        labelRect1.y += labelRect1.height;
+        if (joysticks.Length == 0) {
+            GUI.Label(labelRect1, "No joystick");
+            return;
+        }
+        GUI.Label(labelRect1, (_joystickNum + 1) + ": " + joysticks[_joystickNum]);
+        labelRect1.y += LINE_HEIGHT;
+
+        // Good layout
+        labelRect1.width = Screen.width - 125;
+        labelRect1.height = Screen.height - 45 - LINE_HEIGHT;
+        float scrollHeight = labelRect1.height;
+        // Columns needed to fit the 20 button rows of 20 px (400) at the current height; a 300 px
+        // view needs ceil(400/300) = 2 columns, 300 px wide.
+        float buttonsWidth = Mathf.Ceil(400/scrollHeight) * LINE_WIDTH;
+        // Same for 28 axis rows of 20 px (560): a 300 px view needs 2 columns.
+        float axesWidth = Mathf.Ceil(560/scrollHeight) * LINE_WIDTH;
+
+        using (var scrollScope = new GUI.ScrollViewScope(labelRect1, _scrollPos, new Rect(0, 0, buttonsWidth + axesWidth, labelRect1.height - 25))) {
+            _scrollPos = scrollScope.scrollPosition;
+
+            labelRect1.x = 0;
+            labelRect1.y = 0;
+
+            for (int i = 0; i < 20; i++) {
+                    GUI.Label(labelRect1, "Button " + i + ": " + Input.GetKey(CJoystick.JOYSTICK_BUTTONS[_joystickNum][i]));
+                    labelRect1.y += LINE_HEIGHT;
+
+                    // Wraps to a new column before the row would pass the bottom, leaving room for
+                    // the horizontal scrollbar.
+                    if (labelRect1.y >= scrollHeight - LINE_HEIGHT - 25) {
+                        labelRect1.y = 0;
+                        labelRect1.x += LINE_WIDTH;
+                    }
+            }
+
+            // Joystick axes
+            labelRect1.y = 0;
+            // Axes always start in a fresh column after the buttons.
+            labelRect1.x += LINE_WIDTH;
+            for (int i = 0; i < 28; i++) {
+                GUI.Label(labelRect1, "Axis " + i + ": " + Input.GetAxis(CJoystick.JOYSTICK_AXES[_joystickNum][i] + ""));
+                labelRect1.y += LINE_HEIGHT;
+
+                if (labelRect1.y >= scrollHeight - LINE_HEIGHT - 25) {
+                    labelRect1.y = 0;
+                    labelRect1.x += LINE_WIDTH;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class HookCollisionExit : HookSystemEvent
+{	
+	void OnCollisionExit(Collision collision)
+	{
+		sendEvent(collision);
+	}
+
+}

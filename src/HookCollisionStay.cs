@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class HookCollisionStay : HookSystemEvent
+{	
+	void OnCollisionStay(Collision collision)
+	{
+		sendEvent(collision);
+	}
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class HookTriggerEnter : HookSystemEvent
+{
+	
+	void OnTriggerEnter(Collider collider)
+	{
+		sendEvent(collider);
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class HookTriggerExit : HookSystemEvent
+{
+	
+	void OnTriggerExit(Collider collider)
+	{
+		sendEvent(collider);
+	}
+}

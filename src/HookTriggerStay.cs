@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class HookTriggerStay : HookSystemEvent
+{
+	
+	void OnTriggerStay(Collider collider)
+	{
+		sendEvent(collider);
+	}
+}

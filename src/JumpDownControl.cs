@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// 从高处跳落状态
+/// </summary>
+public class JumpDownControl : StateMachineBehaviour
+{
+}
