@@ -45,7 +45,6 @@ public class iTween : MonoBehaviour
         else if (args.Contains("alpha")) args["a"] = args["alpha"];
         ColorTo(target, args);
     }
-    public static void ColorTo(GameObject target, Color color, float time) => ColorTo(target, Hash("color", color, "time", time));
     public static void ColorTo(GameObject target, Hashtable args)
     {
         args = CleanArgs(args);
@@ -59,9 +58,7 @@ public class iTween : MonoBehaviour
         if (!args.Contains("easetype")) args["easetype"] = EaseType.linear;
         Launch(target, args, "color", "to");
     }
-    public static void MoveTo(GameObject target, Vector3 position, float time) => MoveTo(target, Hash("position", position, "time", time));
     public static void MoveTo(GameObject target, Hashtable args) => Launch(target, CleanArgs(args), "move", "to");
-    public static void MoveFrom(GameObject target, Vector3 position, float time) => MoveFrom(target, Hash("position", position, "time", time));
     public static void MoveFrom(GameObject target, Hashtable args)
     {
         args = CleanArgs(args);
@@ -72,12 +69,8 @@ public class iTween : MonoBehaviour
         args["position"] = original;
         Launch(target, args, "move", "to");
     }
-    public static void ScaleTo(GameObject target, Vector3 scale, float time) => ScaleTo(target, Hash("scale", scale, "time", time));
     public static void ScaleTo(GameObject target, Hashtable args) => Launch(target, CleanArgs(args), "scale", "to");
-    public static void RotateTo(GameObject target, Vector3 rotation, float time) => RotateTo(target, Hash("rotation", rotation, "time", time));
     public static void RotateTo(GameObject target, Hashtable args) => Launch(target, CleanArgs(args), "rotate", "to");
-
-    public static void Stop(GameObject target) { foreach (var t in target.GetComponents<iTween>()) t.Dispose(); }
 
     static Hashtable CleanArgs(Hashtable args)
     {
