@@ -34,7 +34,7 @@ public class ArcheryBegin : StateMachineBehaviour
             return;
         }
         mLastTime = Time.realtimeSinceStartup;
-        Const.playerGlobalVariableAgent.EVTALIA_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[(int)PlayerAudioEnum.PlayerAudioEnum_ExtractArrow]);
+        Const.playerGlobalVariableAgent.RYL_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[(int)PlayerAudioEnum.PlayerAudioEnum_ExtractArrow]);
         mHasEnd = false;
         mHasArrow = false;
         mFootAnimationWeight = 0f;
@@ -95,7 +95,7 @@ public class ArcheryBegin : StateMachineBehaviour
 
                 Const.playerGlobalVariableAgent.SetArrow(tmpGameObject);//设置箭头
                                                                         //播放充能声音
-                Const.playerGlobalVariableAgent.EVTALIA_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[(int)PlayerAudioEnum.PlayerAudioEnum_ArrowPullOut]);
+                Const.playerGlobalVariableAgent.RYL_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[(int)PlayerAudioEnum.PlayerAudioEnum_ArrowPullOut]);
                 mHasEnd = true;
             }
             else
@@ -125,7 +125,7 @@ public class ArcheryBegin : StateMachineBehaviour
             animator.SetTrigger(HASH_END);
             mHasEnd = true;
             //停止充能声音
-            Const.playerGlobalVariableAgent.EVTALIA_Stop(Const.playerGlobalVariableAgent.AkEventGather[(int)PlayerAudioEnum.PlayerAudioEnum_ArrowPullOut]);
+            Const.playerGlobalVariableAgent.RYL_Stop(Const.playerGlobalVariableAgent.AkEventGather[(int)PlayerAudioEnum.PlayerAudioEnum_ArrowPullOut]);
         }
         //const.Play Player Foot Animation
         if(animator.GetInteger(HASH_PLAYERSTATE) == (int)PlayerAnimatorStateEnum.PlayerAnimatorState_Archery)

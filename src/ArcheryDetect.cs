@@ -106,7 +106,7 @@ public class ArcheryDetect : StateMachineBehaviour
                 }
                 mHasEnd = true;
                 //停止充能声音
-                Const.playerGlobalVariableAgent.EVTALIA_Stop(Const.playerGlobalVariableAgent.AkEventGather[(int)PlayerAudioEnum.PlayerAudioEnum_ArrowPullOut]);
+                Const.playerGlobalVariableAgent.RYL_Stop(Const.playerGlobalVariableAgent.AkEventGather[(int)PlayerAudioEnum.PlayerAudioEnum_ArrowPullOut]);
             }
             else
             {
@@ -125,7 +125,7 @@ public class ArcheryDetect : StateMachineBehaviour
                 animator.SetTrigger(HASH_END);
                 mHasEnd = true;
                 //停止充能声音
-                Const.playerGlobalVariableAgent.EVTALIA_Stop(Const.playerGlobalVariableAgent.AkEventGather[(int)PlayerAudioEnum.PlayerAudioEnum_ArrowPullOut]);
+                Const.playerGlobalVariableAgent.RYL_Stop(Const.playerGlobalVariableAgent.AkEventGather[(int)PlayerAudioEnum.PlayerAudioEnum_ArrowPullOut]);
             }
         }
         else if (stateInfo.normalizedTime >= 0.5f //攻击动画已播放到一半且能量足够且弓箭不为空
@@ -170,7 +170,7 @@ public class ArcheryDetect : StateMachineBehaviour
             // the arrow has left.
             mHasEnd = true;
             //停止充能声音
-            Const.playerGlobalVariableAgent.EVTALIA_Stop(Const.playerGlobalVariableAgent.AkEventGather[(int)PlayerAudioEnum.PlayerAudioEnum_ArrowPullOut]);
+            Const.playerGlobalVariableAgent.RYL_Stop(Const.playerGlobalVariableAgent.AkEventGather[(int)PlayerAudioEnum.PlayerAudioEnum_ArrowPullOut]);
         }
     }
 

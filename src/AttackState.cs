@@ -7,6 +7,7 @@ using DG.Tweening;
 public class AttackState : StateMachineBehaviour
 {
     //常数
+    public const int Default = 1, Roll = 2;
     readonly int HASH_PLAYERSTATE = Animator.StringToHash("PlayerState");
     readonly int HASH_ATTACKSTATE = Animator.StringToHash("AttackState");
     readonly int HASH_ATTACK = Animator.StringToHash("Attack");//攻击参数

@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public class BalanceState : StateMachineBehaviour
 {
+    public const int BalanceEnter = 0;
     private readonly int HASH_PLAYERSTATE = Animator.StringToHash("PlayerState");
 
     public override void OnStateMachineEnter(Animator animator, int stateMachinePathHash)

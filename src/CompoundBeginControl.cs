@@ -10,7 +10,7 @@ public class CompoundBeginControl : StateMachineBehaviour
 
     override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        Const.playerGlobalVariableAgent.EVTALIA_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[(int)AkGather.ALL_AkEvent.FX_Duang_01]);
+        Const.playerGlobalVariableAgent.RYL_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[(int)AkGather.ALL_AkEvent.FX_Duang_01]);
         Const.playerGlobalVariableAgent.Footsteps.SetActive(false);
     }
 

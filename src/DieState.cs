@@ -1,6 +1,7 @@
 using UnityEngine;
 
 public class DieState : StateMachineBehaviour {
+    public const int Stand = 0;
 
     private bool mLerpEnd;
 

@@ -20,10 +20,10 @@ public class InterActiveEndControl : StateMachineBehaviour
             (PlayerConst.InteractiveState)animator.GetInteger(HASH_ITERACTIVESTATE) == PlayerConst.InteractiveState.TowerInHorizontal2 ||
             (PlayerConst.InteractiveState)animator.GetInteger(HASH_ITERACTIVESTATE) == PlayerConst.InteractiveState.TowerOutHorizontal)
         {
-            Const.playerGlobalVariableAgent.EVTALIA_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[(int)AkGather.ALL_AkEvent.SFX_Char_Eject_1]);
+            Const.playerGlobalVariableAgent.RYL_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[(int)AkGather.ALL_AkEvent.SFX_Char_Eject_1]);
         }
 
-        Const.playerGlobalVariableAgent.GroundFBBIKUpdate();
+        Const.playerGlobalVariableAgent.GroundFBBIKUpdate(0);
     }
 
     override public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)

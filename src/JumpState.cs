@@ -40,6 +40,7 @@ public class JumpState : AnimatorUtils.NamedAnimatorSMB
         UpFree,
         BackwardFree,
         DownFree = 29,
+        Free = InPlace,
     }
 
     PlayerJumpMethod	mJumpMethod;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
-public class PlayerConst
+public partial class PlayerConst
 {
     /// <summary>
     /// Object and FSM names looked up at runtime. They must match the scene hierarchy and PlayMaker

@@ -6,6 +6,7 @@ using PigeonCoopToolkit.Effects.Trails;
 using RootMotion.FinalIK;
 using AnimatorUtils;
 using Footsteps;
+using FastMatchingState;
 
 [System.Serializable]
 public class PlayerGlobalVariableAgent : MonoBehaviour

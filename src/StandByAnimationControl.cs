@@ -33,9 +33,9 @@ public class StandByAnimationControl : StateMachineBehaviour {
             standById = Random.Range(1, StandByNumber);
             animator.Play(NAME_STAND + standById, (int)PlayerConst.PlayerLayer.StandBy, 0);
             if (standById == 1) {
-                Const.playerGlobalVariableAgent.EVTALIA_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[33]);
+                Const.playerGlobalVariableAgent.RYL_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[33]);
             } else{
-                Const.playerGlobalVariableAgent.EVTALIA_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[32]);
+                Const.playerGlobalVariableAgent.RYL_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[32]);
             }
         }
 

@@ -27,7 +27,7 @@ public class SummonSwordSuccess : StateMachineBehaviour {
         // The sound plays only when energy covers the cost, matching the check made later in the
         // clip.
         if (Const.playerGlobalVariableAgent.EnergyVesselFSM.FsmVariables.GetFsmInt(NAME_CURRENTENERGY).Value >= Const.playerGlobalVariableAgent.SwordConsume) {
-            Const.playerGlobalVariableAgent.EVTALIA_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[5]);
+            Const.playerGlobalVariableAgent.RYL_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[5]);
         }
 
         mRaising = true;

@@ -15,7 +15,7 @@ public class ThrowControl0 : StateMachineBehaviour {
         // parent.
         Const.player.transform.parent = null;
 
-        Const.playerGlobalVariableAgent.EVTALIA_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[(int)PlayerConst.AkEventIndex.Hero_Effort]);
+        Const.playerGlobalVariableAgent.RYL_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[(int)PlayerConst.AkEventIndex.Hero_Effort]);
 
         PlayerConst.rSpeedClear = true;
 

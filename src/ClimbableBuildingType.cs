@@ -1,0 +1,6 @@
+/// <summary>
+/// What kind of climbable building a ClimbableBuilding is.
+/// </summary>
+public enum ClimbableBuildingType {
+	Pipe
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Marks an object a climber can grab.
+/// </summary>
+public interface IClimbable {
+}
