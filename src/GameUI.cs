@@ -138,7 +138,7 @@ public class GameUI : MonoBehaviour
 		return gameUI;
 	}
 
-    public static void enter(UnityEngine.Component target)
+    public static void enter(object target)
     {
         if (target is IInteractiveHint)
         {
@@ -146,7 +146,7 @@ public class GameUI : MonoBehaviour
         }
     }
 
-    public static void leave(UnityEngine.Component target)
+    public static void leave(object target)
     {
         instance.hideHint(target);
     }
@@ -213,7 +213,7 @@ public class GameUI : MonoBehaviour
 		activeHintKey = hintKey;
 	}
 
-	public void hideHint(UnityEngine.Object sender)
+	public void hideHint(object sender)
 	{
 		if (hintArea != null)
 		{

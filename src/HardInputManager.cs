@@ -53,7 +53,7 @@ public class HardInputManager : MonoBehaviour
     //SteamController
     ControllerHandle_t[] _handles = new ControllerHandle_t[16];
     List<ESteamInputType> _steamJoystickTypes = new List<ESteamInputType>(4);
-    Player player;
+    Rewired.Player player;
 
     // Singleton
     public static HardInputManager instance

@@ -1305,7 +1305,7 @@ public class ThirdPersonCamera : MonoBehaviour
 
     private bool bUsingMouse = false;
 
-    private Player player;
+    private Rewired.Player player;
     private Controller controller;
 
     public GameObject aimCrossUI;

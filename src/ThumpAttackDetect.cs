@@ -75,7 +75,7 @@ public class ThumpAttackDetect : MonoBehaviour
             return;
         // Skipped while AttackState is 6. The ray looks down only 0.7 units, so no effect spawns
         // unless ground lies within that range.
-        if (Const.playerGlobalVariableAgent.PlayerIsGroundDetect() &&
+        if (Const.playerGlobalVariableAgent.PlayerIsGroundDetect(0.05f) &&
             Const.playerGlobalVariableAgent.PlayerAnimator.GetInteger(HASH_ATTACKSTATE) != 6)
         {
             RaycastHit hit;

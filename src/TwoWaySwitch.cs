@@ -9,6 +9,8 @@ public class TwoWaySwitch : MonoBehaviour, IInteractiveObject, IInteractiveHint
     {
         Original, // pointed in the original direction
         Altered, // pointed in the altered direction
+        Default = Original,
+        Normal = Original,
     }
 
     public enum Type

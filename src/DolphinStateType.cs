@@ -1,0 +1,9 @@
+/// <summary>
+/// The dolphin's states in its RoleFSM.
+/// </summary>
+public enum DolphinStateType
+{
+	Land,
+	Water,
+	Sliding,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// An FSM action that finishes by sending its own finish event (PlayMakerExtension.FinishWithEvent).
+/// </summary>
+public interface IFinishWithEvent
+{
+	void FinishWithEvent();
+}

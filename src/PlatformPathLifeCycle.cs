@@ -1,0 +1,6 @@
+/// <summary>
+/// Life cycle of a PlatformPath (held, never read).
+/// </summary>
+public enum PlatformPathLifeCycle
+{
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// How a PlatformPath is travelled.
+/// </summary>
+public enum PlatformPathType
+{
+	Unknown,
+	Walk,
+	Jump
+}
