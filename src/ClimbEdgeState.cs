@@ -382,7 +382,7 @@ public class ClimbEdgeState : AnimatorUtils.NamedAnimatorSMB
                 // Free jumps to the left face away from the edge's right direction.
                 PlayerConst.rTargetDirection = -mCurClimbEdge.RightDirection;
                 Quaternion targetRotation = Quaternion.LookRotation(-mCurClimbEdge.RightDirection, Vector3.up);
-                JumpState.JumpMessage.useWithCanInterrupt(JumpState.JumpType.LeftFree, targetRotation: targetRotation);
+                JumpState.JumpMessage.useWithCanInterrupt(JumpState.JumpType.LeftFree, targetOrientation: targetRotation);
                 mCurJumpDownClimbEdge = mCurClimbEdge;
                 JumpState.JumpMessage.OnPostJumpEnd = ClearCurJumpDownClimbaleEdge;
             }
@@ -416,7 +416,7 @@ public class ClimbEdgeState : AnimatorUtils.NamedAnimatorSMB
                 PlayerConst.rCurrentClimbableObject = mCurClimbEdge;
                 PlayerConst.rTargetDirection = mCurClimbEdge.RightDirection;
                 Quaternion targetRotation = Quaternion.LookRotation(mCurClimbEdge.RightDirection, Vector3.up);
-                JumpState.JumpMessage.useWithCanInterrupt(JumpState.JumpType.RightFree, targetRotation: targetRotation);
+                JumpState.JumpMessage.useWithCanInterrupt(JumpState.JumpType.RightFree, targetOrientation: targetRotation);
                 mCurJumpDownClimbEdge = mCurClimbEdge;
                 JumpState.JumpMessage.OnPostJumpEnd = ClearCurJumpDownClimbaleEdge;
             }
@@ -461,7 +461,7 @@ public class ClimbEdgeState : AnimatorUtils.NamedAnimatorSMB
                 PlayerConst.rTargetDirection = mCurClimbEdge.mForwardDirection;
                 // This free up jump does not set mCurJumpDownClimbEdge, so the same edge can be
                 // grabbed again on the way down.
-                JumpState.JumpMessage.useWithCanInterrupt(JumpState.JumpType.UpFree, targetRotation: Const.player.transform.rotation);
+                JumpState.JumpMessage.useWithCanInterrupt(JumpState.JumpType.UpFree, targetOrientation: Const.player.transform.rotation);
             }
             Const.playerGlobalVariableAgent.RYL_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[24]);
             TransferJumpState(animator);
@@ -528,7 +528,7 @@ public class ClimbEdgeState : AnimatorUtils.NamedAnimatorSMB
                     PlayerConst.rCurrentClimbableObject = mCurClimbEdge;
                     PlayerConst.rTargetDirection = -mCurClimbEdge.mForwardDirection;
                     Quaternion targetRotation = Quaternion.LookRotation(-mCurClimbEdge.mForwardDirection, Vector3.up);
-                    JumpState.JumpMessage.useWithCanInterrupt(JumpState.JumpType.BackwardFree, targetRotation: targetRotation);
+                    JumpState.JumpMessage.useWithCanInterrupt(JumpState.JumpType.BackwardFree, targetOrientation: targetRotation);
                     mCurJumpDownClimbEdge = mCurClimbEdge;
                     JumpState.JumpMessage.OnPostJumpEnd = ClearCurJumpDownClimbaleEdge;
                 }
