@@ -804,7 +804,7 @@ public class GraphicsSetting : MonoBehaviour {
 	
 	
 	// SetDefaults : this function is used when the scene starts to apply the stored settings
-	void SetDefaults ()
+	protected void SetDefaults ()
 	{
 		// The toggles are read before any apply call, because each gfx_set method reads its
 		// toggle.

@@ -43,7 +43,7 @@ public class ReadFileToData : MonoBehaviour
         this.initCollectionsWindow.InitCards ();
         this.optionsController_Game.game_setDefaults ();
         // Applies the saved language, which is only available after Awake has read the files.
-        this.mainMenuController.IntiLanguage (MELVILIX.ConfigData.instance.languageSerialNumber);
+        this.mainMenuController.IntiLanguage (ConfigData.instance.languageSerialNumber);
 
         string versionNumber = BuildSettingsLoader.Version.Trim ();
         this.InitVersionNumber (versionNumber);

@@ -31,7 +31,7 @@ public class ReadFileToDataOnDirector : MonoBehaviour
     {
         this.optionsController_Game.game_setDefaults ();
         // Needs the config read in Awake to restore the saved language.
-        this.pauseMenuController.IntiLanguage(MELVILIX.ConfigData.instance.languageSerialNumber);
+        this.pauseMenuController.IntiLanguage(ConfigData.instance.languageSerialNumber);
 
         string versionNumber = BuildSettingsLoader.Version.Trim ();
         this.InitVersionNumber (versionNumber);

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+
+public static class EnumerableExtensions
+{
+    public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+    {
+        foreach (T item in source)
+        {
+            action(item);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+// Namespaces that the menus' files name in using lines only.
+namespace MELVILIX { }
+namespace DYPayTool { }
+namespace ZenviMex { }
+namespace DrareDex { }
+namespace CollectionUI { }
