@@ -1,7 +1,9 @@
 // The start: does the Unity player's part and no more. It calls the game's [RuntimeInitializeOnLoadMethod]
 // methods in Unity's order around the load of the first scene, then steps frames until the game quits or
 // -frames N runs out. The other arguments reach Environment.GetCommandLineArgs() as the game reads them.
+// Each line typed on standard input goes to the dev console between frames.
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -21,7 +23,13 @@ static class Program
         Engine.LoadFirstScene(FirstScene);
         RunInitializers(game, RuntimeInitializeLoadType.AfterSceneLoad);
 
-        for (int n = 0; (frames < 0 || n < frames) && !Engine.QuitRequested; n++) Engine.Step();
+        var typed = new ConcurrentQueue<string>();
+        new System.Threading.Thread(() => { string line; while ((line = Console.In.ReadLine()) != null) typed.Enqueue(line); }) { IsBackground = true }.Start();
+        for (int n = 0; (frames < 0 || n < frames) && !Engine.QuitRequested; n++)
+        {
+            while (typed.TryDequeue(out var line)) DevConsole.Console.Run(line);
+            Engine.Step();
+        }
         Console.WriteLine($"Stopped after {Time.frameCount} frames ({Time.time:F1} s of game time).");
         return 0;
     }
