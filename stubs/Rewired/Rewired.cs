@@ -12,7 +12,6 @@ namespace Rewired
         public int id { get; internal set; }
         public string name { get; internal set; }
         public ControllerType type { get; internal set; }
-        public bool isConnected { get; internal set; } = true;
     }
     public class Keyboard : Controller { }
     public class Joystick : Controller { }
@@ -57,7 +56,6 @@ namespace Rewired
 
     public static class ReInput
     {
-        public static bool isReady => true;
         public static PlayerHelper players { get; } = new PlayerHelper();
         public static ControllerHelper controllers { get; } = new ControllerHelper();
         public static event Action<ControllerStatusChangedEventArgs> ControllerConnectedEvent;
@@ -76,7 +74,6 @@ namespace Rewired
             public Keyboard Keyboard { get; } = new Keyboard { name = "Keyboard", type = ControllerType.Keyboard };
             public IList<Joystick> Joysticks => joysticks.AsReadOnly();
             public IList<CustomController> CustomControllers => customs.AsReadOnly();
-            public int joystickCount => joysticks.Count;
         }
 
         // The input state that the host or a test sets; nothing else writes it.
@@ -98,7 +95,6 @@ namespace Rewired
             public static void RemoveController(Controller c)
             {
                 if (!controllers.joysticks.Remove(c as Joystick) && !controllers.customs.Remove(c as CustomController)) return;
-                c.isConnected = false;
                 foreach (var p in players.all.Values) if (p.controllers.lastActive == c) p.controllers.lastActive = null;
                 ControllerDisconnectedEvent?.Invoke(new ControllerStatusChangedEventArgs(c.name, c.id, c.type));
             }

@@ -81,7 +81,6 @@ namespace Steamworks
 
         public static bool Init() => initialized = running;
         public static void Shutdown() => initialized = false;
-        public static bool IsSteamRunning() => running;
         public static void RunCallbacks() { while (pending.Count > 0) pending.Dequeue()(); }
 
         internal static ulong GameId => appId;
