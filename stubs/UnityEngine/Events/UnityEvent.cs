@@ -51,7 +51,7 @@ namespace UnityEngine.Events
             for (var t = obj?.GetType(); t != null && t != typeof(object); t = t.BaseType)
             {
                 var m = t.GetMethod(functionName, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, argumentTypes, null);
-                if (m != null && m.GetParameters().Select(p => p.ParameterType).SequenceEqual(argumentTypes)) return m;
+                if (m != null && m.GetParameters().Select(p => p.ParameterType.IsPrimitive).SequenceEqual(argumentTypes.Select(a => a.IsPrimitive))) return m;
             }
             return null;
         }

@@ -338,6 +338,7 @@ namespace UnityEngine
         public Transform probeAnchor { get; set; }
         public int rendererPriority { get; set; }
         public uint renderingLayerMask { get; set; } = 1;
+        [Obsolete] public bool motionVectors { get; set; } = true;
         MaterialPropertyBlock block;
         public void SetPropertyBlock(MaterialPropertyBlock properties) => block = properties;
         public void GetPropertyBlock(MaterialPropertyBlock dest) { }

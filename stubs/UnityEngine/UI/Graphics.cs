@@ -165,7 +165,7 @@ namespace UnityEngine.UI
         public virtual float preferredWidth => text.Length * fontSize * 0.5f;
         public virtual float flexibleWidth => -1;
         public virtual float minHeight => 0;
-        public virtual float preferredHeight => fontSize * lineSpacing * (1 + text.Split('\n').Length - 1);
+        public virtual float preferredHeight => fontSize * lineSpacing * text.Split('\n').Length;
         public virtual float flexibleHeight => -1;
         public virtual int layoutPriority => 0;
         public virtual void CalculateLayoutInputHorizontal() { }

@@ -78,7 +78,6 @@ namespace UnityEngine.UI
         [SerializeField] AnimationTriggers m_AnimationTriggers = new AnimationTriggers();
         [SerializeField] bool m_Interactable = true;
         [SerializeField] Graphic m_TargetGraphic;
-        bool groupsAllowInteraction = true;
         bool isPointerInside, isPointerDown, hasSelection;
 
         public static List<Selectable> allSelectables => all;
@@ -102,7 +101,7 @@ namespace UnityEngine.UI
             }
         }
         public Image image { get => m_TargetGraphic as Image; set => m_TargetGraphic = value; }
-        public Component animator => GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == "Animator");
+        Component AnimatorComponent => GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == "Animator");
 
         protected SelectionState currentSelectionState
         {
@@ -122,7 +121,6 @@ namespace UnityEngine.UI
             if (!all.Contains(this)) all.Add(this);
             var es = EventSystem.current;
             hasSelection = es != null && es.currentSelectedGameObject == gameObject;
-            OnCanvasGroupChanged();
             DoStateTransition(currentSelectionState, true);
         }
         protected override void OnDisable()
@@ -131,17 +129,17 @@ namespace UnityEngine.UI
             InstantClearState();
             base.OnDisable();
         }
-        protected override void OnCanvasGroupChanged()
+        // Enabled CanvasGroups above the object can turn interaction off (up to one that ignores its parents).
+        bool GroupsAllowInteraction()
         {
-            bool allow = true;
             for (var t = transform; t != null; t = t.parent)
             {
                 var g = t.GetComponent<CanvasGroup>();
-                if (g != null && g.enabled) { if (!g.interactable) { allow = false; break; } if (g.ignoreParentGroups) break; }
+                if (g != null && g.enabled) { if (!g.interactable) return false; if (g.ignoreParentGroups) break; }
             }
-            groupsAllowInteraction = allow;
+            return true;
         }
-        public virtual bool IsInteractable() => groupsAllowInteraction && m_Interactable;
+        public virtual bool IsInteractable() => m_Interactable && GroupsAllowInteraction();
         protected bool IsHighlighted() => IsActive() && IsInteractable() && isPointerInside && !isPointerDown && !hasSelection;
         protected bool IsPressed() => IsActive() && IsInteractable() && isPointerDown;
         void OnSetProperty() { if (gameObject != null) DoStateTransition(currentSelectionState, false); }
@@ -179,7 +177,7 @@ namespace UnityEngine.UI
                         SelectionState.Highlighted => m_AnimationTriggers.highlightedTrigger, SelectionState.Pressed => m_AnimationTriggers.pressedTrigger,
                         SelectionState.Selected => m_AnimationTriggers.selectedTrigger, SelectionState.Disabled => m_AnimationTriggers.disabledTrigger, _ => m_AnimationTriggers.normalTrigger
                     };
-                    var anim = animator;
+                    var anim = AnimatorComponent;
                     anim?.GetType().GetMethod("SetTrigger", new[] { typeof(string) })?.Invoke(anim, new object[] { trigger });
                     break;
             }
