@@ -280,7 +280,8 @@ namespace UnityEngine.EventSystems
             var toSelect = es.currentSelectedGameObject ?? es.firstSelectedGameObject;
             if (toSelect != null) es.SetSelectedGameObject(toSelect, GetBaseEventData());
         }
-        public override void DeactivateModule() { }
+        // As Unity's pointer modules do, deactivating clears the selection (the selected object gets OnDeselect).
+        public override void DeactivateModule() { var es = eventSystem; if (es != null) es.SetSelectedGameObject(null, GetBaseEventData()); }
         public override void Process()
         {
             var es = eventSystem;

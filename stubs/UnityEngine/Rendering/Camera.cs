@@ -129,3 +129,55 @@ namespace UnityEngine
         public void RemoveAllCommandBuffers() { }
     }
 }
+
+namespace UnityEngine
+{
+    public static class GeometryUtility
+    {
+        // Unity's order: left, right, bottom, top, near, far; normals point into the frustum.
+        public static Plane[] CalculateFrustumPlanes(Camera camera)
+        {
+            var planes = new Plane[6];
+            CalculateFrustumPlanes(camera, planes);
+            return planes;
+        }
+        public static void CalculateFrustumPlanes(Camera camera, Plane[] planes)
+        {
+            float n = camera.nearClipPlane, f = camera.farClipPlane;
+            Vector3 N(float x, float y) => camera.ViewportToWorldPoint(new Vector3(x, y, n));
+            Vector3 F(float x, float y) => camera.ViewportToWorldPoint(new Vector3(x, y, f));
+            var center = (N(0.5f, 0.5f) + F(0.5f, 0.5f)) * 0.5f;
+            Plane P(Vector3 a, Vector3 b, Vector3 c) { var p = new Plane(a, b, c); return p.GetDistanceToPoint(center) < 0 ? p.flipped : p; }
+            planes[0] = P(N(0, 0), N(0, 1), F(0, 0));
+            planes[1] = P(N(1, 0), N(1, 1), F(1, 0));
+            planes[2] = P(N(0, 0), N(1, 0), F(0, 0));
+            planes[3] = P(N(0, 1), N(1, 1), F(0, 1));
+            planes[4] = P(N(0, 0), N(1, 0), N(0, 1));
+            planes[5] = P(F(0, 0), F(1, 0), F(0, 1));
+        }
+        public static bool TestPlanesAABB(Plane[] planes, Bounds bounds)
+        {
+            foreach (var p in planes)
+            {
+                var e = bounds.extents;
+                float r = e.x * Mathf.Abs(p.normal.x) + e.y * Mathf.Abs(p.normal.y) + e.z * Mathf.Abs(p.normal.z);
+                if (p.GetDistanceToPoint(bounds.center) < -r) return false;
+            }
+            return true;
+        }
+        public static Bounds CalculateBounds(Vector3[] positions, Matrix4x4 transform)
+        {
+            if (positions == null || positions.Length == 0) return new Bounds();
+            var b = new Bounds(transform.MultiplyPoint3x4(positions[0]), Vector3.zero);
+            foreach (var v in positions) b.Encapsulate(transform.MultiplyPoint3x4(v));
+            return b;
+        }
+    }
+
+    public struct MatchTargetWeightMask
+    {
+        public Vector3 positionXYZWeight { get; set; }
+        public float rotationWeight { get; set; }
+        public MatchTargetWeightMask(Vector3 positionXYZWeight, float rotationWeight) { this.positionXYZWeight = positionXYZWeight; this.rotationWeight = rotationWeight; }
+    }
+}
