@@ -11,7 +11,6 @@ namespace UnityEngine
     public enum AudioVelocityUpdateMode { Auto, Fixed, Dynamic }
     public enum FFTWindow { Rectangular, Triangle, Hamming, Hanning, Blackman, BlackmanHarris }
     public enum AudioDataLoadState { Unloaded, Loading, Loaded, Failed }
-    public enum AudioType { UNKNOWN, ACC, AIFF, IT = 10, MOD = 12, MPEG, OGGVORBIS, S3M = 17, WAV = 20, XM, XMA, VAG, AUDIOQUEUE }
 
     public sealed class AudioClip : Object
     {
@@ -84,12 +83,6 @@ namespace UnityEngine
         public static void GetSpectrumData(float[] samples, int channel, FFTWindow window) => Array.Clear(samples, 0, samples.Length);
     }
 
-    public sealed class AudioReverbZone : Behaviour { public float minDistance { get; set; } = 10; public float maxDistance { get; set; } = 15; }
-    public sealed class AudioLowPassFilter : Behaviour { public float cutoffFrequency { get; set; } = 5000; }
-    public sealed class AudioHighPassFilter : Behaviour { public float cutoffFrequency { get; set; } = 5000; }
-    public sealed class AudioReverbFilter : Behaviour { public float dryLevel { get; set; } }
-    public sealed class AudioEchoFilter : Behaviour { public float delay { get; set; } = 500; }
-    public sealed class Microphone { public static string[] devices => new string[0]; }
 }
 
 namespace UnityEngine.Audio

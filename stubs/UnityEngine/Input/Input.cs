@@ -7,30 +7,11 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum TouchType { Direct, Indirect, Stylus }
-    public enum IMECompositionMode { Auto, On, Off }
-    public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
-        public TouchPhase phase { get; set; }
-        public float pressure { get; set; }
-        public TouchType type { get; set; }
-    }
-
     public static class Input
     {
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
         static readonly HashSet<string> buttons = new HashSet<string>(), buttonsDown = new HashSet<string>(), buttonsUp = new HashSet<string>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static readonly List<Touch> touches = new List<Touch>();
         static string[] joystickNames = new string[0];
         static string typed = "";
 
@@ -40,8 +21,8 @@ namespace UnityEngine
             Engine.LateSystems += EndFrame;
             Engine.ResetSystems += () =>
             {
-                keys.Clear(); buttons.Clear(); axes.Clear(); touches.Clear(); EndFrame();
-                joystickNames = new string[0]; mousePosition = Vector3.zero; acceleration = Vector3.zero;
+                keys.Clear(); buttons.Clear(); axes.Clear(); EndFrame();
+                joystickNames = new string[0]; mousePosition = Vector3.zero;
                 Cursor.visible = true; Cursor.lockState = CursorLockMode.None;
                 Screen.ResetState(); QualitySettings.ResetState();
             };
@@ -67,8 +48,6 @@ namespace UnityEngine
         public static void SetMousePosition(Vector3 position) => mousePosition = position;
         public static void SetMouseScrollDelta(Vector2 delta) => mouseScrollDelta = delta;
         public static void SetInputString(string text) => typed = text ?? "";
-        public static void SetTouches(params Touch[] list) { touches.Clear(); touches.AddRange(list); }
-        public static void SetAcceleration(Vector3 value) => acceleration = value;
 
         public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
@@ -93,16 +72,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; private set; }
         public static Vector2 mouseScrollDelta { get; private set; }
         public static bool mousePresent => true;
-        public static int touchCount => touches.Count;
-        public static Touch GetTouch(int index) => touches[index];
-        public static bool touchSupported => false;
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static Vector3 acceleration { get; private set; }
-        public static DeviceOrientation deviceOrientation => DeviceOrientation.Unknown;
-        public static bool simulateMouseWithTouches { get; set; } = true;
-        public static IMECompositionMode imeCompositionMode { get; set; }
-        public static string compositionString => "";
-        public static Vector2 compositionCursorPos { get; set; }
 
         // Unity's key names: "a", "1", "space", "return", "escape", "up", "left shift", "[1]", "f1", "mouse 0",
         // "joystick button 0", "joystick 1 button 0", ...

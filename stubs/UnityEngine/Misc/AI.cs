@@ -101,12 +101,4 @@ namespace UnityEngine.AI
             if (updateRotation && new Vector3(to.x, 0, to.z).sqrMagnitude > 1e-6f) transform.rotation = Quaternion.LookRotation(new Vector3(to.x, 0, to.z));
         }
     }
-
-    public sealed class NavMeshObstacle : Behaviour
-    {
-        public bool carving { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-    }
 }

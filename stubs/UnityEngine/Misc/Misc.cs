@@ -1,5 +1,5 @@
 // Stand-in for smaller Unity types: Profiler (answering from the .NET GC), WWW (a finished request with no data),
-// FormerlySerializedAs, Sprites.DataUtility, CullingGroup, Terrain and Display: values held, nothing else.
+// FormerlySerializedAs, Sprites.DataUtility, CullingGroup and Terrain: values held, nothing else.
 using System;
 
 namespace UnityEngine.Profiling
@@ -51,7 +51,6 @@ namespace UnityEngine
     {
         public WWW(string url) { this.url = url; }
         public WWW(string url, byte[] postData) : this(url) { }
-        public WWW(string url, WWWForm form) : this(url) { }
         public string url { get; }
         public string text => "";
         public byte[] bytes => new byte[0];
@@ -65,13 +64,6 @@ namespace UnityEngine
         public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "");
         public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s ?? "");
     }
-    public class WWWForm
-    {
-        public void AddField(string fieldName, string value) { }
-        public void AddField(string fieldName, int i) { }
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null) { }
-    }
-
     public struct BoundingSphere { public Vector3 position; public float radius; public BoundingSphere(Vector3 pos, float rad) { position = pos; radius = rad; } public BoundingSphere(Vector4 packedSphere) { position = new Vector3(packedSphere.x, packedSphere.y, packedSphere.z); radius = packedSphere.w; } }
     public struct CullingGroupEvent
     {
@@ -125,35 +117,5 @@ namespace UnityEngine
         public float SampleHeight(Vector3 worldPosition) => transform.position.y;
         public Vector3 GetPosition() => transform.position;
         public void Flush() { }
-    }
-
-    public class Display
-    {
-        public static Display main { get; } = new Display();
-        public static Display[] displays => new[] { main };
-        public int renderingWidth => Screen.width;
-        public int renderingHeight => Screen.height;
-        public int systemWidth => Screen.width;
-        public int systemHeight => Screen.height;
-        public bool active => true;
-        public void Activate() { }
-    }
-
-    public static class ColorUtility
-    {
-        public static string ToHtmlStringRGB(Color color) { Color32 c = color; return $"{c.r:X2}{c.g:X2}{c.b:X2}"; }
-        public static string ToHtmlStringRGBA(Color color) { Color32 c = color; return $"{c.r:X2}{c.g:X2}{c.b:X2}{c.a:X2}"; }
-        public static bool TryParseHtmlString(string htmlString, out Color color)
-        {
-            color = Color.white;
-            if (string.IsNullOrEmpty(htmlString)) return false;
-            var s = htmlString.TrimStart('#');
-            if (s.Length != 6 && s.Length != 8 && s.Length != 3 && s.Length != 4) return false;
-            if (s.Length <= 4) s = string.Concat(System.Linq.Enumerable.Select(s, ch => new string(ch, 2)));
-            if (!uint.TryParse(s, System.Globalization.NumberStyles.HexNumber, null, out var v)) return false;
-            if (s.Length == 6) v = (v << 8) | 0xFF;
-            color = new Color32((byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v);
-            return true;
-        }
     }
 }

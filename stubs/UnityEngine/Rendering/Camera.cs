@@ -116,17 +116,12 @@ namespace UnityEngine
         public void RenderWithShader(Shader shader, string replacementTag) { }
         public void SetReplacementShader(Shader shader, string replacementTag) { }
         public void ResetReplacementShader() { }
-        public bool RenderToCubemap(Cubemap cubemap) => false;
         public void CopyFrom(Camera other)
         {
             fieldOfView = other.fieldOfView; orthographic = other.orthographic; orthographicSize = other.orthographicSize; nearClipPlane = other.nearClipPlane;
             farClipPlane = other.farClipPlane; depth = other.depth; cullingMask = other.cullingMask; clearFlags = other.clearFlags; backgroundColor = other.backgroundColor;
             rect = other.rect; targetTexture = other.targetTexture; transform.position = other.transform.position; transform.rotation = other.transform.rotation;
         }
-        public void AddCommandBuffer(CameraEvent evt, CommandBuffer buffer) { }
-        public void RemoveCommandBuffer(CameraEvent evt, CommandBuffer buffer) { }
-        public void RemoveCommandBuffers(CameraEvent evt) { }
-        public void RemoveAllCommandBuffers() { }
     }
 }
 

@@ -10,22 +10,8 @@ namespace UnityEngine.Rendering
     public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
     public enum LightProbeUsage { Off, BlendProbes, UseProxyVolume, CustomProvided = 4 }
     public enum ReflectionProbeUsage { Off, BlendProbes, BlendProbesAndSkybox, Simple }
-    public enum BlendMode { Zero, One, DstColor, SrcColor, OneMinusDstColor, SrcAlpha, OneMinusSrcColor, DstAlpha, OneMinusDstAlpha, SrcAlphaSaturate, OneMinusSrcAlpha }
-    public enum CompareFunction { Disabled, Never, Less, Equal, LessEqual, Greater, NotEqual, GreaterEqual, Always }
-    public enum CullMode { Off, Front, Back }
-    public enum CameraEvent { BeforeDepthTexture, AfterDepthTexture, BeforeDepthNormalsTexture, AfterDepthNormalsTexture, BeforeGBuffer, AfterGBuffer, BeforeLighting, AfterLighting, BeforeFinalPass, AfterFinalPass, BeforeForwardOpaque, AfterForwardOpaque, BeforeImageEffectsOpaque, AfterImageEffectsOpaque, BeforeSkybox, AfterSkybox, BeforeForwardAlpha, AfterForwardAlpha, BeforeImageEffects, AfterImageEffects, AfterEverything }
     public enum AmbientMode { Skybox, Trilight, Flat = 3, Custom }
     public enum DefaultReflectionMode { Skybox, Custom }
-    public class CommandBuffer : IDisposable
-    {
-        public string name { get; set; }
-        public void Clear() { }
-        public void Release() { }
-        public void Dispose() { }
-        public void Blit(Texture source, RenderTexture dest) { }
-        public void Blit(Texture source, RenderTexture dest, Material mat) { }
-        public void DrawRenderer(Renderer renderer, Material material) { }
-    }
 }
 
 namespace UnityEngine
@@ -252,8 +238,6 @@ namespace UnityEngine
         public byte[] GetRawTextureData() => new byte[0];
     }
 
-    public sealed class Cubemap : Texture { }
-
     public sealed class RenderTexture : Texture
     {
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
@@ -385,7 +369,6 @@ namespace UnityEngine
         public Vector2 size { get; set; } = Vector2.one;
         public override Bounds bounds => sprite != null ? new Bounds(transform.TransformPoint(sprite.bounds.center), Vector3.Scale(sprite.bounds.size, transform.lossyScale)) : base.bounds;
     }
-    public class BillboardRenderer : Renderer { }
 
     public sealed class Mesh : Object
     {
@@ -558,7 +541,6 @@ namespace UnityEngine
     }
 
     public sealed class Flare : Object { }
-    public sealed class LensFlare : Behaviour { public float brightness { get; set; } = 1; public Color color { get; set; } = Color.white; public Flare flare { get; set; } }
     public sealed class Skybox : Behaviour { public Material material { get; set; } }
     public sealed class Projector : Behaviour
     {
@@ -611,7 +593,6 @@ namespace UnityEngine
         public static Light sun { get; set; }
         public static float reflectionIntensity { get; set; } = 1;
         public static DefaultReflectionMode defaultReflectionMode { get; set; }
-        public static Cubemap customReflection { get; set; }
     }
     public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
     public sealed class LightmapData { public Texture2D lightmapColor { get; set; } public Texture2D lightmapDir { get; set; } }

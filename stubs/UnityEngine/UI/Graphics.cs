@@ -243,27 +243,13 @@ namespace UnityEngine.UI
         public Vector4 padding { get; set; }
     }
 
-    public abstract class BaseMeshEffect : UIBehaviour
-    {
-        protected Graphic graphic => GetComponent<Graphic>();
-        public abstract void ModifyMesh(VertexHelper vh);
-    }
-    public class VertexHelper : IDisposable
-    {
-        public int currentVertCount => 0;
-        public int currentIndexCount => 0;
-        public void Clear() { }
-        public void Dispose() { }
-    }
-    public class Shadow : BaseMeshEffect
+    public class Shadow : UIBehaviour
     {
         public Color effectColor { get; set; } = new Color(0, 0, 0, 0.5f);
         public Vector2 effectDistance { get; set; } = new Vector2(1, -1);
         public bool useGraphicAlpha { get; set; } = true;
-        public override void ModifyMesh(VertexHelper vh) { }
     }
     public class Outline : Shadow { }
-    public class PositionAsUV1 : BaseMeshEffect { public override void ModifyMesh(VertexHelper vh) { } }
 
     public class GraphicRaycaster : BaseRaycaster
     {
@@ -296,14 +282,6 @@ namespace UnityEngine.UI
         public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
         public static void MarkLayoutForRebuild(RectTransform rect) { }
     }
-    public static class LayoutUtility
-    {
-        public static float GetPreferredWidth(RectTransform rect) => rect.GetComponent<ILayoutElement>()?.preferredWidth ?? 0;
-        public static float GetPreferredHeight(RectTransform rect) => rect.GetComponent<ILayoutElement>()?.preferredHeight ?? 0;
-        public static float GetMinWidth(RectTransform rect) => rect.GetComponent<ILayoutElement>()?.minWidth ?? 0;
-        public static float GetMinHeight(RectTransform rect) => rect.GetComponent<ILayoutElement>()?.minHeight ?? 0;
-    }
-
     public abstract class LayoutGroup : UIBehaviour, ILayoutElement, ILayoutGroup
     {
         public RectOffset padding { get; set; } = new RectOffset();
@@ -351,12 +329,6 @@ namespace UnityEngine.UI
         public FitMode verticalFit { get; set; }
         public virtual void SetLayoutHorizontal() { }
         public virtual void SetLayoutVertical() { }
-    }
-    public class AspectRatioFitter : UIBehaviour
-    {
-        public enum AspectMode { None, WidthControlsHeight, HeightControlsWidth, FitInParent, EnvelopeParent }
-        public AspectMode aspectMode { get; set; }
-        public float aspectRatio { get; set; } = 1;
     }
     public class LayoutElement : UIBehaviour, ILayoutElement, ILayoutIgnorer
     {
