@@ -168,11 +168,4 @@ namespace UnityEngine
             return b;
         }
     }
-
-    public struct MatchTargetWeightMask
-    {
-        public Vector3 positionXYZWeight { get; set; }
-        public float rotationWeight { get; set; }
-        public MatchTargetWeightMask(Vector3 positionXYZWeight, float rotationWeight) { this.positionXYZWeight = positionXYZWeight; this.rotationWeight = rotationWeight; }
-    }
 }
