@@ -123,6 +123,12 @@ namespace UnityEngine
             go.tag = src.tag;
             go.layer = src.layer;
             map[src] = go;
+            if (src.transform.GetType() != typeof(Transform))
+            {
+                var t = (Transform)CopyShallow(src.transform);
+                t.AttachTo(go, false);
+                go.ReplaceTransform(t);
+            }
             go.transform.CopyLocal(src.transform);
             map[src.transform] = go.transform;
             foreach (var c in src.RawComponents)
