@@ -89,6 +89,21 @@ namespace BehaviorDesigner.Runtime
             ExecutionStatus = TaskStatus.Inactive;
         }
 
+        // A copy made by Instantiate starts afresh, with its own copies of the tasks, bound to its own variables.
+        void Awake()
+        {
+            awoken = paused = taskStarted = false;
+            ExecutionStatus = TaskStatus.Inactive;
+            for (int i = 0; i < Tasks.Count; i++)
+            {
+                if (Tasks[i].Owner != null && Tasks[i].Owner != this)
+                {
+                    var from = Tasks[i].Owner.variables;
+                    Tasks[i] = HutongGames.PlayMaker.CopyTool.Copy(Tasks[i], v => v is SharedVariable sv && from.IndexOf(sv) is int k && k >= 0 ? variables[k] : v);
+                }
+                Tasks[i].Owner = this;
+            }
+        }
         void Start() { if (startWhenEnabled) EnableBehavior(); }
         void OnEnable() { if (paused || (awoken && startWhenEnabled)) EnableBehavior(); }
         void OnDisable() => DisableBehavior(pauseWhenDisabled);

@@ -80,6 +80,25 @@ namespace HutongGames.PlayMaker
             UpdateStateChanges();
         }
 
+        /// Clears the running state (a copy made by Instantiate starts afresh) and gives this FSM its own copies
+        /// of actions that still belong to the FSM it was copied from.
+        internal void Reinitialize()
+        {
+            Started = Finished = false;
+            activeState = switchTo = null;
+            foreach (var s in States)
+                for (int i = 0; i < s.Actions.Length; i++)
+                {
+                    var a = s.Actions[i];
+                    if (a.Fsm != null && a.Fsm != this)
+                    {
+                        var from = a.Fsm.Variables.Variables;
+                        s.Actions[i] = a = CopyTool.Copy(a, v => v is NamedVariable nv && from.IndexOf(nv) is int k && k >= 0 ? Variables.Variables[k] : v);
+                    }
+                    a.Init(s);
+                }
+        }
+
         public void Stop()
         {
             if (activeState != null) ExitState(activeState);
@@ -204,6 +223,30 @@ namespace HutongGames.PlayMaker
             FsmEvent.EventList.Clear();
             FsmExecutionStack.Clear();
             FsmLog.LoggingEnabled = false;
+        }
+    }
+
+    /// Copies an object field by field, passing each field's value (and each array element) through a map.
+    internal static class CopyTool
+    {
+        const System.Reflection.BindingFlags Fields = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+            | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+        internal static T Copy<T>(T original, Func<object, object> map)
+        {
+            var copy = (T)typeof(object).GetMethod("MemberwiseClone", Fields).Invoke(original, null);
+            for (var t = original.GetType(); t != null && t != typeof(object); t = t.BaseType)
+                foreach (var f in t.GetFields(Fields))
+                {
+                    var v = f.GetValue(copy);
+                    if (v is Array arr && !(v is byte[]))
+                    {
+                        var a = (Array)arr.Clone();
+                        for (int i = 0; i < a.Length; i++) a.SetValue(map(a.GetValue(i)), i);
+                        f.SetValue(copy, a);
+                    }
+                    else if (v != null && !f.IsInitOnly) f.SetValue(copy, map(v));
+                }
+            return copy;
         }
     }
 

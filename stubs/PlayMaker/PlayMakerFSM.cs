@@ -26,7 +26,7 @@ public class PlayMakerFSM : MonoBehaviour
     public static PlayMakerFSM FindFsmOnGameObject(GameObject go, string fsmName)
         => go == null ? null : go.GetComponents<PlayMakerFSM>().FirstOrDefault(f => f.FsmName == fsmName);
 
-    void Awake() => fsm.Owner = this;
+    void Awake() { fsm.Owner = this; fsm.Reinitialize(); everStarted = false; }
     void Start() { everStarted = true; fsm.Start(); }
     // As PlayMaker's "reset on disable": a disabled FSM stops, and starts over from its start state when enabled again.
     void OnEnable() { if (everStarted) fsm.Start(); }

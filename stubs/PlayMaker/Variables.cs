@@ -13,7 +13,9 @@ namespace HutongGames.PlayMaker
     {
         public string Name;
         public string Tooltip = "";
-        public bool ShowInInspector = true;
+        bool? showInInspector;
+        // Unless set, a variable shows in the Inspector except when its name starts with "_" (the game's way of hiding one).
+        public bool ShowInInspector { get => showInInspector ?? !(Name ?? "").StartsWith("_"); set => showInInspector = value; }
         public bool UseVariable;
         protected NamedVariable() { }
         protected NamedVariable(string name) { Name = name; UseVariable = !string.IsNullOrEmpty(name); }
