@@ -176,7 +176,9 @@ namespace HutongGames.PlayMaker
         // Events.
         public bool ProcessEvent(FsmEvent fsmEvent, FsmEventData eventData = null)
         {
-            if (!Active || FsmEvent.IsNullOrEmpty(fsmEvent)) return false;
+            // An event to an enabled FSM that has not started yet starts it first, as PlayMaker does.
+            if (Finished || FsmEvent.IsNullOrEmpty(fsmEvent) || (Owner != null && !Owner.isActiveAndEnabled)) return false;
+            if (!Started) Start();
             var t = GlobalTransitions.FirstOrDefault(x => x.EventName == fsmEvent.Name)
                 ?? activeState?.Transitions.FirstOrDefault(x => x.EventName == fsmEvent.Name);
             var to = t != null ? GetState(t.ToState) : null;

@@ -30,7 +30,7 @@ public class PlayMakerFSM : MonoBehaviour
     void Start() { everStarted = true; fsm.Start(); }
     // As PlayMaker's "reset on disable": a disabled FSM stops, and starts over from its start state when enabled again.
     void OnEnable() { if (everStarted) fsm.Start(); }
-    void OnDisable() => fsm.Stop();
+    void OnDisable() { everStarted |= fsm.Started; fsm.Stop(); }
     void Update() => fsm.Update();
     void FixedUpdate() => fsm.FixedUpdate();
     void LateUpdate() => fsm.LateUpdate();
