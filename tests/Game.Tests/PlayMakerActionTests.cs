@@ -183,4 +183,46 @@ public class PlayMakerActionTests : FrameTest
         Assert.Equal(new[] { a, b }, list);
         Assert.Equal(new object[] { a, b }, copy.Values);
     }
+
+    [Fact]
+    public void GetValidTargetActionStoresTheNearestPointOfTheOwnersAreaAndFinishes()
+    {
+        new GameObject("A*").AddComponent<AstarPath>();
+        var fsm = MakeFsm(new GameObject("Enemy"));
+        var state = fsm.Fsm.AddState("Pick");
+        var get = state.AddAction<HutongGames.PlayMaker.Pathfinding.GetValidTarget>();
+        get.targetPosition = new Vector3(4, 1, -2);
+        get.storeValue = fsm.FsmVariables.AddVariable(new FsmVector3("target"));
+        state.AddTransition("FINISHED", "Chase");
+        fsm.Fsm.AddState("Chase");
+
+        Engine.Step();
+
+        Assert.Equal(new Vector3(4, 1, -2), fsm.FsmVariables.GetFsmVector3("target").Value);
+        Assert.Equal("Chase", fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void GetValidTargetTaskStoresTheNearestPointAndSucceeds()
+    {
+        new GameObject("A*").AddComponent<AstarPath>();
+        var stored = new SharedVector3();
+        var tree = MakeTree(new GameObject("Enemy"), new BehaviorDesigner.Runtime.Tasks.GetValidTarget { targetPosition = new Vector3(3, 7, 5), storeValue = stored });
+
+        Engine.Step();
+
+        Assert.Equal(BDTaskStatus.Success, tree.ExecutionStatus);
+        Assert.Equal(new Vector3(3, 7, 5), stored.Value);
+    }
+
+    [Fact]
+    public void IsPathPossibleSucceedsWhenTheTargetLiesInTheAgentsArea()
+    {
+        new GameObject("A*").AddComponent<AstarPath>();
+        var tree = MakeTree(new GameObject("Enemy"), new BehaviorDesigner.Runtime.Tasks.IsPathPossible { targetPosition = new Vector3(10, 0, 10) });
+
+        Engine.Step();
+
+        Assert.Equal(BDTaskStatus.Success, tree.ExecutionStatus);
+    }
 }
