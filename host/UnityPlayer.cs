@@ -1,0 +1,123 @@
+// The Unity player's part: the settings and prefabs the game's start asks for, the root scene "Director" with
+// the objects its start code looks up, a blank placeholder for every other scene (one SceneOrganizer, which the
+// director's loading protocol needs), and the game's [RuntimeInitializeOnLoadMethod] calls around the first load.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+
+public static class UnityPlayer
+{
+    public const string FirstScene = "Director";
+    static readonly string settingsDir = Path.Combine(AppContext.BaseDirectory, "Settings");
+
+    /// Boots as the player does: BeforeSceneLoad methods, the first scene, then the AfterSceneLoad ones.
+    public static void Boot()
+    {
+        var game = typeof(Const).Assembly;
+        RegisterPrefabs();
+        Engine.RegisterScene(FirstScene, BuildDirector);
+        Engine.DefaultScene = BuildPlaceholder;
+        RunInitializers(game, RuntimeInitializeLoadType.BeforeSceneLoad);
+        Engine.LoadFirstScene(FirstScene);
+        RunInitializers(game, RuntimeInitializeLoadType.AfterSceneLoad);
+    }
+
+    static void RunInitializers(Assembly game, RuntimeInitializeLoadType when)
+    {
+        var methods = game.GetTypes()
+            .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(m => m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()?.loadType == when);
+        foreach (var m in methods) m.Invoke(null, null);
+    }
+
+    static T Load<T>(string file) where T : ScriptableObject
+    {
+        var asset = ScriptableObject.CreateInstance<T>();
+        JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(settingsDir, file)), asset);
+        return asset;
+    }
+
+    static BuildSettings LoadBuildSettings()
+    {
+        var settings = Load<BuildSettings>("BuildSettings.json");
+        settings.chapterDefinition = Load<ChapterGroupDefinition>("ChapterGroupDefinition.json");
+        settings.splashScreenDefinition = Load<SplashScreenDefinition>("SplashScreenDefinition.json");
+        settings.languagesDefinition = Load<LanguagesDefinition>("LanguagesDefinition.json");
+        // Missing art is a blank placeholder.
+        foreach (var logo in settings.splashScreenDefinition.logos) logo.logo = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+        return settings;
+    }
+
+    static GameObject Child(GameObject parent, string name, params Type[] components)
+    {
+        var go = new GameObject(name, components);
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    static void RegisterPrefabs()
+    {
+        using (Engine.BuildingAssets())
+        {
+            Engine.RegisterResource("DevConsole", new GameObject("DevConsole", typeof(DevConsole.Console)));
+            Engine.RegisterResource("RecordingHelper", new GameObject("RecordingHelper"));
+            Engine.RegisterResource("InteractiveMusic", new GameObject("InteractiveMusic", typeof(InteractiveMusic)));
+            Engine.RegisterResource("Timer", new GameObject("Timer", typeof(Timer)));
+            var trigger = new GameObject("Trigger_DataStore", typeof(BoxCollider), typeof(DataStoreSaveToTrigger));
+            trigger.GetComponent<BoxCollider>().isTrigger = true;
+            Engine.RegisterResource("Prefabs/Trigger_DataStore", trigger);
+            var fonts = ScriptableObject.CreateInstance<FontDefinition>();
+            fonts.fontForLanguageList = new FontForLanguageList();
+            Engine.RegisterResource("Fonts/FontDefinitions/Normal", fonts);
+            var splash = new GameObject("Splash", typeof(RectTransform));
+            Child(splash, "Logo", typeof(RectTransform), typeof(Image));
+            Engine.RegisterResource("Splash", splash);
+        }
+    }
+
+    /// The root scene: the objects that the start code (BuildSettingsLoader, SceneDirector, GameUI,
+    /// HardInputManager) looks up by name or type.
+    static void BuildDirector()
+    {
+        var loader = new GameObject("BuildSettingsLoader").AddComponent<BuildSettingsLoader>();
+        loader.buildSettings = LoadBuildSettings();
+        loader.versionAsset = new TextAsset(File.ReadAllText(Path.Combine(settingsDir, "Version.txt")).Trim());
+
+        new GameObject("SceneDirector", typeof(SceneDirector));
+        new GameObject("DirectorCamera", typeof(Camera));
+        var canvas = new GameObject("DirectorCanvas", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler));
+        Child(canvas, "ProgressBar", typeof(RectTransform), typeof(Slider));
+        Child(canvas, "Mask", typeof(RectTransform), typeof(Image)).GetComponent<Image>().color = new Color(1, 1, 1, 0);
+
+        var gameUI = new GameObject("GameUI");
+        Child(gameUI, "UICamera", typeof(Camera));
+        var gameCanvas = Child(gameUI, "GameCanvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster));
+        var hints = Child(gameCanvas, "HintArea", typeof(RectTransform));
+        for (int i = 0; i < 3; i++)
+        {
+            var line = Child(hints, "Hint" + i, typeof(RectTransform));
+            Child(line, "Text", typeof(RectTransform), typeof(TextMeshProUGUI), typeof(I18NUI));
+        }
+        var subtitles = Child(gameCanvas, "SubtitleArea", typeof(RectTransform));
+        Child(subtitles, "Text", typeof(RectTransform), typeof(TextMeshProUGUI));
+        Child(gameCanvas, "PauseMenu", typeof(RectTransform));
+        var ui = gameUI.AddComponent<GameUI>();
+        ui.menuObj = Child(gameCanvas, "Menu", typeof(RectTransform));
+        ui.pickUpDialog = Child(gameCanvas, "PickUpDialog", typeof(RectTransform));
+        ui.gameOverUI = Child(gameCanvas, "GameOverUI", typeof(RectTransform));
+        ui.firstFloor = Child(ui.menuObj, "FirstFloor", typeof(RectTransform));
+        ui.inputAssets = ScriptableObject.CreateInstance<InputAssetDefinition>();
+
+        new GameObject("HardInputManager", typeof(HardInputManager));
+    }
+
+    /// Every scene the director loads: a blank placeholder holding a SceneOrganizer.
+    static void BuildPlaceholder(string sceneName)
+    {
+        new GameObject("SceneOrganizer", typeof(SceneOrganizer));
+    }
+}
