@@ -103,6 +103,8 @@ namespace UnityEngine
         public float length { get; set; } = 1f;
         public float frameRate { get; set; } = 60f;
         public bool isLooping { get; set; }
+        // The root's mean velocity in the clip (metres per second, character space): the Animator's root motion.
+        public Vector3 averageSpeed { get; set; }
         public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
         public void AddEvent(AnimationEvent evt) { var l = new List<AnimationEvent>(events) { evt }; events = l.ToArray(); }
     }

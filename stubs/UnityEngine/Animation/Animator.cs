@@ -24,7 +24,8 @@ namespace UnityEngine
         public bool hasRootMotion => avatar != null;
         public bool isInitialized => controller != null;
         public float humanScale => 1f;
-        public Vector3 deltaPosition => Vector3.zero;
+        // Root motion of the last update: the base layer's clip's averageSpeed, turned by the transform, times the time step.
+        public Vector3 deltaPosition { get; private set; }
         public Quaternion deltaRotation => Quaternion.identity;
         public Vector3 velocity => Vector3.zero;
         public Vector3 angularVelocity => Vector3.zero;
@@ -480,6 +481,8 @@ namespace UnityEngine
             if (r.layers.Count == 0) return;
             foreach (var l in r.layers.ToList()) { if (rt != r || !this) return; StepLayer(l, dt); }
             if (rt != r || !this) return;
+            var l0 = r.layers[0]; var rs = l0.next ?? l0.cur;
+            deltaPosition = rs?.motion is AnimationClip rc ? transform.rotation * (rc.averageSpeed * rs.speed) * dt : Vector3.zero;
             var receivers = gameObject.GetComponents<MonoBehaviour>();
             foreach (var mb in receivers) if (mb.isActiveAndEnabled) Messages.Invoke(mb, "OnAnimatorMove");
             foreach (var l in r.layers)

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Rigidbody: forces change the velocity by ForceMode, and each fixed step moves
-// non-kinematic bodies by velocity and gravity (with drag and constraints); there is no collision response.
+// non-kinematic bodies by velocity and gravity (with drag and constraints); the only collision response is that a body
+// with a solid capsule comes to rest on the solid colliders below it.
 using System;
 
 namespace UnityEngine
@@ -75,6 +76,19 @@ namespace UnityEngine
             AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
         }
 
+        // Lifts the body onto the highest solid collider (not its own) between the capsule's centre before the step and its bottom after it.
+        void RestOnGround(CapsuleCollider cap, Vector3 from)
+        {
+            float bottom = cap.transform.TransformPoint(cap.center).y - cap.height * 0.5f * Mathf.Abs(cap.transform.lossyScale.y);
+            if (from.y <= bottom) return;
+            float ground = float.NegativeInfinity;
+            foreach (var h in Physics.RaycastAll(from, Vector3.down, from.y - bottom, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore))
+                if (h.collider.attachedRigidbody != this && h.point.y > ground) ground = h.point.y;
+            if (float.IsNegativeInfinity(ground)) return;
+            transform.position += Vector3.up * (ground - bottom);
+            vel.y = 0;
+        }
+
         internal void Integrate(float dt)
         {
             if (isKinematic || sleeping || !gameObject.activeInHierarchy) return;
@@ -91,7 +105,10 @@ namespace UnityEngine
             if ((c & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0;
             if (w.magnitude > maxAngularVelocity) w = w.normalized * maxAngularVelocity;
             vel = v; angVel = w;
+            var cap = GetComponent<CapsuleCollider>();
+            Vector3 top = cap != null ? cap.transform.TransformPoint(cap.center) : Vector3.zero;
             if (v != Vector3.zero) transform.position += v * dt;
+            if (cap != null && cap.enabled && !cap.isTrigger && v.y <= 0) RestOnGround(cap, top);
             if (w != Vector3.zero) transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * transform.rotation;
         }
     }
