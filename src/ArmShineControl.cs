@@ -13,6 +13,7 @@ public class ArmShineControl : MonoBehaviour
 	private float color;
 	private AnimationCurve curve;
 	private int shineSwitch;
+	private float startTime;
 
 	// Use this for initialization
 	void Start() 
@@ -27,9 +28,8 @@ public class ArmShineControl : MonoBehaviour
 	{
 		if (this.shineSwitch == 0)
 		{
-            // The curve spans time 0 to 1 but is read at absolute Time.time, so after the first
-            // second it always yields the end value.
-            this.color = this.curve.Evaluate(Time.time);
+            // The curve spans time 0 to 1 and is read from the ramp's start.
+            this.color = this.curve.Evaluate(Time.time - this.startTime);
 			this.SetGameObjectHDRColor.RefreshColor(this.Material1, 0, this.color);
 			this.SetGameObjectHDRColor.RefreshColor(this.Material2, 0, this.color);
             //Material对象的HDR颜色属性上限=1.2f
@@ -40,7 +40,7 @@ public class ArmShineControl : MonoBehaviour
 		}
 		else if (this.shineSwitch == 1)
 		{
-            this.color = this.curve.Evaluate(Time.time);
+            this.color = this.curve.Evaluate(Time.time - this.startTime);
 			this.SetGameObjectHDRColor.RefreshColor(this.Material1, 0, this.color);
 			this.SetGameObjectHDRColor.RefreshColor(this.Material2, 0, this.color);
             //Material对象的HDR颜色属性下限=0f
@@ -54,6 +54,7 @@ public class ArmShineControl : MonoBehaviour
 	public void SetShineSwitch(int shineSwitch, float value)
 	{
 		this.shineSwitch = shineSwitch;
+		this.startTime = Time.time;
 		// The new curve starts from the current intensity, so the ramp carries on from where it
 		// is.
 		this.curve = new AnimationCurve(new Keyframe[] { new Keyframe(0, this.color), new Keyframe(1, value) });

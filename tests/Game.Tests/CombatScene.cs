@@ -24,6 +24,10 @@ public static class CombatScene
             SwordPrefab = new GameObject("LightSword");
             var detect = Child(SwordPrefab, "SwordDetect");
             var aim = Child(SwordPrefab, "AimPoint");
+            var blade = Child(SwordPrefab, "SwordCollider");
+            blade.tag = "Sword"; blade.layer = SwordLayer;
+            blade.AddComponent<BoxCollider>().isTrigger = true;
+            Child(Child(SwordPrefab, "SwordLine").AddComponent<SwordLineDetect>().gameObject, "Glow");
             Receiver(detect, "爆炸光剑", "ColliderSelect", "爆炸", "Destruct").FsmVariables.AddVariable(new FsmGameObject("定位点") { Value = aim });
             var v = detect.FindFSM("爆炸光剑").FsmVariables;
             v.AddVariable(new FsmGameObject("GamePlayer")); v.AddVariable(new FsmBool("可插面前")); v.AddVariable(new FsmBool("可插脚下"));
@@ -40,8 +44,15 @@ public static class CombatScene
         var fsm = go.AddComponent<PlayMakerFSM>();
         fsm.FsmName = name;
         fsm.Fsm.AddState("Idle");
-        foreach (var e in events) { fsm.Fsm.AddState(e); fsm.Fsm.AddGlobalTransition(e, e); }
+        Hear(fsm, events);
         return fsm;
+    }
+
+    /// Adds a state per event and a transition to it from every state (an FSM whose state has no transition finishes).
+    public static void Hear(PlayMakerFSM fsm, params string[] events)
+    {
+        foreach (var e in events) fsm.Fsm.AddState(e);
+        foreach (var s in fsm.Fsm.States) foreach (var e in events) s.AddTransition(e, e);
     }
 
     static GameObject Off(GameObject parent, string name) { var g = Child(parent, name); g.SetActive(false); return g; }
@@ -79,6 +90,19 @@ public static class CombatScene
         var beam = Child(line, "Beam"); beam.AddComponent<ParticleSystem>();
         SetField(p.PlayerSwordLineDetect, "LineParticalSwitch", beam);
 
+        var lines = Child(a, "Lines");
+        p.LineRenderers = Enumerable.Range(0, 29).Select(i =>
+        {
+            var g = Off(lines, "Line" + i);
+            var d = g.AddComponent<LineRendererDraw>();
+            SetField(d, "LineRenderer", g.AddComponent<LineRenderer>());
+            var ps = Child(g, "Particles");
+            SetField(d, "LineParticalSwitch", ps);
+            SetField(d, "LineParticalSystem", ps.AddComponent<ParticleSystem>());
+            SetField(d, "Index", i);
+            return d;
+        }).ToArray();
+
         var colors = Child(a, "Colors");
         p.PlayerColorChange = colors.AddComponent<PlayerColorChange>();
         SetField(p.PlayerColorChange, "BodyPart", new[] { Renderer(colors, "Body") });
@@ -98,8 +122,7 @@ public static class CombatScene
         p.AdsorbStickSwordDetect = Mask(Child(a, "StickPoints").AddComponent<AdsorbStickSwordDetect>(), 1 << InteractiveLayer);
         SetField(p.AdsorbStickSwordDetect, "radius", 2f);
 
-        rig.Energy.Fsm.AddState("光剑减能"); rig.Energy.Fsm.AddGlobalTransition("光剑减能", "光剑减能");
-        rig.Energy.Fsm.AddState("光箭减能"); rig.Energy.Fsm.AddGlobalTransition("光箭减能", "光箭减能");
+        Hear(rig.Energy, "光剑减能", "光箭减能");
         rig.Health.FsmVariables.AddVariable(new FsmVector3("attackDirection") { Value = Vector3.forward });
         Controller(rig);
     }
@@ -126,7 +149,7 @@ public static class CombatScene
         var attack = rig.AddMachine(b, "AttackState", typeof(AttackState));
         var hit1 = S(attack, "Attack1", "Attack", 0.6f, typeof(DoubleHitBegin));
         var hit2 = S(attack, "Attack2", "Attack", 0.6f, typeof(DoubleHitControl));
-        var hitIdle = S(attack, "AttackIdle", "Attack", 1f, typeof(AttackIdleControl));
+        var hitIdle = S(attack, "AttackEnd", "Attack", 0.5f, typeof(DoubleHitEnd));
         var store = S(attack, "StoreBegin", "Store", 2f, typeof(AttackStoreBegin));
         var storeEnd = S(attack, "StoreEnd", "Attack", 0.6f, typeof(AttackStoreEnd));
         var storeStop = S(attack, "StoreStop", "Attack", 0.4f, typeof(AttackStoreStop));
@@ -164,7 +187,20 @@ public static class CombatScene
         var lockIdle = S(lockM, "LockIdle", "Lock", 1f, typeof(LockIdleControl));
         rig.FromStanding(lockIdle, "PlayerState", 15);
         rig.Link(lockIdle, idle, "PlayerState", 1);
+        var t3 = rig.Link(hitIdle, lockIdle, "PlayerState", 15); t3.hasExitTime = true; t3.exitTime = 1f;
         rig.Link(lockIdle, hit1, "PlayerState", 8, "AttackState", 1);
+
+        // The WriteHand layer: raise the hand and summon the light sword.
+        var hand = c.layers[(int)PlayerConst.PlayerLayer.WriteHand].stateMachine;
+        var handIdle = S(hand, "SummonSwordIdle", "", 1f, typeof(SummonSwordControl));
+        hand.defaultState = handIdle;
+        var raise = S(hand, "SummonSwordBegin", "", 0.3f, typeof(SummonSwordBegin));
+        var summon = S(hand, "SummonSwordSuccess", "", 0.6f, typeof(SummonSwordSuccess));
+        var lower = S(hand, "SummonSwordEnd", "", 0.4f, typeof(SummonSwordEnd));
+        var loosen = S(hand, "SummonSwordLoosen", "", 0.3f, typeof(SummonSwordLoosen));
+        rig.Link(raise, loosen, "Success", -5);
+        var t4 = rig.Link(raise, summon); t4.hasExitTime = true; t4.exitTime = 1f;
+        var t5 = rig.Link(summon, lower); t5.hasExitTime = true; t5.exitTime = 1f;
 
         // Hit and death.
         var beaten = S(b, "Beaten", "Beaten", 0.8f, typeof(PlayerBeaten));
