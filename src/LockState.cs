@@ -14,7 +14,7 @@ public class LockState : StateMachineBehaviour
     readonly int HASH_SLOPEANGLE = Animator.StringToHash("SlopeAngle");
     readonly int HASH_SLIDE = Animator.StringToHash("Slide");
     readonly int HASH_MOVELEG = Animator.StringToHash("MoveLeg");
-    readonly int HASH_IDLELEG = Animator.StringToHash("IdelLeg");
+    readonly int HASH_IDLELEG = Animator.StringToHash("IdleLeg");
     readonly int HASH_VSPEED = Animator.StringToHash("vSpeed");
     readonly int HASH_HSPEED = Animator.StringToHash("hSpeed");
 

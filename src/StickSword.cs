@@ -150,9 +150,7 @@ public class StickSword : StateMachineBehaviour
 
                     SwordDetectFSM = mGameobject.transform.Find(NAME_SWORDDETECT).gameObject.FindFSM(FSM_BOMBSWORD);
                     SwordDetectFSM.FsmVariables.GetFsmGameObject(OBJECT_GAMEPLAYER).Value = Const.playerGlobalVariableAgent.PlayerAnimator.gameObject;
-                    // This is the front flag, not the down flag; on this branch it holds the front
-                    // raycast result as it stands.
-                    SwordDetectFSM.FsmVariables.GetFsmBool(BOOL_FRONT).Value = PlayerConst.rCanStickFront;
+                    SwordDetectFSM.FsmVariables.GetFsmBool(BOOL_DOWN).Value = PlayerConst.rCanStickDown;
                     SwordDetectFSM.SendEvent(EVENT_COLLIDERSELECT);
 
                     SwordDetectFSM.FsmVariables.GetFsmGameObject(OBJECT_AIMPOINT).Value.transform.SetParent(PlayerConst.rStickDownGameObject.transform);

@@ -55,6 +55,24 @@ public static class CombatScene
         foreach (var s in fsm.Fsm.States) foreach (var e in events) s.AddTransition(e, e);
     }
 
+    /// An identity as the inspector serializes it: the type's assembly-qualified name.
+    public static ObjectIdentity.Identity Identity<T>() =>
+        JsonUtility.FromJson<ObjectIdentity.Identity>("{\"strAssemblyQualifiedName\":\"" + typeof(T).AssemblyQualifiedName + "\"}");
+
+    /// An enemy as a chapter holds it: the root (layer Enemy, identity, FSM "FSM") and its body collider with a Seeker.
+    public static GameObject Enemy(Vector3 at, string name = "Enemy")
+    {
+        var root = new GameObject(name) { layer = EnemyLayer };
+        root.transform.position = at;
+        root.AddComponent<ObjectIdentity>().identity = Identity<ObjectIdentity.Enemy.Melee>();
+        Receiver(root, "FSM", "hitaction");
+        var body = Child(root, "Body");
+        body.AddComponent<Animator>(); body.AddComponent<Seeker>();
+        var sphere = body.AddComponent<SphereCollider>();
+        sphere.isTrigger = true; sphere.radius = 0.5f; sphere.center = new Vector3(0, 1, 0);
+        return root;
+    }
+
     static GameObject Off(GameObject parent, string name) { var g = Child(parent, name); g.SetActive(false); return g; }
     static T Mask<T>(T c, int mask) where T : Component { SetField(c, "layerMask", (LayerMask)mask); return c; }
 
@@ -123,6 +141,11 @@ public static class CombatScene
         SetField(p.AdsorbStickSwordDetect, "radius", 2f);
 
         Hear(rig.Energy, "光剑减能", "光箭减能");
+        var near = Child(a, "EnemyDetect");
+        near.AddComponent<SphereCollider>().radius = 5f;
+        near.GetComponent<SphereCollider>().isTrigger = true;
+        near.AddComponent<EnemyEnterDetect>(); near.AddComponent<EnemyExitDetect>();
+        a.AddComponent<FindClosedEnemy>(); a.AddComponent<PlayerLockControl>();
         rig.Health.FsmVariables.AddVariable(new FsmVector3("attackDirection") { Value = Vector3.forward });
         Controller(rig);
     }
