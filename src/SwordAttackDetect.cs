@@ -77,7 +77,7 @@ public class SwordAttackDetect : MonoBehaviour
 
         // Items use sound index 27, boss cores 44, and enemies 27 as well.
         Const.playerGlobalVariableAgent.RYL_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[27]);
-        ParticleGenerator.generate(aim.gameObject, aim.bounds.center, default(Quaternion));
+        ParticleGenerator.generate(aim.gameObject, aim.bounds.center, Quaternion.identity);
         // Items and cores get the hit time scaling, but enemies do not.
         Const.ScaleTimeHit();
     }
@@ -95,7 +95,7 @@ public class SwordAttackDetect : MonoBehaviour
         CamShake.SetActive(true);
 
         Const.playerGlobalVariableAgent.RYL_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[44]);
-        ParticleGenerator.generate(aim.gameObject, aim.bounds.center, default(Quaternion));
+        ParticleGenerator.generate(aim.gameObject, aim.bounds.center, Quaternion.identity);
         Const.ScaleTimeHit();
     }
 
@@ -122,6 +122,6 @@ public class SwordAttackDetect : MonoBehaviour
         {
             point = hitInfo.point;
         }
-         ParticleGenerator.generate(aim.gameObject, point, default(Quaternion));
+         ParticleGenerator.generate(aim.gameObject, point, Quaternion.identity);
     }
 }

@@ -32,7 +32,6 @@ public class SwordHaloDetect : MonoBehaviour {
     {
         if (other.gameObject.layer == LayerMask.NameToLayer(LAYER_ENEMY) && other.GetComponent<Seeker>() != null)
         {
-            // enemyObj is found, but the event below is sent to the hit collider's own FSM.
             GameObject enemyObj = PlayerGlobalVariableAgent.FindEnemy(other.gameObject);
 
             Vibrator.SetActive(true);
@@ -41,7 +40,7 @@ public class SwordHaloDetect : MonoBehaviour {
             Const.getPool(BombParticle).FastInstantiate(other.bounds.center, Quaternion.identity, null);
             HutongGames.PlayMaker.Fsm.EventData.StringData = DATA_BEBOMB;
             HutongGames.PlayMaker.Fsm.EventData.GameObjectData = Const.player;
-            other.gameObject.FindFSM(FSM_FSM).SendEventDYVersion(EVENT_HITACTION);
+            enemyObj.FindFSM(FSM_FSM).SendEventDYVersion(EVENT_HITACTION);
         }
         else if (other.gameObject.tag == TAG_ITEM)
         {

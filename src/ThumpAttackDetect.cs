@@ -132,7 +132,7 @@ public class ThumpAttackDetect : MonoBehaviour
         ValidVibrator.SetActive(true);
         CamShake.SetActive(true);
         Const.playerGlobalVariableAgent.RYL_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[27]);
-        ParticleGenerator.generate(aim.gameObject, aim.bounds.center, new Quaternion());
+        ParticleGenerator.generate(aim.gameObject, aim.bounds.center, Quaternion.identity);
         Const.ScaleTimeHit();
     }
 
@@ -146,7 +146,7 @@ public class ThumpAttackDetect : MonoBehaviour
         ValidVibrator.SetActive(true);
         CamShake.SetActive(true);
         Const.playerGlobalVariableAgent.RYL_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[44]);
-        ParticleGenerator.generate(aim.gameObject, aim.bounds.center, new Quaternion());
+        ParticleGenerator.generate(aim.gameObject, aim.bounds.center, Quaternion.identity);
         Const.ScaleTimeHit();
     }
 
@@ -170,7 +170,7 @@ public class ThumpAttackDetect : MonoBehaviour
         }
         // If the 1.6-unit ray misses, AimPoint stays at Vector3.zero and the effect is spawned
         // there.
-        ParticleGenerator.generate(aim.gameObject, AimPoint, new Quaternion());
+        ParticleGenerator.generate(aim.gameObject, AimPoint, Quaternion.identity);
     }
 
     #endregion

@@ -59,7 +59,7 @@ public static class CombatScene
     public static ObjectIdentity.Identity Identity<T>() =>
         JsonUtility.FromJson<ObjectIdentity.Identity>("{\"strAssemblyQualifiedName\":\"" + typeof(T).AssemblyQualifiedName + "\"}");
 
-    /// An enemy as a chapter holds it: the root (layer Enemy, identity, FSM "FSM") and its body collider with a Seeker.
+    /// An enemy as a chapter holds it: the root (layer Enemy, identity, FSM "FSM") and its body collider with a Seeker and an identity.
     public static GameObject Enemy(Vector3 at, string name = "Enemy")
     {
         var root = new GameObject(name) { layer = EnemyLayer };
@@ -68,6 +68,7 @@ public static class CombatScene
         Receiver(root, "FSM", "hitaction");
         var body = Child(root, "Body");
         body.AddComponent<Animator>(); body.AddComponent<Seeker>();
+        body.AddComponent<ObjectIdentity>().identity = Identity<ObjectIdentity.Enemy.Melee>();
         var sphere = body.AddComponent<SphereCollider>();
         sphere.isTrigger = true; sphere.radius = 0.5f; sphere.center = new Vector3(0, 1, 0);
         return root;

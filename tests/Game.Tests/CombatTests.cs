@@ -225,3 +225,111 @@ public class CombatLockTests : FrameTest
         Assert.Equal(1f, rig.Animator.GetFloat("IdleLeg"));
     }
 }
+
+public class CombatHitTests : FrameTest
+{
+    static GameObject Prefab(string name) { using (Engine.BuildingAssets()) return new GameObject(name); }
+    static GameObject Off(GameObject parent, string name) { var g = Child(parent, name); g.SetActive(false); return g; }
+    static T Trigger<T>(GameObject go, float radius) where T : Component
+    {
+        var s = go.AddComponent<SphereCollider>(); s.isTrigger = true; s.radius = radius;
+        return go.AddComponent<T>();
+    }
+
+    /// The effect table of the sword's hit box: enemies (and their kinds) get one spark, everything else another.
+    static ParticleGenerator Sparks(GameObject go)
+    {
+        var g = go.AddComponent<ParticleGenerator>();
+        g.assignedParticles = new[]
+        {
+            new ParticleGenerator.ParticleAssigner { identity = CombatScene.Identity<ObjectIdentity.Enemy>(), particle = Prefab("EnemySpark") },
+            new ParticleGenerator.ParticleAssigner { identity = CombatScene.Identity<ObjectIdentity.Default>(), particle = Prefab("Spark") },
+        };
+        return g;
+    }
+
+    [Fact]
+    public void TheSwingsHitBoxSendsTheHitToTheEnemyRootWithItsDataAndSparksByIdentity()
+    {
+        Floor();
+        var enemy = CombatScene.Enemy(new Vector3(0, 0, 1.2f));
+        var rig = CombatScene.Build(default, r =>
+        {
+            var box = r.Pgva.TouchAttackObject;
+            box.transform.localPosition = new Vector3(0, 1, 0.8f);
+            var d = Trigger<SwordAttackDetect>(box, 0.5f);
+            SetField(d, "SpecialEffectsPlayPoint", box);
+            SetField(d, "Vibrator", Off(box, "Vibrator"));
+            SetField(d, "CamShake", Off(box, "CamShake"));
+            SetField(d, "ParticleGenerator", Sparks(box));
+        });
+        RunFor(0.3f);
+        rig.Pgva.HasSword = true;
+        Button("XButton", true); RunFor(0.1f); Button("XButton", false);
+        RunFor(0.3f);
+        Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
+        Assert.Equal("hitaction", enemy.FindFSM("FSM").ActiveStateName);
+        Assert.Equal("被砍", Fsm.EventData.StringData);
+        Assert.Same(rig.Root, Fsm.EventData.GameObjectData);
+        Assert.True(rig.Pgva.TouchAttackObject.transform.Find("Vibrator").gameObject.activeSelf);
+        var spark = Object.FindObjectsOfType<Transform>().Single(t => t.name == "EnemySpark");
+        Assert.Equal(Quaternion.identity, spark.rotation);
+        Assert.Empty(Object.FindObjectsOfType<Transform>().Where(t => t.name == "Spark"));
+    }
+
+    [Fact]
+    public void BlastsArrowsAndSealsRouteTheirHitsToTheRightFsm()
+    {
+        Floor();
+        var rig = CombatScene.Build();
+        Const.helper = new GameObject("Const").AddComponent<ConstHelper>();
+        RunFor(0.2f);
+        // The blast: to the enemy root, not the body it touched.
+        var enemy = CombatScene.Enemy(new Vector3(10, 0, 0));
+        var halo = Off(rig.Agent, "Halo");
+        var blast = Trigger<SwordHaloDetect>(halo, 3f);
+        SetField(blast, "BombParticle", Prefab("Bomb"));
+        SetField(blast, "Vibrator", Off(halo, "V")); SetField(blast, "CamShake", Off(halo, "C"));
+        SetField(blast, "SwordExplode", Child(halo, "Boom").AddComponent<AkEvent>());
+        rig.Root.transform.position = new Vector3(10, 0, 1);
+        halo.SetActive(true);
+        RunFor(0.1f);
+        Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
+        Assert.Equal("hitaction", enemy.FindFSM("FSM").ActiveStateName);
+        Assert.Equal("被炸", Fsm.EventData.StringData);
+        Assert.Single(Object.FindObjectsOfType<Transform>().Where(t => t.name == "Bomb"));
+
+        // The arrow: enemy, then obstacle.
+        var target = CombatScene.Enemy(new Vector3(-10, 0, 0), "Target");
+        var arrow = new GameObject("Arrow");
+        arrow.AddComponent<Rigidbody>().isKinematic = true;
+        var fly = Trigger<ArrowFlyDetect>(arrow, 0.1f);
+        var arrowFsm = CombatScene.Receiver(arrow, "光箭检测", "射到敌人", "射到道具", "射到剑", "射到障碍物");
+        arrowFsm.FsmVariables.AddVariable(new FsmGameObject("被射物体"));
+        SetField(fly, "ArrowFlyFSM", arrowFsm);
+        arrow.transform.position = new Vector3(-10, 1, 0);
+        RunFor(0.1f);
+        Assert.Equal("射到敌人", arrowFsm.ActiveStateName);
+        Assert.Same(target.transform.Find("Body").gameObject, arrowFsm.FsmVariables.GetFsmGameObject("被射物体").Value);
+        arrow.transform.position = new Vector3(0, -0.05f, -20);
+        RunFor(0.1f);
+        Assert.Equal("射到障碍物", arrowFsm.ActiveStateName);
+
+        // The seal: every frame while the enemy stays inside, with the countdown.
+        var sealedOne = CombatScene.Enemy(new Vector3(20, 0, 0), "Sealed");
+        var body = sealedOne.transform.Find("Body").gameObject;
+        CombatScene.Receiver(body, "FSM", "hitaction");
+        var seal = new GameObject("Seal");
+        seal.SetActive(false);
+        seal.AddComponent<Rigidbody>().isKinematic = true;
+        seal.transform.position = new Vector3(20, 0, 0);
+        seal.AddComponent<PlayMakerFSM>().FsmVariables.AddVariable(new FsmFloat("倒计时百分比") { Value = 0.25f });
+        SetField(Trigger<SilencerDetect>(seal, 2f), "EnemyGroup", new System.Collections.Generic.List<GameObject>());
+        seal.SetActive(true);
+        RunFor(0.1f);
+        Assert.Equal("hitaction", body.FindFSM("FSM").ActiveStateName);
+        Assert.Equal("被定", Fsm.EventData.StringData);
+        Assert.Equal(0.25f, Fsm.EventData.FloatData);
+        Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
+    }
+}
