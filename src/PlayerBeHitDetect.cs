@@ -522,6 +522,7 @@ public class PlayerBeHitDetect : MonoBehaviour
             if (currentTime - lastTime >= InvincibleTime)
             {
                 HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value -= spineTrapBlood;
+                lastTime = Time.realtimeSinceStartup;
                 Vibrator.SetActive(true);
                 CamShake.SetActive(true);
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
@@ -596,7 +597,7 @@ public class PlayerBeHitDetect : MonoBehaviour
         else if (category == cutBreak)
         {
             Const.playerGlobalVariableAgent.PlayerBeUnlock();
-            Const.player.transform.rotation = new Quaternion(0, Const.player.transform.rotation.y, 0, 0);
+            Const.player.transform.rotation = new Quaternion(0, Const.player.transform.rotation.y, 0, Const.player.transform.rotation.w);
         }
         else if (category == bitePrepare)
         {
@@ -639,7 +640,7 @@ public class PlayerBeHitDetect : MonoBehaviour
             // in speed, irrespective of mass.
             Const.playerGlobalVariableAgent.PlayerBeUnlock();
             Const.PlayerEnableControl();
-            Const.player.transform.rotation = new Quaternion(0, Const.player.transform.rotation.y, 0, 0);
+            Const.player.transform.rotation = new Quaternion(0, Const.player.transform.rotation.y, 0, Const.player.transform.rotation.w);
             Const.playerGlobalVariableAgent.PlayerRigidbody.AddForce(-Vector3.up * 16, ForceMode.VelocityChange);
         }
         #endregion

@@ -228,12 +228,12 @@ public static class CombatScene
 
         // Hit and death.
         var beaten = S(b, "Beaten", "Beaten", 0.8f, typeof(PlayerBeaten));
-        foreach (var s in rig.Standing.Concat(new[] { hit1, hit2, hitIdle, lockIdle })) rig.Link(s, beaten, "Beaten");
-        var t2 = rig.Link(beaten, idle, "PlayerState", 1); t2.hasExitTime = true; t2.exitTime = 1f;
         var die = rig.AddMachine(b, "DieState", typeof(DieState));
         var dying = S(die, "Die", "Die", 1f, typeof(DieControl));
         var revive = S(die, "Revive", "Die", 1f, typeof(DieAnimationRevive));
-        rig.Link(beaten, dying, "PlayerState", 5);
+        foreach (var s in rig.Standing.Concat(new[] { hit1, hit2, hitIdle, lockIdle })) rig.Link(s, beaten, "Beaten");
+        var t6 = rig.Link(beaten, dying, "DieState", 5); t6.hasExitTime = true; t6.exitTime = 1f;
+        var t2 = rig.Link(beaten, idle, "PlayerState", 1); t2.hasExitTime = true; t2.exitTime = 1f;
         rig.Link(dying, revive, "Revive");
         rig.Link(revive, idle, "EnterNormal");
     }

@@ -333,3 +333,109 @@ public class CombatHitTests : FrameTest
         Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
     }
 }
+
+public class CombatDamageTests : FrameTest
+{
+    static PlayerBeHitDetect Hurt(PlayerRig rig)
+    {
+        var go = Child(rig.Agent, "BeHit");
+        var d = go.AddComponent<PlayerBeHitDetect>();
+        SetField(d, "HitDetect", rig.Health);
+        SetField(d, "Vibrator", Child(go, "V")); SetField(d, "CamShake", Child(go, "C"));
+        return d;
+    }
+    static float Blood(PlayerRig rig) => rig.Health.FsmVariables.GetFsmFloat("curBlood").Value;
+    static void NoExceptions() => Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
+
+    [Fact]
+    public void AHitCostsItsCategorysBloodThenAFatalOneKillsAndTheRevivalStandsThePlayerUp()
+    {
+        Floor();
+        PlayerBeHitDetect hit = null;
+        Renderer body = null;
+        var rig = CombatScene.Build(default, r =>
+        {
+            hit = Hurt(r);
+            var hint = Child(r.Agent, "Hint");
+            body = hint.AddComponent<MeshRenderer>();
+            body.material = new Material(Shader.Find("Standard"));
+            SetField(hint.AddComponent<PlayerBeHitHint>(), "BodyPart", new[] { body.transform });
+        });
+        RunFor(1.6f);
+        hit.BeEnemyHitCateGoryJudge(hit.closeHack, Vector3.back);
+        hit.BeEnemyHitCateGoryJudge(hit.giantDash, Vector3.back);
+        Assert.Equal(92f, Blood(rig));
+        Engine.Step(2);
+        Assert.True(rig.InState("Beaten"), rig.Current);
+        Assert.True(rig.Pgva.VibratorGather[0].activeSelf);
+        Assert.Equal(new Color(0, 0, 1, 0), body.materials[0].GetColor("_fujiacolor"));
+        RunFor(1f);
+        Assert.True(rig.InState("Idle"), rig.Current);
+        Assert.Equal(0, rig.Animator.GetInteger("DieState"));
+
+        RunFor(0.6f);
+        rig.Health.FsmVariables.GetFsmFloat("curBlood").Value = 5;
+        hit.BeEnemyHitCateGoryJudge(hit.farMissile, Vector3.back);
+        Assert.True(rig.Health.FsmVariables.GetFsmBool("IsDead").Value);
+        RunFor(1.5f);
+        Assert.True(rig.InState("Die"), rig.Current);
+        Assert.Equal(5, rig.PlayerState);
+        Assert.Equal(0f, rig.Animator.speed);
+        Assert.True(PlayerConst.rPlayerHasDead);
+
+        // The health FSM revives: blood back, the animator running, the revival played.
+        rig.Health.FsmVariables.GetFsmFloat("curBlood").Value = 100;
+        rig.Animator.speed = 1;
+        rig.Animator.SetTrigger("Revive");
+        RunFor(1.2f);
+        NoExceptions();
+        Assert.True(rig.InState("Idle"), rig.Current);
+        Assert.Equal(1, rig.PlayerState);
+        Assert.False(PlayerConst.rPlayerHasDead);
+    }
+
+    [Fact]
+    public void TrapsWebsFallsRegenerationAndTheConsolesInvincibility()
+    {
+        Floor();
+        PlayerBeHitDetect hit = null;
+        var rig = CombatScene.Build(default, r => hit = Hurt(r));
+        rig.Health.FsmVariables.GetFsmFloat("BloodUpLimit").Value = 200;
+        rig.Health.FsmVariables.GetFsmFloat("curBlood").Value = 200;
+        RunFor(1.6f);
+        // A spike trap opens the same invincibility window as every other impact.
+        hit.BeItemHitCateGoryJudge(hit.spineTrap, Vector3.zero);
+        hit.BeItemHitCateGoryJudge(hit.spineTrap, Vector3.zero);
+        Assert.Equal(101f, Blood(rig));
+        // Cutting the web keeps the player's yaw as a unit rotation.
+        rig.Root.transform.rotation = Quaternion.Euler(0, 90, 0);
+        hit.BeSpiderHitCateGoryJudge(hit.cutBreak, Vector3.zero);
+        Assert.Equal(1f, rig.Root.transform.rotation.w * rig.Root.transform.rotation.w + rig.Root.transform.rotation.y * rig.Root.transform.rotation.y, 4);
+        Assert.True(Vector3.Angle(rig.Root.transform.forward, Vector3.right) < 1f);
+
+        // Falling into the kill volume marks the fall.
+        var pit = new GameObject("Pit");
+        pit.transform.position = new Vector3(0, 0.5f, 0);
+        var box = pit.AddComponent<BoxCollider>(); box.isTrigger = true;
+        SetField(pit.AddComponent<PlayerDeadDetect>(), "HitDetect", rig.Health);
+        RunFor(0.1f);
+        Assert.True(rig.Health.FsmVariables.GetFsmBool("IsFall").Value);
+
+        // Regeneration: one point per interval, never past the limit.
+        var regen = Child(rig.Agent, "Regen").AddComponent<PlayerRestoreBlood>();
+        regen.RestoreOneBloodTime = 0.1f;
+        SetField(regen, "HitDetect", rig.Health);
+        RunFor(0.35f);
+        Assert.InRange(Blood(rig), 103f, 104f);
+
+        // The console's invincible mode refills the health every half second.
+        ConsoleCommands.InitAllCommands();
+        Assert.True(DevConsole.Console.Run("invincibleModeOn"));
+        rig.Health.FsmVariables.GetFsmFloat("curBlood").Value = 10;
+        RunFor(0.55f);
+        Assert.Equal(200f, Blood(rig));
+        Assert.True(DevConsole.Console.Run("invincibleModeOff"));
+        Assert.True(rig.Energy.gameObject.activeSelf);
+        NoExceptions();
+    }
+}
