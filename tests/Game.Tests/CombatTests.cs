@@ -439,3 +439,115 @@ public class CombatDamageTests : FrameTest
         NoExceptions();
     }
 }
+
+public class CombatBossTests : FrameTest
+{
+    /// What the boss scene offers the player: a seat (an interactable) whose player position is given.
+    class Seat : MonoBehaviour, IInteractiveObject
+    {
+        public Transform Pos; public Object Sender;
+        public InteractiveType getInteractiveType() => InteractiveType.DelayedButton;
+        public bool isReceivingInput() => true;
+        public void act(Object sender) => Sender = sender;
+        public Transform getPlayerPos() => Pos;
+    }
+
+    static PlayerRig Rig()
+    {
+        Floor();
+        var rig = CombatScene.Build(default, r =>
+        {
+            var throw2 = r.AddState(r.Base, "Throw2", "Attack", 0.5f, 0f, false, typeof(AttackControlThrow2));
+            var fall = r.AddState(r.Base, "Fall", "Attack", 0.3f, 0f, false, typeof(AttactControlFall));
+            var down = r.AddState(r.Base, "FallDown", "Air", 1f, 0f, true, typeof(AttackControlFallDown));
+            var t = r.Link(throw2, fall); t.hasExitTime = true;
+            t = r.Link(fall, down); t.hasExitTime = true;
+            r.Link(down, r.State("Idle"), "OnGround");
+            var begin = r.AddState(r.Base, "CompoundBegin", "Compound", 0.5f, 0f, false, typeof(CompoundBeginControl));
+            var end = r.AddState(r.Base, "CompoundEnd", "Compound", 0.5f, 0f, false, typeof(CompoundEndControl));
+            t = r.Link(begin, end); t.hasExitTime = true;
+        });
+        RunFor(0.3f);
+        return rig;
+    }
+
+    [Fact]
+    public void TheBlackBossGrabsThePlayerToItsChestAndDropsHimBackToTheGround()
+    {
+        var rig = Rig();
+        var boss = new GameObject("BlackBoss") { tag = "BlackBoss" };
+        var chest = Child(boss, "Chest");
+        chest.transform.position = new Vector3(0, 3, 2);
+        Child(chest, "TargetTransform").transform.localPosition = new Vector3(0, 0.5f, 0);
+        CombatScene.Receiver(boss, "关键骨骼").FsmVariables.AddVariable(new HutongGames.PlayMaker.FsmGameObject("Chest") { Value = chest });
+        var seat = new GameObject("Hold").AddComponent<Seat>();
+        PlayerConst.InteractiveObject = seat;
+        rig.Root.transform.rotation = Quaternion.Euler(0, 90, 0);
+        rig.Pgva.setPhysicsEnabled(false);
+        rig.Animator.Play("Throw2");
+        Engine.Step(2);
+        Assert.Same(chest.transform, rig.Root.transform.parent);
+        Assert.True(Vector3.Angle(rig.Root.transform.forward, Vector3.right) < 1f);
+        StepUntil(() => rig.InState("Fall"));
+        Assert.NotNull(seat.Sender);
+        Assert.Null(rig.Root.transform.parent);
+        Assert.Equal(3.5f, rig.Root.transform.position.y, 2);
+        StepUntil(() => rig.InState("Idle"), 4f);
+        Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
+        Assert.True(rig.InState("Idle"), rig.Current);
+        Assert.InRange(rig.Root.transform.position.y, -0.01f, 0.5f);
+    }
+
+    [Fact]
+    public void TheCompoundTurnsTheWhiteBossIntoTheFlyingMountThePlayerSteers()
+    {
+        var rig = Rig();
+        var white = new GameObject("WhiteBoss") { tag = "WhiteBoss" };
+        white.SetActive(false);
+        var anim = white.AddComponent<Animator>();
+        var c = new UnityEditor.Animations.AnimatorController();
+        foreach (var n in new[] { "speed", "angle" }) c.AddParameter(n, AnimatorControllerParameterType.Float);
+        c.AddParameter("attack", AnimatorControllerParameterType.Trigger);
+        c.AddLayer("Base");
+        var shift = c.layers[0].stateMachine.AddState("Transform");
+        shift.motion = new AnimationClip { length = 1f, averageSpeed = new Vector3(0, 0, 2) };
+        shift.AddStateMachineBehaviour<WhiteBossTransformControl>();
+        var fly = c.layers[0].stateMachine.AddState("Fly");
+        fly.tag = "Locomotion"; fly.motion = new AnimationClip { length = 1f, isLooping = true };
+        var t = shift.AddTransition(fly); t.hasExitTime = true;
+        anim.runtimeAnimatorController = c;
+        var body = white.AddComponent<Rigidbody>(); body.useGravity = false;
+        var ctl = white.AddComponent<PlayerWhiteBossControl>();
+        ctl.enabled = false;
+        ctl.AttackDtect = Child(white, "Attack");
+        foreach (var (f, v) in new[] { ("UpSpeed", 20f), ("DownSpeed", 20f), ("ForwardSpeed", 4f), ("RotationSpeed", 360f), ("Gravity", 1f) }) SetField(ctl, f, v);
+        SetField(ctl, "FlyUpParticle", white.AddComponent<ParticleSystem>());
+        SetField(ctl, "FlyFastParticle", Child(white, "Fast").AddComponent<ParticleSystem>());
+        foreach (var f in new[] { "AkFly", "AkAccelerate", "AkRise", "AkSlash", "AkCrashLand" }) typeof(PlayerWhiteBossControl).GetField(f).SetValue(ctl, Child(white, f).AddComponent<AkEvent>());
+        var seat = Child(Child(Child(white, "Spine"), "Saddle"), "PlayerPos").AddComponent<Seat>();
+        seat.Pos = seat.transform;
+        white.SetActive(true);
+        PlayerConst.InteractiveObject = seat;
+
+        rig.Animator.Play("CompoundBegin");
+        Engine.Step(2);
+        Assert.False(rig.Pgva.Footsteps.activeSelf);
+        StepUntil(() => rig.InState("CompoundEnd"));
+        Assert.True(ctl.enabled);
+        RunFor(1.2f);
+        Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName("Fly"));
+        Assert.Equal(2f, white.transform.position.z, 1);
+
+        Button("AButton", true);
+        Stick(0, 1);
+        RunFor(0.5f);
+        Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
+        Assert.True(body.velocity.y > 1f);
+        Assert.True(body.velocity.z > 0.5f);
+        Assert.True(anim.GetFloat("speed") > 0.3f);
+        Assert.NotEqual(0u, ((AkEvent)typeof(PlayerWhiteBossControl).GetField("AkRise").GetValue(ctl)).playingId);
+        Assert.Equal(1, rig.PlayerState);
+    }
+
+    static void StepUntil(System.Func<bool> done, float seconds = 3f) { float end = Time.time + seconds; while (!done() && Time.time < end) Engine.Step(); }
+}
