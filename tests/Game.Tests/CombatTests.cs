@@ -195,6 +195,44 @@ public class CombatBowTests : FrameTest
         Assert.False(rig.Pgva.PlayerBow.gameObject.activeSelf);
         Assert.True(rig.InState("Idle"), rig.Current);
     }
+    [Fact]
+    public void DrawingTheBowSwapsToTheShootCameraAndPuttingItAwayBlendsBack()
+    {
+        Floor();
+        GameObject look = null, shoot = null;
+        var rig = CombatScene.Build(default, r =>
+        {
+            r.CameraRig.name = "Camera";
+            var tp = r.CameraRig.GetComponent<ThirdPersonCamera>();
+            tp.lookPlayerCamera = look = Child(r.CameraRig, "LookCam");
+            look.AddComponent<Cinemachine.CinemachineVirtualCamera>();
+            tp.shootCamera = shoot = Off(r.CameraRig, "ShootCam");
+            shoot.AddComponent<Cinemachine.CinemachineVirtualCamera>();
+            r.CameraRig.transform.Find("Main Camera").gameObject.AddComponent<Cinemachine.CinemachineBrain>().m_DefaultBlend.m_Time = 0.5f;
+        });
+        var trackerGo = new GameObject("Tracker");
+        trackerGo.SetActive(false);
+        var tracker = trackerGo.AddComponent<PlayerTracker>();
+        tracker.player = rig.Root; tracker.shootOffset = new Vector3(0.5f, 0, 0); tracker.lerpSpeed = 10;
+        trackerGo.SetActive(true);
+        RunFor(0.3f);
+        rig.Energy.FsmVariables.GetFsmInt("当前能量").Value = 10;
+        Trigger("LeftTriggerAxis", 1);
+        RunFor(0.2f);
+        Assert.True(PlayerConst.rIsArcheryState);
+        Assert.True(shoot.activeSelf);
+        Assert.False(look.activeSelf);
+        Assert.Same(rig.Root.transform, trackerGo.transform.parent);
+        Assert.Equal(new Vector3(0.5f, 1.6f, 0), trackerGo.transform.localPosition);
+        Trigger("LeftTriggerAxis", 0);
+        RunFor(1f);
+        Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
+        Assert.False(PlayerConst.rIsArcheryState);
+        Assert.True(look.activeSelf);
+        Assert.False(shoot.activeSelf);
+    }
+
+    static GameObject Off(GameObject parent, string name) { var g = Child(parent, name); g.SetActive(false); return g; }
 }
 
 public class CombatLockTests : FrameTest

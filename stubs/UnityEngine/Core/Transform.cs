@@ -124,10 +124,13 @@ namespace UnityEngine
         public Transform Find(string n)
         {
             var t = this;
+            // A leading '/' starts from the scene roots, as Unity's Find does.
+            bool fromRoot = n.StartsWith("/");
             foreach (var part in n.Split('/'))
             {
                 if (part.Length == 0) continue;
-                t = t.children.FirstOrDefault(c => c.name == part);
+                t = fromRoot ? SceneManager.AllRoots().Select(r => r.transform).FirstOrDefault(c => c.name == part) : t.children.FirstOrDefault(c => c.name == part);
+                fromRoot = false;
                 if (t == null) return null;
             }
             return t;
