@@ -371,14 +371,14 @@ public class PauseMenuController : MonoBehaviour
         LanguageManager.inst.LoadLanguage(language);
         I18NUI.RefreshAll();
 
-        // The text lookup is repeated on each pass. The saved index is the position in
-        // languageTexts, not a SystemLanguage value, unlike in IntiLanguage.
+        // The text lookup is repeated on each pass. The saved value is the SystemLanguage, as in
+        // IntiLanguage.
         for (int i = 0; i <languageTexts.Length; i++)
         {
             Text text = sender.GetComponentInChildren<Text>();
             if (text.text == languageTexts[i].text)
             {
-                ConfigData.instance.languageSerialNumber = i;
+                ConfigData.instance.languageSerialNumber = (int)language;
                 HandleData.instance.SaveConfigDataAsFile();
             }
         }

@@ -52,6 +52,7 @@ static class MenuControllerScene
         PlayerConst.rDisableInput = false;
         InGameDialogController.animatorOver = true;
         BuildSettingsLoader.LoadedSettings = null;
+        LanguageManager.inst.LoadLanguage(SystemLanguage.Chinese);
         var font = ScriptableObject.CreateInstance<FontDefinition>();
         font.fontForLanguageList = new FontForLanguageList();
         Engine.RegisterResource("Fonts/FontDefinitions/Normal", font);

@@ -91,4 +91,92 @@ public class MenuControllerTests : FrameTest
         Assert.False(pause.gameObject.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void PauseMenuLanguageStoresTheSystemLanguage()
+    {
+        var pause = PauseMenu(out _);
+        pause.gameObject.SetActive(true);
+        Engine.Step(2);
+        var english = Button("EnglishButton", pause.languageSelect.transform);
+        Label("Label", english.transform, "English");
+
+        pause.LanguageItemPressed(english);
+
+        Assert.Equal((int)SystemLanguage.English, ConfigData.instance.languageSerialNumber);
+        Assert.Equal(SystemLanguage.English, LanguageManager.inst.currentLanguage);
+    }
+
+    // ---------- main menu ----------
+
+    static readonly string[] MainPanels = { "MainOptionsPanel", "StartGameOptionsPanel", "ExtraContents", "ProductionTeamWindow", "Reconfig", "RebindDialog", "CoverageReminding", "_PromptWindow" };
+    static readonly string[] OptionPanels = { "soundOptions", "ControlsPanel", "GfxPanel", "_LanguageOptions", "_EasyOrHard", "ChaptersWindow", "ArchivesWindow", "_CartoonsWindow", "_CardsWindow", "_AnimationsWindow" };
+
+    static MainMenuController MainMenu(BuildSettings settings, System.Action<MainMenuController> more = null)
+    {
+        MainMenuController menu = null;
+        StartDirector(settings, () =>
+        {
+            var root = Go("MainMenuCanvas");
+            root.AddComponent<Animator>();
+            menu = root.AddComponent<MainMenuController>();
+            menu.firstFloor_Buttons = Go("FirstFloor", root.transform);
+            foreach (var name in new[] { "startButton", "settingButton", "extraButton", "quitButton" })
+                typeof(MainMenuController).GetField(name).SetValue(menu, Button(name == "quitButton" ? "Quit" : name, menu.firstFloor_Buttons.transform).gameObject);
+            menu.allOptionsPanel = Go("allOptionsPanel", root.transform);
+            menu.allOptions = Go("allOptions", root.transform);
+            foreach (var n in MainPanels) typeof(MainMenuController).GetField(n).SetValue(menu, Go(n, menu.allOptionsPanel.transform));
+            foreach (var n in OptionPanels) typeof(MainMenuController).GetField(n).SetValue(menu, Go(n, menu.allOptions.transform));
+            foreach (var n in MainPanels.Concat(OptionPanels)) ((GameObject)typeof(MainMenuController).GetField(n).GetValue(menu)).SetActive(false);
+            Add<Slider>("Music", menu.soundOptions.transform);
+            menu.storyModeButton = Button("StoryModeButton", menu._EasyOrHard.transform);
+            menu.YesButton = Button("Yes", menu._PromptWindow.transform).gameObject;
+            menu.NoButton = Button("No", menu._PromptWindow.transform).gameObject;
+            Label("Text", menu.NoButton.transform).gameObject.AddComponent<I18NUI>();
+            menu.Content_MoveChapterButton = Add<MoveChapterButton>("Content", menu.ChaptersWindow.transform);
+            menu.uIAnimations = root.AddComponent<UIAnimations>().Fill(Go("UIAnimations", root.transform).transform);
+            menu.animationUIVideoPlayer = root.AddComponent<AnimationUIVideoPlayer>();
+            menu.optionsController_Graphics = Add<OptionsController_Graphics>("Graphics", root.transform).Fill();
+            menu.Fill(root.transform, "eIU_ControlsMenu", "setImage", "moveScrollbar", "_ChaptersController");
+            foreach (var b in new[] { menu.continueButton, menu.archiveButton }) b.transform.SetParent(menu.StartGameOptionsPanel.transform);
+            Label("fileName", menu.continueButton.transform);
+            for (int i = 0; i < 3; i++) SaveSlot(menu.archivesVertical.transform, "Slot" + i);
+            more?.Invoke(menu);
+        });
+        return menu;
+    }
+
+    [Fact]
+    public void MainMenuOpensPanelsGoesBackOnCancelAndQuitsOnYes()
+    {
+        var settings = Settings("Chapter1");
+        settings.showCollectionButton = false;
+        var menu = MainMenu(settings);
+        RunFor(0.5f);
+        Assert.False(menu.extraButton.activeSelf);
+        Assert.True(menu.startButton.activeSelf);
+
+        menu.openOptions();
+        menu.open_SoundsOptions();
+        Assert.True(menu.soundOptions.activeSelf);
+        Assert.Equal("Music", menu.currentSlider.name);
+        Press(KeyCode.Escape);
+        Assert.False(menu.soundOptions.activeSelf);
+        Assert.True(menu.MainOptionsPanel.activeSelf);
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "config.sav")));
+        Press(KeyCode.Escape);
+        Assert.True(menu.firstFloor_Buttons.activeSelf);
+        Assert.Single(menu.orderList);
+
+        menu.Open_PromptWindow(menu.quitButton.GetComponent<Button>());
+        Assert.True(menu._PromptWindow.activeSelf);
+        Assert.Equal("是否退出游戏？", menu.prompt_Text.text);
+        // The director kills the process on quit, so the test answers Unity's wantsToQuit with no.
+        bool quitAsked = false;
+        System.Func<bool> refuse = () => { quitAsked = true; return false; };
+        Application.wantsToQuit += refuse;
+        try { menu.YesExecute(); } finally { Application.wantsToQuit -= refuse; }
+        Assert.True(quitAsked);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
