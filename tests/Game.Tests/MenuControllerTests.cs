@@ -179,4 +179,44 @@ public class MenuControllerTests : FrameTest
         Assert.True(quitAsked);
         Assert.Empty(Engine.Exceptions);
     }
+
+    // ---------- save slots ----------
+
+    static Button Slot(Transform slots, string file) => slots.GetComponentsInChildren<Button>().First(b => Text(b, "fileName") == file);
+
+    [Fact]
+    public void PauseMenuListsTheSavesConvertsTheLegacyOneAndContinuesTheChosenSave()
+    {
+        var pause = PauseMenu(out _);
+        var bg = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+        Collections.mFileButtonBgsDefinition.bgs.Add(new FileButtonBgInfos { sceneName = "Chapter1", sprite = bg });
+        WriteSave("scene-2020-01-02-03-04-05.sav", "Chapter1", 2);
+        WriteSave("scene.sav", "Chapter2", 0, new Vector3(117.94f, 0, 0));
+
+        pause.gameObject.SetActive(true);
+        Engine.Step();
+
+        var files = Directory.GetFiles(Application.persistentDataPath, "scene*").Select(Path.GetFileName).ToList();
+        Assert.DoesNotContain("scene.sav", files);
+        Assert.Equal(2, files.Count);
+        var slots = pause.archivesVertical.transform;
+        var old = Slot(slots, "scene-2020-01-02-03-04-05.sav");
+        Assert.Equal("2020-01-02   03:04:05", Text(old, "displayName"));
+        Assert.Equal("章Chapter1", Text(old, "sceneName"));
+        Assert.Equal("2", Text(old, "savePointNumber"));
+        Assert.Same(bg, old.transform.Find("SceneBg").GetComponent<Image>().sprite);
+        var converted = Slot(slots, files.First(f => f != "scene-2020-01-02-03-04-05.sav"));
+        Assert.Equal("章Chapter2", Text(converted, "sceneName"));
+        Assert.Equal("3", Text(converted, "savePointNumber"));
+        Assert.Equal(2, CollectionData.instance.saveFilesList.Count);
+        Assert.True(pause.loadButton.activeSelf == BuildSettingsLoader.LoadedSettings.showPauseMenuLoadButton);
+
+        pause.ContinueGame(old.transform.Find("fileName").GetComponent<Text>());
+        Engine.Step(60);
+        Assert.False(pause.gameObject.activeSelf);
+        Assert.Equal("Chapter1", Data.instance.currentScene);
+        Assert.Equal(2, Data.instance.savePointNumber);
+        Assert.True(SceneManager.GetSceneByName("Chapter1").isLoaded);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
