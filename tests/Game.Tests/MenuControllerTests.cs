@@ -219,4 +219,77 @@ public class MenuControllerTests : FrameTest
         Assert.True(SceneManager.GetSceneByName("Chapter1").isLoaded);
         Assert.Empty(Engine.Exceptions);
     }
+
+    // ---------- chapters ----------
+
+    static GameObject ChapterPrefab()
+    {
+        using (Engine.BuildingAssets())
+        {
+            var b = Button("ChapterButton", null);
+            b.gameObject.AddComponent<Image>();
+            Label("displayName", b.transform).gameObject.AddComponent<I18NUI>();
+            Label("sceneName", b.transform);
+            Go("LockImage", b.transform);
+            return b.gameObject;
+        }
+    }
+
+    static (GameObject root, ChapterMenuController chapters, MoveChapterButton move) ChaptersWindow(params string[] chapters)
+    {
+        GameObject root = null;
+        StartDirector(Settings(chapters), () =>
+        {
+            root = Go("MainMenuCanvas");
+            root.SetActive(false);
+            var window = Go("ChaptersWindow", Go("allOptions", root.transform).transform);
+            var content = Go("Content", window.transform);
+            var list = content.AddComponent<ChapterMenuController>();
+            list.chapterPrefab = ChapterPrefab();
+            list.chapters = content.transform;
+            var move = content.AddComponent<MoveChapterButton>();
+            move.time = 0.5f;
+            move.narrow = new Vector3(0.5f, 0.5f, 1);
+            move.enlarge = Vector3.one;
+            move.allPoints = Go("Points", window.transform);
+            move.pointBgsParent = move.allPoints.transform;
+            using (Engine.BuildingAssets()) move.pointBg_Prefab = Button("PointBg", null).gameObject;
+            move.Fill(window.transform, "back", "allPoints", "pointBgsParent");
+        });
+        var content = root.transform.Find("allOptions/ChaptersWindow/Content");
+        return (root, content.GetComponent<ChapterMenuController>(), content.GetComponent<MoveChapterButton>());
+    }
+
+    [Fact]
+    public void ChapterWindowListsVisibleChaptersWithLocksSlidesAndLoadsThePressedOne()
+    {
+        var (root, chapters, move) = ChaptersWindow("Chapter1", "Secret*", "Chapter2", "Chapter3");
+        CollectionData.instance.AddToScenes("Chapter1");
+        CollectionData.instance.AddToScenes("Chapter2");
+        root.SetActive(true);
+        Engine.Step(3);
+
+        Assert.Equal(new[] { "Chapter1", "Chapter2", "Chapter3" }, chapters.buttons.Select(b => Text(b, "sceneName")));
+        Assert.Equal("章Chapter2", Text(chapters.buttons[1], "displayName"));
+        Assert.Equal(new[] { false, false, true }, chapters.buttons.Select(b => b.transform.Find("LockImage").gameObject.activeSelf));
+        Assert.Equal(3, move.points.Length);
+        Assert.False(move.ArrowLeft.activeSelf);
+
+        move.ButtonMoveToNext();
+        move.ButtonMoveToNext();  // ignored while the first slide runs
+        RunFor(0.6f);
+        Assert.Equal(1, move.currentButton);
+        Assert.Equal(-2500f, chapters.buttons[0].GetComponent<RectTransform>().anchoredPosition.x, 1);
+        Assert.Equal(0f, chapters.buttons[1].GetComponent<RectTransform>().anchoredPosition.x, 1);
+        Assert.Same(move.points[1].transform, move.point.transform.parent);
+        Assert.True(move.ArrowLeft.activeSelf && move.ArrowRight.activeSelf);
+
+        chapters.ChapterPressed((MenuButton)chapters.buttons[1]);
+        Engine.Step(60);
+        Assert.False(root.activeSelf);
+        Assert.True(Data.instance.startGameOnMainMenu);
+        Assert.Equal("Chapter2", Data.instance.currentScene);
+        Assert.True(SceneManager.GetSceneByName("Chapter2").isLoaded);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
