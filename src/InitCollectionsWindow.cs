@@ -119,9 +119,6 @@ public class InitCollectionsWindow : MonoBehaviour
                     else
                     {
                         this.cartoonsAllRedPoints.redPoints[j].gameObject.SetActive (false);
-                        // This clears the tab red point even if an earlier entry had set it, so
-                        // the result depends on iteration order.
-                        this.cartoonButtonRedPoints.SetActive (false);
                     }
                 }
             }
@@ -167,7 +164,6 @@ public class InitCollectionsWindow : MonoBehaviour
                     else
                     {
                         this.animationsAllRedPoints.redPoints[j].gameObject.SetActive (false);
-                        this.animationButtonRedPoints.SetActive (false);
                     }
                 }
             }
@@ -212,7 +208,6 @@ public class InitCollectionsWindow : MonoBehaviour
                     else
                     {
                         this.cardsAllRedPoints.redPoints[j].gameObject.SetActive (false);
-                        this.cardButtonRedPoints.SetActive (false);
                     }
                 }
             }

@@ -292,4 +292,79 @@ public class MenuControllerTests : FrameTest
         Assert.True(SceneManager.GetSceneByName("Chapter2").isLoaded);
         Assert.Empty(Engine.Exceptions);
     }
+
+    // ---------- collection gallery ----------
+
+    static Button Thumbnail(string name, Transform parent)
+    {
+        var b = Button(name, parent);
+        b.gameObject.AddComponent<Image>();
+        Label("Title", b.transform).gameObject.AddComponent<I18NUI>();
+        Label("Content", b.transform);
+        Go("RedPoint", b.transform).AddComponent<RedPointSign>();
+        return b;
+    }
+
+    static InitCollectionsWindow Gallery(int thumbnails)
+    {
+        InitCollectionsWindow gallery = null;
+        StartDirector(Settings("Chapter1"), () =>
+        {
+            var root = Go("CollectionsWindow");
+            root.SetActive(false);
+            gallery = root.AddComponent<InitCollectionsWindow>();
+            gallery.moveScrollbar = root.AddComponent<MoveScrollbar>();
+            root.AddComponent<HideRedPoints>();
+            gallery.Fill(root.transform);
+            foreach (var (parent, points, prefix) in new[] { (gallery.parentCartoons, gallery.cartoonsAllRedPoints = Add<AllRedPoints>("CartoonPoints", root.transform), "Cartoon"),
+                (gallery.parentCards, gallery.cardsAllRedPoints = Add<AllRedPoints>("CardPoints", root.transform), "Card"),
+                (gallery.parentAnimations, gallery.animationsAllRedPoints = Add<AllRedPoints>("AnimationPoints", root.transform), "Animation") })
+            {
+                points.redPoint = Go("TabDot", points.transform);
+                points.redPoints = Enumerable.Range(0, thumbnails).Select(i => Thumbnail(prefix + i, parent).GetComponentInChildren<RedPointSign>(true)).ToArray();
+            }
+            var defs = ScriptableObject.CreateInstance<TreasureBoxDefinition>();
+            defs.cartoons = new List<CartoonInfos>();
+            defs.BloodCells = new List<BloodCellInfos> { new BloodCellInfos { title = "血块一", content = "生命上限\r增加" } };
+            foreach (var t in new[] { "漫画一", "漫画二", "漫画三" })
+                defs.cartoons.Add(new CartoonInfos { title = t, content = t + "的故事\r", sprite = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero) });
+            root.transform.parent = null;
+            var c = Object.FindObjectOfType<Collections>(true);
+            c.treasureBoxDefinition = defs;
+            c.cardsDefinition = ScriptableObject.CreateInstance<CardsDefinition>();
+            c.cardsDefinition.cards = new CardInfosList();
+            c.cardsDefinition.cards.Add(new CardInfos { title = "卡片一", content = "卡片" });
+            c.animationDefinition = ScriptableObject.CreateInstance<AnimationsDefinition>();
+            c.animationDefinition.animations = new List<AnimationsInfos>();
+        });
+        return gallery;
+    }
+
+    [Fact]
+    public void GalleryShowsCollectedCartoonsWithRedPointsAndMarksOneSeen()
+    {
+        var gallery = Gallery(3);
+        CollectionData.instance.cartoons.Add("漫画一", false);
+        CollectionData.instance.cartoons.Add("漫画三", true);
+        gallery.gameObject.SetActive(true);
+        gallery.InitCartoons();
+
+        var thumbs = gallery.parentCartoons.GetComponentsInChildren<Button>();
+        Assert.Equal(new[] { "漫画一", "", "漫画三" }, thumbs.Select(b => Text(b, "Title")));
+        Assert.Equal("漫画一的故事\r", Text(thumbs[0], "Content"));
+        Assert.Same(Collections.mTreasureBoxDefinition.cartoons[2].sprite, thumbs[2].image.sprite);
+        Assert.Null(thumbs[1].image.sprite);
+        Assert.Equal(new[] { true, false, false }, thumbs.Select(b => b.transform.Find("RedPoint").gameObject.activeSelf));
+        // A seen entry after an unseen one leaves the tab and the collection button marked.
+        Assert.True(gallery.cartoonButtonRedPoints.activeSelf);
+        Assert.True(gallery.collectionButtonRedPoint.activeSelf);
+
+        gallery.GetComponent<HideRedPoints>().SetRedPoint(thumbs[0]);
+        Assert.False(thumbs[0].transform.Find("RedPoint").gameObject.activeSelf);
+        Assert.True(CollectionData.instance.cartoons["漫画一"]);
+        CollectionData.instance.cartoons["漫画一"] = false;
+        HandleData.instance.ReadFileToCollectionData();
+        Assert.True(CollectionData.instance.cartoons["漫画一"]);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
