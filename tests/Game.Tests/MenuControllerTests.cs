@@ -367,4 +367,140 @@ public class MenuControllerTests : FrameTest
         Assert.True(CollectionData.instance.cartoons["漫画一"]);
         Assert.Empty(Engine.Exceptions);
     }
+
+    // ---------- pick-up dialog ----------
+
+    static PlayMakerFSM PlayerMessages()
+    {
+        var player = Go("Player");
+        var fsm = player.AddComponent<PlayMakerFSM>();
+        fsm.FsmName = "消息转发";
+        fsm.Fsm.AddState("Idle").AddTransition("AddBlood", "BloodAdded");
+        fsm.Fsm.AddState("BloodAdded");
+        Const.player = player;
+        return fsm;
+    }
+
+    [Fact]
+    public void PickUpDialogShowsAComicRecordsItAndAnimatesANewHealthPiece()
+    {
+        var gallery = Gallery(1);  // the Director's collection definitions
+        var fsm = PlayerMessages();
+        var dialog = Go("PickUpDialog");
+        dialog.SetActive(false);
+        var pickUp = dialog.AddComponent<CartoonsController>();
+        var blood = Add<ShowBloodIncrease>("BloodIncrease", dialog.transform).Fill();
+        foreach (var cell in new[] { blood.bloodCell01, blood.bloodCell02, blood.bloodCell03 }) Go("DAQ-FX-UI-HPParticle System", cell.transform);
+        pickUp.showBloodIncrease = blood;
+        pickUp.Fill(dialog.transform);
+        foreach (var t in new[] { pickUp.cratoonContent, pickUp.contentHP, pickUp.cardContent }) t.gameObject.AddComponent<I18NUI>();
+        dialog.SetActive(true);
+
+        pickUp.ChangePickUpDialogShow("漫画二", 0);
+        Assert.True(pickUp.Cartoon.activeSelf && pickUp.FX_Cartoon.activeSelf);
+        Assert.False(pickUp.HP.activeSelf);
+        Assert.Equal("漫画二", pickUp.title.text);
+        Assert.Equal("漫画二的故事", pickUp.cratoonContent.text);
+        Assert.Same(Collections.mTreasureBoxDefinition.cartoons[1].sprite, pickUp.CartoonImage.sprite);
+        Assert.False(CollectionData.instance.cartoons["漫画二"]);
+
+        Time.timeScale = 0;
+        pickUp.ChangePickUpDialogShow("血块一", 1);
+        Assert.False(pickUp.Cartoon.activeSelf);
+        Assert.Equal("生命上限增加", pickUp.contentHP.text);
+        Assert.Equal(Color.green, pickUp.title.color);
+        Assert.True(CollectionData.instance.bloodCells.ContainsKey("血块一"));
+        Assert.False(InGameDialogController.animatorOver);
+        Engine.Step(150);  // 0.6 s in, 1.2 s to the slot, on unscaled time
+        Assert.True(InGameDialogController.animatorOver);
+        Assert.Equal("BloodAdded", fsm.ActiveStateName);
+        Assert.True(blood.bloodCell01.transform.Find("DAQ-FX-UI-HPParticle System").gameObject.activeSelf);
+
+        // The same piece again only shows its text.
+        fsm.Fsm.SetState("Idle");
+        pickUp.ChangePickUpDialogShow("血块一", 1);
+        Engine.Step(150);
+        Assert.Equal("Idle", fsm.ActiveStateName);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // ---------- credits ----------
+
+    static GameObject Prefab(string name, params string[] children)
+    {
+        using (Engine.BuildingAssets())
+        {
+            var go = Go(name);
+            foreach (var c in children)
+            {
+                var parent = go.transform;
+                foreach (var part in c.Split('/'))
+                    parent = parent.Find(part) ?? (part.EndsWith("Logo") ? Add<Image>(part, parent).transform : part == "成员们" ? Go(part, parent).transform : Label(part, parent).transform);
+            }
+            if (children.Length == 0) go.AddComponent<Text>();
+            return go;
+        }
+    }
+
+    [Fact]
+    public void CreditsBuildTheEnglishRowsScrollAndReturnToTheMainMenuWhenTheMusicEnds()
+    {
+        CreditsController credits = null;
+        StartDirector(Settings("Chapter1"));
+        ConfigData.instance.languageSerialNumber = (int)SystemLanguage.English;
+        Engine.RegisterScene("Epilogue", () =>
+        {
+            var root = Go("Credits");
+            var bg = root.AddComponent<CreditsBgController>();
+            bg.creditsDefinition = ScriptableObject.CreateInstance<CreditsDefinition>();
+            bg.creditsDefinition.credit = new CreditsDefinition.CreditList();
+            bg.creditsDefinition.credit.Add(new CreditsDefinition.Position { ChineseName = "程序", EnglishName = "Programming",
+                names = { new CreditsDefinition.Name { ProfessionCH = "主程", ProfessionEn = "Lead", ChineseName = "张三", EnglishName = "San Zhang" } } });
+            bg.creditsDefinition.credit.Add(new CreditsDefinition.Position { ChineseName = "鸣谢", EnglishName = "Thanks" });
+            bg.creditsDefinition.thanks = new CreditsDefinition.ThanksList();
+            bg.creditsDefinition.thanks.Add(new CreditsDefinition.Companies { ChineseName = "某公司", EnglishName = "Some Company" });
+            bg.bg1 = Add<Image>("Bg1", root.transform);
+            bg.bg2 = Add<Image>("Bg2", root.transform);
+            bg.scrollbar = Add<Scrollbar>("Scrollbar", root.transform);
+            bg.rollTime = 2; bg.duration = 0.5f; bg.changeTime = 0.5f;
+            var music = Add<AkEvent>("CreditsMusic", root.transform);
+            music.eventName = "Play_Credits";
+            music.triggerList.Add("Start");
+            music.useCallbacks = true;
+            music.Callbacks.Add(new AkEvent.CallbackData { Flags = AkCallbackType.AK_EndOfEvent, FunctionName = "AkEventCallbackHandler", GameObject = root });
+            credits = Add<CreditsController>("List", root.transform);
+            credits.allNumbers = new List<GameObject>();
+            credits.creditsBgController = bg;
+            credits.contentTransform = Go("Content", root.transform).transform;
+            credits.positionPrefab = Prefab("Position", "职位", "成员们");
+            credits.professionPrefab = Prefab("Profession", "职位", "职位英文", "成员们");
+            credits.namePrefab = Prefab("Name");
+            credits.thankPrefab = Prefab("Thank", "EN-Logo", "CH-Logo", "ChineseName");
+        });
+        SceneManager.LoadScene("Epilogue", LoadSceneMode.Additive);
+        Engine.Step();
+        SceneManager.SetActiveScene(SceneManager.GetSceneByName("Epilogue"));
+
+        var rows = credits.contentTransform;
+        Assert.Equal(3, rows.childCount);
+        Assert.Equal("Programming", Text(rows.GetChild(0), "职位"));
+        var lead = rows.GetChild(0).Find("成员们").GetChild(0);
+        Assert.Equal("Lead", Text(lead, "职位英文"));
+        Assert.Equal("San Zhang", lead.Find("成员们").GetChild(0).GetComponent<Text>().text);
+        Assert.False(rows.GetChild(1).Find("成员们").gameObject.activeSelf);
+        Assert.Equal("Some Company", Text(rows.GetChild(2), "ChineseName"));
+        Assert.False(rows.GetChild(2).Find("CH-Logo").gameObject.activeSelf);
+
+        RunFor(1f);
+        var scroll = credits.creditsBgController.scrollbar.value;
+        Assert.InRange(scroll, 0.4f, 0.6f);
+        RunFor(1.2f);
+        Assert.Equal(0f, credits.creditsBgController.scrollbar.value);
+
+        AkSoundEngine.EndEvent("Play_Credits");
+        Engine.Step(60);
+        Assert.True(SceneManager.GetSceneByName("SkyWalkerMainMenu").isLoaded);
+        Assert.False(SceneManager.GetSceneByName("Epilogue").isLoaded);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
