@@ -503,4 +503,56 @@ public class MenuControllerTests : FrameTest
         Assert.False(SceneManager.GetSceneByName("Epilogue").isLoaded);
         Assert.Empty(Engine.Exceptions);
     }
+
+    // ---------- cutscene gallery ----------
+
+    [Fact]
+    public void CutsceneGalleryPlaysTheChosenVideoShowsItsTitleAndGoesBack()
+    {
+        AnimationUIVideoPlayer player = null;
+        Button thumbnail = null;
+        GameObject mainCamera = null, gallery = null;
+        StartDirector(Settings("Chapter1"), () =>
+        {
+            var root = Go("AnimationsWindow");
+            mainCamera = Go("Main Camera");
+            gallery = Go("Thumbnails", root.transform);
+            thumbnail = Button("Animation0", gallery.transform);
+            Label("Title", thumbnail.transform, "序章");
+            player = root.AddComponent<AnimationUIVideoPlayer>().Fill(root.transform, "mVideoSettings");
+            player.stopAll.SetActive(false);
+            player.objsToBeHidden = new[] { gallery };
+            player.videoSettings = new[] { "序章", "终章" }.Select(n =>
+            {
+                var v = Add<VideoSettings>("Video" + n, root.transform);
+                v.clip = new UnityEngine.Video.VideoClip { name = n, length = 2 };
+                v.gameObject.AddComponent<CloseMainCamera>().cameraObj = mainCamera;
+                v.gameObject.SetActive(false);
+                return v;
+            }).ToArray();
+            player.videoTexts = player.videoSettings.Select(v => { var t = Add<VideoText>("Title" + v.clip.name, root.transform); t.gameObject.SetActive(false); return t; }).ToArray();
+        });
+
+        player.SetVideoClip(thumbnail.transform.Find("Title").GetComponent<Text>());
+        Engine.Step();
+        Assert.Same(player.videoSettings[0], player.mVideoSettings);
+        Assert.True(player.videoSettings[0].gameObject.activeSelf && player.stopAll.activeSelf);
+        Assert.False(gallery.activeSelf);
+        Assert.False(mainCamera.activeSelf);
+
+        RunFor(2.1f);  // the clip ends: its title shows and Back waits for it
+        Assert.False(player.videoSettings[0].gameObject.activeSelf);
+        Assert.True(player.videoTexts[0].gameObject.activeSelf);
+        player.Back();
+        Assert.False(gallery.activeSelf);
+
+        RunFor(8.2f);
+        Assert.False(player.videoTexts[0].gameObject.activeSelf);
+        Assert.True(mainCamera.activeSelf);
+        Assert.Null(player.mVideoSettings);
+        Assert.True(gallery.activeSelf);
+        Assert.False(player.stopAll.activeSelf);
+        Assert.Same(thumbnail.gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
