@@ -180,6 +180,37 @@ public class MenuControllerTests : FrameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    [Fact]
+    public void MainMenuStoryModeAsksBeforeOverwritingASaveThenStartsTheFirstChapter()
+    {
+        var menu = MainMenu(Settings("Chapter1", "Chapter2"));
+        RunFor(0.5f);
+        // An empty slot's continue does nothing.
+        menu.ContinueGame(Label("EmptySlot", menu.transform, "空"));
+        Engine.Step();
+        Assert.False(SceneManager.GetSceneByName("Chapter1").isLoaded);
+
+        Data.instance.currentScene = "Chapter2";
+        ConfigData.instance.difficulty = 1;
+        menu.openStartGameOptions();
+        menu.open_EasyOrHard();  // no difficulty button in this build: story mode is asked at once
+        Assert.True(menu._PromptWindow.activeSelf);
+        Assert.Equal("是否开始新游戏？", menu.prompt_Text.text);
+        menu.Close_PromptWindow();
+        Assert.True(menu.StartGameOptionsPanel.activeSelf);
+        Assert.False(menu._PromptWindow.activeSelf);
+        Assert.Equal(1, ConfigData.instance.difficulty);
+
+        menu.Open_PromptWindow(menu.storyModeButton);
+        menu.YesExecute();
+        Engine.Step(60);
+        Assert.Equal(0, ConfigData.instance.difficulty);
+        Assert.True(Data.instance.startGameOnMainMenu);
+        Assert.Equal("Chapter1", Data.instance.currentScene);
+        Assert.True(SceneManager.GetSceneByName("Chapter1").isLoaded);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     // ---------- save slots ----------
 
     static Button Slot(Transform slots, string file) => slots.GetComponentsInChildren<Button>().First(b => Text(b, "fileName") == file);
