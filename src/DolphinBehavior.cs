@@ -52,9 +52,8 @@ public class DolphinArrival : DolphinTargetedBehavior
 
 		if (distance < Owner.SlowRadius)
 		{
-			// Within SlowRadius the speed is the distance ratio itself: half the radius gives 0.5,
-			// independent of MaxLinearSpeed.
-			maxLinearSpeed = distance / Owner.SlowRadius;
+			// Within SlowRadius the speed scales down with the distance ratio.
+			maxLinearSpeed = Owner.MaxLinearSpeed * distance / Owner.SlowRadius;
 		}
 		else
 		{
@@ -85,7 +84,7 @@ public class DolphinArrival : DolphinTargetedBehavior
 
 		Vector3 targetLinearAcceleration = targetVelocity - Owner.LinearVelocity;
 
-		steering.Linear *= 1 / Owner.TimeToTarget;
+		targetLinearAcceleration *= 1 / Owner.TimeToTarget;
 		steering.Linear = Vector3.ClampMagnitude(targetLinearAcceleration, Owner.MaxLinearAcceleration) * weight;
 
 		steering.Angular = steering.Angular;

@@ -155,7 +155,7 @@ public class DolphinLandState : DolphinState
 
 					// The same animation weight scales both movement and turning so the steps
 					// match the stride in the clip.
-					FSM.transform.Translate(FSM.Role.LinearVelocity * speedWeight * Time.deltaTime);
+					FSM.transform.Translate(FSM.Role.LinearVelocity * speedWeight * Time.deltaTime, Space.World);
 					FSM.transform.rotation = Quaternion.AngleAxis(turnSign * angularSpeed * speedWeight * Time.deltaTime, FSM.transform.up) * FSM.transform.rotation;
 				}
 				break;
@@ -208,7 +208,7 @@ public class DolphinLandState : DolphinState
 				break;
 			case LandInternalState.JumpEnd:
 				curAnimStateInfo = FSM.Role.Animator.GetCurrentAnimatorStateInfo(0);
-				if (curAnimStateInfo.IsName("Swim_Idle"))
+				if (curAnimStateInfo.IsName("Water_Idle"))
 				{
 					FSM.SwitchState(DolphinStateType.Water);
 				}
