@@ -116,12 +116,12 @@ public class GameFlow : MonoBehaviour
     }
 
     /// <summary>
-    /// The previous atomic node is deactivated first. The new node then fills every tracker whose
+    /// The previous atomic node, unless it is the node set, is deactivated first. The new node then fills every tracker whose
     /// level it meets; a Part node (25) becomes current Atomic, Gameplay, Progress and Part, but
     /// not Level (30).
     /// </summary>
     public void setCurrNode(GameFlowNode node) {
-        if (currNode != null) {
+        if (currNode != null && currNode != node) {
             currNode.deactivate();
         }
 

@@ -34,8 +34,8 @@ public class GameFlowController : FSMController {
             return;
         }
 
-        // Logic states skip respawn. File and RAM states copy only the spawn point's rotation to
-        // the player, then reinitialise the camera.
+        // Logic states skip respawn. File and RAM states put the player at the spawn point,
+        // facing its way, then reinitialise the camera.
         if (action.type != GameFlowActionType.Logic) {
             var spawnPoint = action.spawnPoint;
 
@@ -43,6 +43,7 @@ public class GameFlowController : FSMController {
                 Debug.LogError("Spawn Point Not Found!");
             }
             else {
+                Const.player.transform.position = spawnPoint.transform.position;
                 Const.player.transform.rotation = spawnPoint.transform.rotation;
 
                 var camera = GameObject.Find ("Camera").GetComponent<ThirdPersonCamera> ();
@@ -107,9 +108,4 @@ public class GameFlowController : FSMController {
 
         return false;
     }
-
-    // Update is called once per frame
-    void Update () {
-	
-	}
 }

@@ -1,3 +1,4 @@
+using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
 using static AiCameraFlowScene;
@@ -69,5 +70,113 @@ public class AiCameraFlowTests : FrameTest
         Assert.True(Vector3.Distance(dolphin.transform.position, walker.position) < dolphin.slowRadius);
         Assert.False(animator.GetBool("isMoving"));
         Assert.True(dolphin.Rigidbody.isKinematic);
+    }
+
+    static PlayMakerFSM Fsm(GameObject go)
+    {
+        var fsm = go.AddComponent<PlayMakerFSM>();
+        fsm.FsmName = "FSM";
+        return fsm;
+    }
+
+    static GameFlowAction Checkpoint(FsmState state, GameFlowActionType type, GameObject spawn)
+    {
+        var a = state.AddAction<GameFlowAction>();
+        a.typeFsm.Value = type;
+        a.spawnPointFsm.Value = spawn;
+        return a;
+    }
+
+    /// A chapter part's own flow: on "load FSM" its LoadAction passes it when the flow marked it finished, else resets
+    /// it to play; playing ends the FSM.
+    static FSMController Part(string name)
+    {
+        var go = new GameObject(name);
+        var fsm = Fsm(go);
+        fsm.Fsm.AddState("Idle").AddTransition("load FSM", "Load");
+        var load = fsm.Fsm.AddState("Load");
+        load.AddAction<LoadAction>();
+        load.AddTransition("pass FSM", "Passed");
+        load.AddTransition("reset FSM", "Play");
+        fsm.Fsm.AddState("Passed");
+        fsm.Fsm.AddState("Play").AddTransition("done", "End");
+        fsm.Fsm.AddState("End");
+        return go.AddComponent<FSMController>();
+    }
+
+    [Fact]
+    public void GameFlowStartsAtACheckpointRestoresThePlayerAndWaitsForThePartsFlow()
+    {
+        var player = new GameObject("Player");
+        Const.player = player;
+        var camGo = new GameObject("Camera");
+        var cam = camGo.AddComponent<ThirdPersonCamera>();
+        cam.enabled = false;
+        Set(cam, "cameraXform", Child(camGo.transform, "MainCamera"));
+        camGo.transform.Find("MainCamera").gameObject.AddComponent<Camera>();
+        Set(cam, "followXform", Child(player.transform, "Follow", new Vector3(0, 1.5f, 0)));
+        var spawn = new GameObject("Spawn");
+        spawn.transform.SetPositionAndRotation(new Vector3(10, 2, 5), Quaternion.Euler(0, 90, 0));
+
+        var intro = Part("Intro");
+        var forest = Part("Forest");
+        var flowGo = new GameObject("GameFlow");
+        var flow = Fsm(flowGo);
+        var s = flow.Fsm.AddState("Intro");
+        Checkpoint(s, GameFlowActionType.Logic, null);
+        s.AddAction<FSMControllerAction>().childFSM = new FsmObject { Value = intro };
+        s.AddTransition("FINISHED", "Forest");
+        s = flow.Fsm.AddState("Forest");
+        Checkpoint(s, GameFlowActionType.File, spawn);
+        s.AddAction<FSMControllerAction>().childFSM = new FsmObject { Value = forest };
+        s.AddTransition("FINISHED", "Castle");
+        Checkpoint(flow.Fsm.AddState("Castle"), GameFlowActionType.RAM, spawn);
+        flow.Fsm.StartState = "Intro";
+        var controller = flowGo.AddComponent<GameFlowController>();
+        controller.startStateName = "Forest";
+
+        RunFor(0.1f);
+        Assert.Same(controller, Const.gameFlowController);
+        Assert.Equal("Forest", flow.ActiveStateName);
+        Assert.Equal(spawn.transform.rotation, player.transform.rotation);
+        Assert.Equal(spawn.transform.position, player.transform.position);
+        Assert.Equal(new Vector3(7, 4, 5), camGo.transform.position);
+        Assert.Equal("Passed", intro.fsmComponent.ActiveStateName);
+        Assert.Equal("Play", forest.fsmComponent.ActiveStateName);
+
+        forest.fsmComponent.SendEvent("done");
+        RunFor(0.1f);
+        Assert.True(forest.finished);
+        Assert.Equal("Castle", flow.ActiveStateName);
+        Assert.True(controller.finished, "the flow's own controller sees its FSM end");
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void GameFlowNodesActivateInOrderFromTheEntry()
+    {
+        var flow = new GameObject("Flow").AddComponent<GameFlow>();
+        GameFlowNode Node(string name, GameFlowNode.Importance importance)
+        {
+            var n = new GameObject(name).AddComponent<GameFlowNode>();
+            n.flow = flow;
+            n.importance = importance;
+            n.useConditionSet = false;
+            return n;
+        }
+        var entry = Node("Entry", GameFlowNode.Importance.Level);
+        entry.needValidPrevNode = false;
+        var part = Node("Part", GameFlowNode.Importance.Part);
+        var fight = Node("Fight", GameFlowNode.Importance.Gameplay);
+        entry.nextNodes.Add(part);
+        part.nextNodes.Add(fight);
+        flow.entryNode = entry;
+
+        RunFor(0.2f);
+        Assert.Equal(new[] { 1, 2, 3 }, new[] { entry.depth, part.depth, fight.depth });
+        Assert.Same(fight, flow.getCurrNode());
+        Assert.True(fight.activated);
+        Assert.Same(part, flow.getCurrNode(GameFlowNode.Importance.Part));
+        Assert.Same(entry, flow.getCurrNode(GameFlowNode.Importance.Level));
     }
 }
