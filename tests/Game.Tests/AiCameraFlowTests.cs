@@ -179,4 +179,36 @@ public class AiCameraFlowTests : FrameTest
         Assert.Same(part, flow.getCurrNode(GameFlowNode.Importance.Part));
         Assert.Same(entry, flow.getCurrNode(GameFlowNode.Importance.Level));
     }
+
+    /// A guard's two nodes, as a subclass of the node FSM would define them (src has none): patrol until alarmed.
+    class Guard : Quiet.AI.FSM.FSMAgent
+    {
+        public bool alarmed;
+        public readonly System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
+        public class Node : Quiet.AI.FSM.AbstractNode
+        {
+            public override void onEnter() { base.onEnter(); ((Guard)owner).log.Add("enter " + NodeName); }
+            public override void onUpdate() => ((Guard)owner).log.Add("update " + NodeName);
+            public override void onExit() { base.onExit(); ((Guard)owner).log.Add("exit " + NodeName); }
+        }
+        public override void initStateMachine()
+        {
+            var patrol = new Node { NodeName = "Patrol" };
+            var chase = new Node { NodeName = "Chase" };
+            patrol.init(this, true);
+            chase.init(this);
+            patrol.transition = new[] { new Quiet.AI.FSM.Transition(patrol, chase) { conditions = new System.Func<bool>[] { () => alarmed } } };
+            stateMachine.nodes = new Quiet.AI.FSM.INode[] { patrol, chase };
+        }
+    }
+
+    [Fact]
+    public void NodeFsmAgentEntersItsStartNodeAndFollowsATransitionWhenItsConditionHolds()
+    {
+        var guard = new GameObject("Guard").AddComponent<Guard>();
+        Engine.Step(2);
+        guard.alarmed = true;
+        Engine.Step(2);
+        Assert.Equal(new[] { "enter Patrol", "update Patrol", "update Patrol", "exit Patrol", "enter Chase", "update Chase" }, guard.log);
+    }
 }
