@@ -80,7 +80,7 @@ public class SpiderHalfTrajectory : IEnumerator<Vector3>
         // Free fall from rest: t = sqrt(2d/g); for d = 4.905 and g = 9.81 that is 1 second.
         TotalTime = Mathf.Sqrt(2 * yDisMagn / -yVelAcc.y);
         // set current y velocity
-        if (Vector3.Dot(yAxis, yAxis) > 0)
+        if (Vector3.Dot(yAxis, yVelAcc) > 0)
         {
             this.yVel = Vector3.zero;
         }
@@ -91,6 +91,7 @@ public class SpiderHalfTrajectory : IEnumerator<Vector3>
         // Forward travel is the drop times tan(angle); at 45 degrees it equals the drop.
         var projLength = yDisMagn * Mathf.Tan(TrajectoryAngle * Mathf.Deg2Rad);
         this.xVel = xAxis * (projLength / TotalTime);
+        this.zVel = Vector3.zero;
 
         // 根据投影长度 及 前方向 求出 所得坐标
         this.EndPosition = projEndPosition + xAxis * projLength;

@@ -211,4 +211,28 @@ public class AiCameraFlowTests : FrameTest
         Engine.Step(2);
         Assert.Equal(new[] { "enter Patrol", "update Patrol", "update Patrol", "exit Patrol", "enter Chase", "update Chase" }, guard.log);
     }
+
+    [Fact]
+    public void SpiderHalfTrajectoryFallsFromRestAlongAProjectedTraceAndLeavesNoSidewaysDriftFromAnEarlierTrace()
+    {
+        var trace = new SpiderHalfTrajectory { DoesShowLog = false };
+        trace.SetTrace(Vector3.zero, new Vector3(0, 2, 3), Vector3.right, Vector3.up);
+        trace.SetProjTrace(new Vector3(0, 5, 0), Vector3.zero, 45, Vector3.right, Vector3.down);
+        Assert.Equal(new Vector3(5, 0, 0), trace.EndPosition);
+
+        Engine.Step();
+        Assert.True(trace.MoveNext());
+        Assert.True(trace.Current.y < 5 && trace.Current.x > 0, "falls from rest while moving forward");
+        while (trace.MoveNext())
+        {
+            Assert.Equal(0f, trace.Current.z, 4);
+            Engine.Step();
+        }
+        Assert.Equal(trace.EndPosition, trace.Current);
+
+        trace.SetProjTrace(new Vector3(0, 5, 0), Vector3.zero, 45, Vector3.right, Vector3.up);
+        Engine.Step();
+        trace.MoveNext();
+        Assert.True(trace.Current.y > 5, "with its y axis against gravity it is thrown up");
+    }
 }
