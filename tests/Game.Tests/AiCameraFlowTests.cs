@@ -235,4 +235,26 @@ public class AiCameraFlowTests : FrameTest
         trace.MoveNext();
         Assert.True(trace.Current.y > 5, "with its y axis against gravity it is thrown up");
     }
+
+    [Fact]
+    public void PlayTimeCountsWhileTheChaptersTimerObjectIsOnAndStopsWithIt()
+    {
+        Timer.playTime = 0;
+        var timerGo = new GameObject("Timer");
+        var timer = timerGo.AddComponent<Timer>();
+        timerGo.SetActive(false);
+        CreateTimer creator = null;
+        Engine.BuildScene(() => (creator = new GameObject("CreateTimer").AddComponent<CreateTimer>()).timer = timerGo);
+        Assert.True(timerGo.activeSelf);
+
+        RunFor(1f);
+        Assert.InRange(Timer.playTime, 0.95f, 1.05f);
+        Assert.Equal(Timer.playTime, timer.showThisPlayTime);
+
+        creator.enabled = false;
+        float at = Timer.playTime;
+        RunFor(0.5f);
+        Assert.False(timerGo.activeSelf);
+        Assert.Equal(at, Timer.playTime);
+    }
 }
