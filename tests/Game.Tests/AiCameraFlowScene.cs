@@ -110,13 +110,4 @@ static class AiCameraFlowScene
             f = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
         f.SetValue(target, value);
     }
-
-    public static T Get<T>(object target, string field)
-    {
-        var type = target.GetType();
-        System.Reflection.FieldInfo f = null;
-        for (; f == null && type != null; type = type.BaseType)
-            f = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-        return (T)f.GetValue(target);
-    }
 }
