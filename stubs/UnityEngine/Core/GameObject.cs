@@ -158,12 +158,13 @@ namespace UnityEngine
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             var list = new List<Component>();
-            Collect(this, type, includeInactive, list);
+            Collect(this, type, includeInactive, list, true);
             return list.ToArray();
         }
-        static void Collect(GameObject go, Type type, bool includeInactive, List<Component> list)
+        // The object searched from counts whatever its state; below it, switched-off objects are passed over.
+        static void Collect(GameObject go, Type type, bool includeInactive, List<Component> list, bool start = false)
         {
-            if (!includeInactive && !go.activeInHierarchy && !(go.isAsset && go.activeSelf)) return;
+            if (!includeInactive && !start && !go.activeSelf) return;
             list.AddRange(go.GetComponents(type));
             foreach (Transform child in go.transform) Collect(child.gameObject, type, includeInactive, list);
         }
