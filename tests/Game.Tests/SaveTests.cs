@@ -1,0 +1,71 @@
+using System.IO;
+using System.Linq;
+using HutongGames.PlayMaker;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using static SaveScene;
+
+/// Saves, settings, collections, achievements and play time, run through the game's own classes.
+public class SaveTests : FrameTest
+{
+    public SaveTests() { FreshRun(); }
+
+    static PlayMakerFSM LeverFsm() => GameObject.Find("Lever").GetComponent<PlayMakerFSM>();
+
+    // A checkpoint reached with the lever pulled and moved, the puzzle solved first when asked.
+    static GameObject PlayToCheckpoint(bool solvePuzzle = true)
+    {
+        RegisterTriggerPrefab();
+        GameObject player = null;
+        LoadChapter("Chapter1", () => { Chapter(); player = Player(new Vector3(0, 0, -40)); });
+        var lever = LeverFsm();
+        lever.FsmVariables.GetFsmBool("isOn").Value = true;
+        lever.FsmVariables.GetFsmInt("pulls").Value = 3;
+        lever.FsmVariables.GetFsmFloat("angle").Value = 42.5f;
+        lever.FsmVariables.GetFsmString("label").Value = "on";
+        lever.FsmVariables.GetFsmQuaternion("handle").Value = Quaternion.Euler(30, 60, 0);
+        lever.transform.position = new Vector3(2, 0, 1);
+        if (solvePuzzle) Walk(player, new Vector3(0, 0, -3));
+        Walk(player, new Vector3(0, 0, 20));
+        Engine.Step(3);
+        return player;
+    }
+
+    [Fact]
+    public void StartingAChapterWritesADatedSaveAndPrunesTheOldSaveOfThatPlace()
+    {
+        Director();
+        File.WriteAllText(Path.Combine(Dir, "scene-2000-01-01-00-00-00.sav"), "");
+        CollectionData.instance.saveFilesList.Add(new CollectionData.SaveFileInfos { path = "scene-2000-01-01-00-00-00.sav", currentScene = "Chapter1", resurrectionPosition = Vector3.zero });
+
+        Const.director.loadScene("Chapter1");
+        Engine.Step(20);
+
+        Assert.Equal("Chapter1", SceneManager.GetActiveScene().name);
+        var save = Assert.Single(SaveFiles());
+        Assert.Matches(@"^scene-\d{4}(-\d\d){5}\.sav$", save);
+        Assert.Equal("Chapter1", ReadData(save).currentScene);
+        Assert.Equal(save, Assert.Single(CollectionData.instance.saveFilesList).path);
+        Assert.Contains("Chapter1", ReadCollections().scenesStr);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ReachingACheckpointWritesTheCheckpointAndTheSolvedAreaWithTheIconShownMeanwhile()
+    {
+        Director();
+        PlayToCheckpoint();
+
+        var data = ReadData(Assert.Single(SaveFiles()));
+        Assert.Equal("Chapter1", data.currentScene);
+        Assert.Equal(new Vector3(0, 1, 21), data.resurrectionPosition);
+        Assert.Equal(1, data.savePointNumber);
+        Assert.Contains("lever-guid", data.dataToSaveOfTheSceneStr);
+        Assert.Contains("checkpoint-guid", data.dataToSaveOfTheSceneStr);
+        var icon = GameObject.Find("SavingIndicator");
+        Assert.Null(icon);
+        Assert.Equal(1, Object.FindObjectsOfType<EnableCounter>(true).Single().enables);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
