@@ -595,11 +595,7 @@ public class DataStore : MonoBehaviour
                 {
                     if (value.ShowInInspector)
                     {
-                        // The quaternion variable's text is parsed as three values and passed
-                        // through Quaternion.Euler. The restore side assigns the stored Quaternion
-                        // directly, without converting back.
-                        Vector3 new_Value = Vector3Parse(value.ToString());
-                        Quaternion value_Quaternion = Quaternion.Euler(new_Value);
+                        Quaternion value_Quaternion = QuaternionParse(value.ToString());
                         string name = value.Name;
                         if (!quaternion_TempDic.ContainsKey(name))
                         {

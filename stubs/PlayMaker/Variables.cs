@@ -76,8 +76,6 @@ namespace HutongGames.PlayMaker
         public FsmQuaternion() { Value = Quaternion.identity; } public FsmQuaternion(string name) : base(name) { Value = Quaternion.identity; }
         public override VariableType VariableType => VariableType.Quaternion;
         public static implicit operator FsmQuaternion(Quaternion v) => new FsmQuaternion { Value = v };
-        // Shown as its Euler angles, as the save code reads it back through Quaternion.Euler.
-        public override string ToString() => Value.eulerAngles.ToString();
     }
     [Serializable] public class FsmColor : FsmVar<Color>
     {

@@ -68,4 +68,49 @@ public class SaveTests : FrameTest
         Assert.Equal(1, Object.FindObjectsOfType<EnableCounter>(true).Single().enables);
         Assert.Empty(Engine.Exceptions);
     }
+
+    // The player quits and starts the program again: the chapter is loaded afresh beside a new Director.
+    static void Restart()
+    {
+        Engine.Reset();
+        FreshRun();
+        Director();
+        RegisterTriggerPrefab();
+        LoadChapter("Chapter1", () => { Chapter(); Player(new Vector3(0, 0, -40)); });
+    }
+
+    [Fact]
+    public void AChapterLoadedWithASavePutsBackTheStoredStateOfItsObjects()
+    {
+        Director();
+        PlayToCheckpoint();
+        LeverFsm().FsmVariables.GetFsmInt("_scratch").Value = 9;
+
+        Restart();
+
+        var v = LeverFsm().FsmVariables;
+        Assert.True(v.GetFsmBool("isOn").Value);
+        Assert.Equal(3, v.GetFsmInt("pulls").Value);
+        Assert.Equal(42.5f, v.GetFsmFloat("angle").Value);
+        Assert.Equal("on", v.GetFsmString("label").Value);
+        Assert.True(Quaternion.Angle(Quaternion.Euler(30, 60, 0), v.GetFsmQuaternion("handle").Value.normalized) < 10);
+        Assert.Equal(0, v.GetFsmInt("_scratch").Value);
+        Assert.Equal(new Vector3(2, 0, 1), GameObject.Find("Lever").transform.position);
+        Assert.True(GameObject.Find("Checkpoint").GetComponent<SaveGame>().AlreadySaved);
+        Assert.True(Object.FindObjectOfType<ReadArchivesController>().ifCompletedReadArchives);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AnUnsolvedAreaIsNotSavedWhileTheStandAloneObjectsAre()
+    {
+        Director();
+        PlayToCheckpoint(solvePuzzle: false);
+
+        Restart();
+
+        Assert.False(LeverFsm().FsmVariables.GetFsmBool("isOn").Value);
+        Assert.Equal(new Vector3(1, 0, 0), GameObject.Find("Lever").transform.position);
+        Assert.True(GameObject.Find("Checkpoint").GetComponent<SaveGame>().AlreadySaved);
+    }
 }
