@@ -216,6 +216,16 @@ static class SaveScene
         Engine.Step(3);
     }
 
+    /// The main menu's save list entry: a MenuManager under "Menu", its object off until the menu opens.
+    public static MenuManager Menu()
+    {
+        var menu = new GameObject("Menu");
+        var go = new GameObject("SaveList");
+        go.SetActive(false);
+        go.transform.SetParent(menu.transform);
+        return go.AddComponent<MenuManager>();
+    }
+
     public static string[] SaveFiles() => Directory.GetFiles(Dir, "scene*").Select(Path.GetFileName).OrderBy(n => n).ToArray();
 
     /// A save file's content: one JSON string wrapped by BinaryFormatter.

@@ -113,4 +113,77 @@ public class SaveTests : FrameTest
         Assert.Equal(new Vector3(1, 0, 0), GameObject.Find("Lever").transform.position);
         Assert.True(GameObject.Find("Checkpoint").GetComponent<SaveGame>().AlreadySaved);
     }
+
+    [Fact]
+    public void ContinuingASaveFromTheMenuRestoresDataAndLoadsItsChapter()
+    {
+        Director();
+        PlayToCheckpoint();
+        string save = SaveFiles().Single();
+        Engine.Reset();
+        FreshRun();
+        RegisterTriggerPrefab();
+        Engine.RegisterScene("Chapter1", () => { Chapter(); Player(new Vector3(0, 0, -40)); });
+        Director();
+
+        Menu().ContinueGame(save);
+        Engine.Step(20);
+
+        Assert.Equal("Chapter1", SceneManager.GetActiveScene().name);
+        Assert.Equal(new Vector3(0, 1, 21), Data.instance.resurrectionPosition);
+        Assert.True(LeverFsm().FsmVariables.GetFsmBool("isOn").Value);
+        Assert.Equal(save, Assert.Single(SaveFiles()));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TheDeveloperLoadCommandReadsAShippedCheckpointAndLoadsItsScene()
+    {
+        var file = Path.Combine(Path.GetDirectoryName(Here()), "Checkpoints", "Chapter2_2.bytes");
+        Engine.RegisterResource("Checkpoints/Chapter2_2", new TextAsset(File.ReadAllBytes(file)));
+        Director();
+        ConsoleCommands.InitAllCommands();
+
+        Assert.True(DevConsole.Console.Run("load Checkpoints/Chapter2_2"));
+        Engine.Step(20);
+
+        Assert.Equal("Chapter2", SceneManager.GetActiveScene().name);
+        Assert.Equal(new Vector3(5, 0, 12), Data.instance.resurrectionPosition);
+        Assert.Equal(2, Data.instance.savePointNumber);
+        Assert.True(ReadCheckPointFile.developerIsReadingFile);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static string Here([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
+
+    [Fact]
+    public void AFirstStartCreatesTheSettingsFilesStampedWithTheVersion()
+    {
+        Director();
+
+        foreach (var f in new[] { "collect.sav", "config.sav", "local.cfg" })
+            Assert.Contains("\"versionNumber\":\"" + Version + "\"", Json(f));
+        Assert.Equal((int)SystemLanguage.English, ConfigData.instance.languageSerialNumber);
+        Assert.Equal(10f, Object.FindObjectOfType<OptionsController_Game>().music_slider.value);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void SavedSettingsAreAppliedAtTheStartAndAChangedOneIsWrittenBack()
+    {
+        WriteJson("config.sav", "{\"musicValue\":4,\"languageSerialNumber\":" + (int)SystemLanguage.French + "}");
+        Director();
+        var options = Object.FindObjectOfType<OptionsController_Game>();
+
+        Assert.Equal(4f, options.music_slider.value);
+        Assert.Equal(40f, AkSoundEngine.RTPCValues[AkSoundEngine.GetIDFromString("VolumeMusic")]);
+        Assert.Equal(SystemLanguage.French, LanguageManager.inst.currentLanguage);
+        Assert.Contains("\"versionNumber\":\"" + Version + "\"", Json("config.sav"));
+
+        options.music_slider.value = 7;
+        options.game_Music();
+        options.SaveConfigDataToFile();
+        Assert.Equal(7f, JsonUtility.FromJson<ConfigData>(Json("config.sav")).musicValue);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
