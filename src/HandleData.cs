@@ -307,6 +307,11 @@ public class HandleData
                     CollectionData.instance.animations = JsonUtility.FromJson<Serialization<string, bool>>(CollectionData.instance.animationsStr).ToDictionary();
                 }
 
+                if (!string.IsNullOrEmpty(CollectionData.instance.cloakDicStr))
+                {
+                    CollectionData.instance.cloakDic = JsonUtility.FromJson<Serialization<string, bool>>(CollectionData.instance.cloakDicStr).ToDictionary();
+                }
+
                 if (!string.IsNullOrEmpty(CollectionData.instance.levelMonstersDic_Die_Str))
                 {
                     if (CollectionData.instance.levelMonstersDic_Die == null)

@@ -64,6 +64,8 @@ static class SaveScene
             foreach (var n in new[] { "OptionAccept", "OptionVolumeMusic" })
                 new GameObject(n, typeof(AkEvent)).transform.SetParent(sounds.transform);
             new GameObject("Quad").transform.SetParent(new GameObject("Main Camera").transform);
+            new GameObject("Const").AddComponent<Collections>();
+            new GameObject("SteamStats").AddComponent<DataInteractionAndCreateCallbackImplement>();
             var reader = new GameObject("ReadFileToDataOnDirector").AddComponent<ReadFileToDataOnDirector>();
             reader.optionsController_Game = Options();
             reader.pauseMenuController = PauseMenu();
@@ -71,6 +73,21 @@ static class SaveScene
         });
         Engine.LoadFirstScene("Director");
         Engine.Step();
+    }
+
+    /// What there is to collect: two cartoons, two blood cells, one animation, one card; one scene with monsters.
+    public static void CollectionDefinitions()
+    {
+        var boxes = ScriptableObject.CreateInstance<TreasureBoxDefinition>();
+        boxes.cartoons = new System.Collections.Generic.List<CartoonInfos> { new CartoonInfos { title = "C1" }, new CartoonInfos { title = "C2" }, new CartoonInfos { title = "" } };
+        boxes.BloodCells = new System.Collections.Generic.List<BloodCellInfos> { new BloodCellInfos { title = "B1" }, new BloodCellInfos { title = "B2" } };
+        var anims = ScriptableObject.CreateInstance<AnimationsDefinition>();
+        anims.animations = new System.Collections.Generic.List<AnimationsInfos> { new AnimationsInfos { title = "A1" } };
+        var cards = ScriptableObject.CreateInstance<CardsDefinition>();
+        cards.cards = new CardInfosList();
+        cards.cards.Add(new CardInfos { title = "01." });
+        var c = UnityEngine.Object.FindObjectOfType<Collections>();
+        (c.treasureBoxDefinition, c.animationDefinition, c.cardsDefinition, c.monsterScenes) = (boxes, anims, cards, new[] { "Chapter1" });
     }
 
     static OptionsController_Game Options()

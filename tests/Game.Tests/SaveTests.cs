@@ -186,4 +186,129 @@ public class SaveTests : FrameTest
         Assert.Equal(7f, JsonUtility.FromJson<ConfigData>(Json("config.sav")).musicValue);
         Assert.Empty(Engine.Exceptions);
     }
+
+    static PlayMakerFSM TreasureBox(string title, int type)
+    {
+        var box = new GameObject("TreasureBox");
+        box.SetActive(false);
+        var fsm = box.AddComponent<PlayMakerFSM>();
+        fsm.FsmVariables.AddVariable(new FsmString("CartoonTitle") { Value = title });
+        fsm.FsmVariables.AddVariable(new FsmInt("DialogType") { Value = type });
+        fsm.FsmVariables.AddVariable(new FsmBool("isOpen"));
+        box.AddComponent<CollectionStore>();
+        box.SetActive(true);
+        return fsm;
+    }
+
+    [Fact]
+    public void CollectionsAreKeptInCollectSavAndATakenTreasureBoxStartsOpen()
+    {
+        Director(more: CollectionDefinitions);
+        var c = CollectionData.instance;
+        c.AddElementInCartoons("C1"); c.AddElementInCartoons2("C1"); c.IncreaseBloodCellNumber("B1");
+        c.AddElementInCards("01."); c.AddElementInAnimations("A1");
+        CollectionData.ChangeCurrentCloakState("Red");
+        c.AddToLevelmonstersDic_Die("Chapter1");
+
+        Engine.Reset();
+        FreshRun();
+        Director(more: CollectionDefinitions);
+
+        c = CollectionData.instance;
+        Assert.Equal(new[] { "C1" }, c.cartoons.Keys);
+        Assert.Equal(new[] { "B1" }, c.bloodCells.Keys);
+        Assert.Equal(new[] { "01." }, c.cards.Keys);
+        Assert.Equal(new[] { "A1" }, c.animations.Keys);
+        Assert.True(c.cloakDic.ContainsKey("Red"));
+        Assert.Equal("Red", CollectionData.GetCurrentCloakName());
+        Assert.True(c.levelMonstersDic_Die["Chapter1"]);
+        Assert.True(TreasureBox("C1", 0).FsmVariables.GetFsmBool("isOpen").Value);
+        Assert.False(TreasureBox("C2", 0).FsmVariables.GetFsmBool("isOpen").Value);
+        Assert.True(TreasureBox("B1", 1).FsmVariables.GetFsmBool("isOpen").Value);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static bool Unlocked(CollectionData.Achievement a)
+    {
+        Steamworks.SteamUserStats.GetAchievement(a.ToString(), out bool done);
+        return done;
+    }
+
+    [Fact]
+    public void AchievementsAndStatsReachSteamAndCollectSavAndTheLastOneGrantsPlatinum()
+    {
+        Steamworks.SteamAPI.StandInRunAsLocalUser("Tester");
+        var settings = Settings();
+        settings.steamAPI = true;
+        Director(settings, CollectionDefinitions);
+        Engine.Step(3);
+        var c = CollectionData.instance;
+        Assert.True(c.m_bStatsValid);
+
+        CollectionData.Achievements(CollectionData.Achievement.SecretRoom);
+        CollectionData.Achievements(CollectionData.Achievement.FirstBlood);
+        Engine.Step(2);
+
+        Assert.True(Unlocked(CollectionData.Achievement.SecretRoom));
+        Assert.True(Unlocked(CollectionData.Achievement.FirstBlood));
+        Assert.True(Steamworks.SteamUserStats.GetStat("numberOfDeaths", out int deaths) && deaths == 1);
+        var saved = ReadCollections();
+        Assert.True(saved.Achieved_6);
+        Assert.Equal(1, saved.numberOfDeaths);
+        Assert.False(Unlocked(CollectionData.Achievement.Platinum));
+
+        foreach (var a in c.m_Achievements)
+            if (a.m_eAchievementID != CollectionData.Achievement.Platinum && a.m_eAchievementID != CollectionData.Achievement.WakeUp) a.m_bAchieved = true;
+        CollectionData.Achievements(CollectionData.Achievement.WakeUp);
+
+        Assert.True(Unlocked(CollectionData.Achievement.Platinum));
+        Assert.True(ReadCollections().Achieved_1);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AchievementsWaitForSteamsStats()
+    {
+        Director(more: CollectionDefinitions);
+        CollectionData.Achievements(CollectionData.Achievement.SecretRoom);
+        Assert.False(CollectionData.instance.Achieved_6);
+    }
+
+    // The director's fade ends and play resumes once the chapter is in.
+    static void PlayChapter(string name, float seconds)
+    {
+        Const.director.loadScene(name);
+        Engine.Step(20);
+        Assert.Equal(name, SceneManager.GetActiveScene().name);
+        Time.timeScale = 1;
+        RunFor(seconds);
+    }
+
+    [Fact]
+    public void EachChapterKeepsItsPlayTimeAndBestTimeAndAllChaptersPassedGiveTheTotal()
+    {
+        Engine.RegisterScene("Chapter1", () => new GameObject("Timer", typeof(Timer)));
+        Engine.RegisterScene("Chapter2", () => new GameObject("Timer", typeof(Timer)));
+        Director();
+
+        PlayChapter("Chapter1", 30);
+        CollectionData.instance.SaveTime(false);
+        Assert.Equal(30f, CollectionData.instance.ScenesInfosDic["Chapter1"].playTime, 1);
+        Assert.Equal(0f, CollectionData.instance.ScenesInfosDic["Chapter1"].shortestTime);
+        RunFor(10);
+        Const.director.loadNextScene("Chapter1");
+        Engine.Step(20);
+        Time.timeScale = 1;
+        RunFor(20);
+        Const.director.loadNextScene("Chapter2");
+
+        var saved = ReadCollections();
+        Assert.Equal(60f, saved.allTime, 1);
+        var infos = JsonUtility.FromJson<Serialization<string, string>>(saved.ScenesInfosDicStr).ToDictionary();
+        var ch1 = JsonUtility.FromJson<CollectionData.SceneInfos>(infos["Chapter1"]);
+        Assert.True(ch1.isPassed);
+        Assert.Equal(40f, ch1.shortestTime, 1);
+        Assert.True(CollectionData.instance.m_Achievements[(int)CollectionData.Achievement.ShortestClearance].m_bAchieved);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
