@@ -1260,6 +1260,7 @@ public class CollectionData
             // would otherwise carry the "(Clone)" suffix.
             timerObj.name = TimerStr;
             SaveTime(isPassed);
+            return;
         }
 
         Timer timer = timerObj.GetComponent<Timer>();

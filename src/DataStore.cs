@@ -219,9 +219,9 @@ public class DataStore : MonoBehaviour
         if (System.IO.Directory.Exists(path))
         {
             DirectoryInfo dirInfo = new DirectoryInfo(path);
-            // Files are scanned from the end of the GetFiles result. Whichever "scene*" file comes
-            // last in that order is the one read, and any directory depth counts.
-            FileInfo[] fileInfos = dirInfo.GetFiles("*", SearchOption.AllDirectories);
+            // Files are scanned from the end in name order, so the newest dated "scene*" file is
+            // the one read, and any directory depth counts.
+            FileInfo[] fileInfos = dirInfo.GetFiles("*", SearchOption.AllDirectories).OrderBy(f => f.Name, StringComparer.OrdinalIgnoreCase).ToArray();
 
             for (int i = fileInfos.Length - 1; i >= 0; i--)
             {

@@ -510,7 +510,7 @@ public class HandleData
             {
                 File.Delete(Application.persistentDataPath + "/" + CollectionData.instance.saveFilesList[i].path);
                 CollectionData.instance.saveFilesList.Remove(CollectionData.instance.saveFilesList[i]);
-
+                i--;
             }
         }
         // Appended last, so index 0 is the oldest save.

@@ -104,7 +104,7 @@ public class SaveGame : MonoBehaviour
         //开始保存
         SavingIndicator.SaveStart();
 
-        HandleData.instance.sceneName = SceneManager.GetActiveScene().name;
+        HandleData.instance.sceneName = Data.instance.currentScene;
         // Path is set before the worker starts, as SaveDataAsFile and CoverFile both read it.
         HandleData.instance.scenePath = Application.persistentDataPath + "/scene-" + HandleData.instance.DateStr() + ".sav";
         StartCoroutine(RunOffMainThread());

@@ -28,7 +28,7 @@ public class SaveTests : FrameTest
         lever.transform.position = new Vector3(2, 0, 1);
         if (solvePuzzle) Walk(player, new Vector3(0, 0, -3));
         Walk(player, new Vector3(0, 0, 20));
-        Engine.Step(3);
+        WaitForSave();
         return player;
     }
 
@@ -67,6 +67,13 @@ public class SaveTests : FrameTest
         Assert.Null(icon);
         Assert.Equal(1, Object.FindObjectsOfType<EnableCounter>(true).Single().enables);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    // The file is written on a worker thread while the icon shows; frames go on until it hides again.
+    static void WaitForSave()
+    {
+        var icon = Object.FindObjectsOfType<EnableCounter>(true).Single().gameObject;
+        for (int i = 0; i < 2000 && icon.activeSelf; i++) { System.Threading.Thread.Sleep(1); Engine.Step(); }
     }
 
     // The player quits and starts the program again: the chapter is loaded afresh beside a new Director.
@@ -309,6 +316,102 @@ public class SaveTests : FrameTest
         Assert.True(ch1.isPassed);
         Assert.Equal(40f, ch1.shortestTime, 1);
         Assert.True(CollectionData.instance.m_Achievements[(int)CollectionData.Achievement.ShortestClearance].m_bAchieved);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static void OldSave(string name, string scene, Vector3 at)
+    {
+        File.WriteAllText(Path.Combine(Dir, name), "");
+        CollectionData.instance.saveFilesList.Add(new CollectionData.SaveFileInfos { path = name, currentScene = scene, resurrectionPosition = at });
+    }
+
+    [Fact]
+    public void PruningRemovesEverySaveOfThePlaceAndKeepsTheNewestFour()
+    {
+        Director();
+        OldSave("scene-2000-01-01-00-00-01.sav", "Chapter1", Vector3.zero);
+        OldSave("scene-2000-01-01-00-00-02.sav", "Chapter1", Vector3.zero);
+        OldSave("scene-2000-01-01-00-00-03.sav", "Chapter2", Vector3.one);
+        Data.SetCurrentScene("Chapter1");
+        Assert.Equal(2, SaveFiles().Length);
+        Assert.Equal("scene-2000-01-01-00-00-03.sav", SaveFiles()[0]);
+
+        for (int i = 4; i <= 5; i++) OldSave("scene-2000-01-01-00-00-0" + i + ".sav", "Chapter2", Vector3.one * i);
+        Data.SetCurrentScene("Chapter2");
+        Assert.Equal(4, CollectionData.instance.saveFilesList.Count);
+        Assert.DoesNotContain("scene-2000-01-01-00-00-03.sav", SaveFiles());
+    }
+
+    [Fact]
+    public void ACheckpointOutsideTheActiveSceneIsRestoredUnderItsOwnScene()
+    {
+        Director();
+        RegisterTriggerPrefab();
+        GameObject player = null;
+        LoadChapter("Chapter1", () => { Chapter(); player = Player(new Vector3(0, 0, -40)); });
+        SceneManager.SetActiveScene(SceneManager.GetSceneByName("Director"));
+        LeverFsm().FsmVariables.GetFsmBool("isOn").Value = true;
+        Walk(player, new Vector3(0, 0, -3));
+        Walk(player, new Vector3(0, 0, 20));
+        WaitForSave();
+
+        Restart();
+
+        Assert.True(LeverFsm().FsmVariables.GetFsmBool("isOn").Value);
+    }
+
+    [Fact]
+    public void AStoreWhoseGuidChangedIsRestoredByAHistoryGuidOrElseByItsPath()
+    {
+        Director();
+        PlayToCheckpoint();
+        foreach (var (guid, history) in new[] { ("new-guid", new[] { "lever-guid" }), ("new-guid", new string[0]) })
+        {
+            Engine.Reset();
+            FreshRun();
+            Director();
+            RegisterTriggerPrefab();
+            LoadChapter("Chapter1", () =>
+            {
+                Chapter();
+                var store = GameObject.Find("Lever").GetComponent<DataStore>();
+                (store.guid, store.historyGuids) = (guid, history);
+            });
+            Assert.True(LeverFsm().FsmVariables.GetFsmBool("isOn").Value);
+        }
+    }
+
+    [Fact]
+    public void ANewestSaveIsTakenByItsDateAndAPlainSceneSavIsGivenADatedName()
+    {
+        Director();
+        PlayToCheckpoint();
+        string save = SaveFiles().Single();
+        File.Copy(Path.Combine(Dir, save), Path.Combine(Dir, "scene-2999-01-01-00-00-00.sav"));
+        File.Move(Path.Combine(Dir, save), Path.Combine(Dir, "scene.sav"));
+        WriteJson("scene-1999-01-01-00-00-00.sav", "{\"currentScene\":\"Chapter1\",\"resurrectionPosition\":{\"x\":1,\"y\":1,\"z\":1}}");
+
+        Restart();
+
+        Assert.Equal(new Vector3(0, 1, 21), Data.instance.resurrectionPosition);
+        Assert.DoesNotContain("scene.sav", SaveFiles());
+        Assert.Equal(3, SaveFiles().Length);
+    }
+
+    [Fact]
+    public void AMissingOrEmptySaveOrCheckpointChangesNothing()
+    {
+        Director();
+        Data.instance.currentScene = "Chapter2";
+        HandleData.instance.ReadFileToData("scene-missing.sav");
+        File.WriteAllBytes(Path.Combine(Dir, "scene-empty.sav"), new byte[0]);
+        HandleData.instance.ReadFileToData("scene-empty.sav");
+        ReadCheckPointFile.DeveloperReadFile("Checkpoints/none");
+        Engine.Step(5);
+
+        Assert.Equal("Chapter2", Data.instance.currentScene);
+        Assert.False(ReadCheckPointFile.developerIsReadingFile);
+        Assert.Equal("Director", SceneManager.GetActiveScene().name);
         Assert.Empty(Engine.Exceptions);
     }
 }
