@@ -34,9 +34,9 @@ public class FlowerLeaf : MonoBehaviour
 
     private void OnDisable()
     {
-        // Only the count is cleared on disable, so hasSword can stay true and a later entry may
-        // not send enter again.
+        // Swords inside enter again on re-enable, so the count and flag start over.
         cntSword = 0;
+        hasSword = false;
     }
 
     private void OnTriggerEnter(Collider other)

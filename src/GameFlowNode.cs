@@ -64,8 +64,8 @@ public class GameFlowNode : MonoBehaviour {
             }
         }
 
-        activated = validNode;
         flow.setCurrNode(this);
+        activated = validNode;
 
         return activated;
     }

@@ -67,12 +67,12 @@ public class LogicDriver : MonoBehaviour {
                 case EventType.OnUpdate:
                     entity.OnUpdate.Invoke();
                     break;
-                // OnEnter and OnExit assume every entity on this object is a LogicTrigger.
+                // OnEnter and OnExit reach only the LogicTriggers among the entities.
                 case EventType.OnEnter:
-                    (entity as LogicTrigger).OnEnter.Invoke();
+                    (entity as LogicTrigger)?.OnEnter.Invoke();
                     break;
                 case EventType.OnExit:
-                    (entity as LogicTrigger).OnExit.Invoke();
+                    (entity as LogicTrigger)?.OnExit.Invoke();
                     break;
                 // None and unlisted values fire nothing.
                 default: break;

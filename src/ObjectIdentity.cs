@@ -153,13 +153,11 @@ public class ObjectIdentity : MonoBehaviour
 
     void Awake()
     {
-        // Reads identity before the null check, so a null identity throws before the fallback is
-        // reached.
-        type = identity.type;
         if (identity == null)
         {
             type = typeof(Default);
         }
+        else type = identity.type;
     }
 
     public static string formatFullName(string fullName, string splitter = "/") // for internal

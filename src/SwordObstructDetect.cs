@@ -28,11 +28,10 @@ public class SwordObstructDetect : MonoBehaviour
     {
         // Follows the log every frame, so the trigger moves along with it.
         transform.position = RollingLogFSM.transform.position;
+        // Destroyed swords raise no OnTriggerExit, so they are dropped here.
+        SwordGroup.RemoveAll(item => item == null);
         foreach (GameObject item in SwordGroup)
         {
-            // Entries that have been destroyed show up as null and do not block the log. They stay
-            // in the list, though, so the Count == 0 resume check below keeps failing until
-            // OnTriggerExit removes them.
             if (item != null && RollingLogFSM.FsmVariables.GetFsmBool(NAME_ISMOVING).Value)
             {
                 RollingLogFSM.FsmVariables.GetFsmBool(NAME_ISMOVING).Value = false;

@@ -126,7 +126,7 @@ public class YellowBlock : FunctionBlock {
         TextureObject.gameObject.SetActive(true);
         CountNumber = 0;
         BlockRenderer.materials[0].SetColor(NAME_COLOR, ShowColor);
-        CurrentColor = HideColor;
+        CurrentColor = ShowColor;
         YellowCollider.isTrigger = false;
         TextureCollider.isTrigger = false;
         TextureObject.localScale = Vector3.one;
@@ -137,7 +137,7 @@ public class YellowBlock : FunctionBlock {
         TextureObject.gameObject.SetActive(true);
         CountNumber = 0;
         BlockRenderer.materials[0].SetColor(NAME_COLOR, ShowColor);
-        CurrentColor = HideColor;
+        CurrentColor = ShowColor;
         YellowCollider.isTrigger = false;
         TextureCollider.isTrigger = false;
         // Unlike OnDisable, the texture scale is left at zero here.
