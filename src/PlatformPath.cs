@@ -86,11 +86,11 @@ public class PlatformPath
 
 		this.distance = Vector3.Distance(this.fromPlatform.centroid, this.toPlatform.centroid);
 
-		// Only BezierCurve components directly on the platform object are removed. Path curves
-		// live on child objects and are left alone.
-		BezierCurve[] b = fromPlatform.GetComponents<BezierCurve>();
-		foreach (BezierCurve bc in b) {
-			Object.Destroy(bc);
+		// The curve of an earlier calculation sits on its own "PathObject" child, so that object
+		// is removed.
+		if (this.realWorldPath != null) {
+			Object.Destroy(this.realWorldPath.gameObject);
+			this.realWorldPath = null;
 		}
 
 		// Dangerous takes precedence over Unreachable when the two platforms disagree.

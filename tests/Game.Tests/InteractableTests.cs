@@ -528,4 +528,52 @@ public class InteractableTests : FrameTest
         Assert.False(marker.gameObject.activeSelf);
         Assert.Same(target.transform, marker.transform.parent);
     }
+
+    /// A floor tile: a quad mesh given in world coordinates (its object sits at the origin), its border edges as
+    /// index pairs, centroid and normal as the level's platform baker sets them.
+    static PlatformAttrs Platform(string name, Transform parent, Vector3 corner, float size = 1)
+    {
+        var go = Go(name, Vector3.zero, parent);
+        go.AddComponent<MeshRenderer>();
+        var mesh = new Mesh { vertices = new[] { corner, corner + new Vector3(size, 0, 0), corner + new Vector3(size, 0, size), corner + new Vector3(0, 0, size) } };
+        go.AddComponent<MeshFilter>().sharedMesh = mesh;
+        var attrs = go.AddComponent<PlatformAttrs>();
+        attrs.borderPoints = new[] { 0, 1, 1, 2, 2, 3, 3, 0 };
+        attrs.centroid = corner + new Vector3(size / 2, 0, size / 2);
+        attrs.normal = Vector3.up;
+        return attrs;
+    }
+
+    [Fact]
+    public void PlatformPathsWalkOverSharedEdgesAndJumpBetweenGroups()
+    {
+        var room = Go("Room").transform;
+        var a = Platform("A", room, Vector3.zero);
+        var b = Platform("B", room, new Vector3(1, 0, 0));
+        var ledge = Platform("Ledge", Go("Ledge").transform, new Vector3(4.5f, 1, 0));
+        var roof = Platform("Roof", Go("Tower").transform, new Vector3(4.5f, 300, 0));
+        b.accessability = PlatformAccessibility.Dangerous;
+
+        var walk = new PlatformPath(a, b);
+        var jump = new PlatformPath(a, ledge);
+        var tooHigh = new PlatformPath(a, roof);
+
+        Assert.Equal(new Color(1, 1, 0, 0.5f), b.GetComponent<MeshRenderer>().material.color);
+        Assert.Equal(PlatformPathType.Walk, walk.pathType);
+        Assert.Equal(PlatformAccessibility.Dangerous, walk.accessibility);
+        Assert.Equal(new Vector3(1, 0, 0.5f), walk.realWorldPath[1].position);
+        Assert.Equal(1f, walk.length, 4);
+        Assert.Equal(PlatformPathType.Jump, jump.pathType);
+        Assert.Equal(PlatformAccessibility.Safe, jump.accessibility);
+        Assert.True(Vector3.Angle(jump.vecLaunch, Vector3.up) < 70 && Vector3.Angle(jump.vecLanding, Vector3.up) > 110);
+        Assert.Equal(ledge.centroid, jump.realWorldPath.GetPointAt(1));
+        Assert.True(jump.length > jump.distance);
+        Assert.Equal(PlatformAccessibility.Unreachable, tooHigh.accessibility);
+        Assert.Null(tooHigh.realWorldPath);
+
+        walk.calculate();
+        jump.calculate();
+        Engine.Step();
+        Assert.Equal(2, a.transform.Cast<Transform>().Count(t => t.name == "PathObject"));
+    }
 }
