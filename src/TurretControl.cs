@@ -68,6 +68,8 @@ public class TurretControl : MonoBehaviour
 
     private void updateInput()
     {
+        h = HardInputManager.instance.getAxis("LeftStickXAxis");
+        v = HardInputManager.instance.getAxis("LeftStickYAxis");
     }
 
     void Update()

@@ -576,4 +576,55 @@ public class InteractableTests : FrameTest
         Engine.Step();
         Assert.Equal(2, a.transform.Cast<Transform>().Count(t => t.name == "PathObject"));
     }
+
+    /// The root scene as the program starts it, with GameUI's hint area running and the input glyph asset that the
+    /// hints read.
+    static GameUI BootToHints()
+    {
+        UnityPlayer.Boot();
+        for (int i = 0; i < 600 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == UnityPlayer.FirstScene; i++) Engine.Step();
+        Engine.Step(30);
+        GameUI.instance.inputAssets.inputAssets = new List<InputAsset> { new InputAsset { inputDeviceName = "KBMouse" } };
+        GameUI.instance.enabled = true;
+        Engine.Step();
+        return GameUI.instance;
+    }
+
+    [Fact]
+    public void SwitchPillarGrabsTheCoreAndReturnsIt()
+    {
+        BootToHints();
+        var source = Go("SourcePillar", new Vector3(0, 0, 10)).AddComponent<Pillar>();
+        var sourceCore = Go("core", new Vector3(0, 3, 10), source.transform);
+        source.core = sourceCore;
+        source.hasObject = true;
+        var battery = Go("Battery", new Vector3(0, 3, 10), sourceCore.transform);
+        Box(battery, new Vector3(0.5f, 0.5f, 0.5f));
+        battery.AddComponent<PowerBlock>();
+        var post = Go("SwitchPillar", Vector3.zero);
+        var pillar = post.AddComponent<SwitchPillar>();
+        var turret = post.AddComponent<TurretControl>();
+        Engine.Step();
+
+        // The core aimed at, as Update's raycast leaves it (aiming itself shows hints; see the report).
+        pillar.targetObject = battery;
+        Assert.True(pillar.grabObject());
+        Assert.True(turret.locked);
+        Assert.True(pillar.switching);
+        RunFor(0.5f);
+        Assert.False(pillar.switching);
+        Assert.Equal(pillar.core.transform.position, battery.transform.position);
+        Assert.Same(pillar.core.transform, battery.transform.parent);
+        Assert.Same(pillar, source.destPillar);
+        Assert.False(source.hasObject);
+        Assert.False(turret.locked);
+
+        Assert.True(pillar.returnObjectCascade());
+        RunFor(0.5f);
+        Assert.Equal(sourceCore.transform.position, battery.transform.position);
+        Assert.True(source.hasObject);
+        Assert.Null(source.destPillar);
+        Assert.Null(pillar.src);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
