@@ -116,13 +116,12 @@ public class InteractiveAnimationPlay : MonoBehaviour
         //移动
         if(interactiveMoving == true)
         {
-            // Because fracJourney is passed as MoveTowards' max step from the fixed startPosition,
-            // the press moves fracJourney metres from start. With speed 0.06 and a length of 0.09,
-            // it reaches the end after about 1.5 s in that case.
+            // fracJourney is the covered fraction of the press; with speed 0.06 and a length of
+            // 0.09 it reaches the end after about 1.5 s.
             float distCovered = (Time.time - startTime) * speed;
             float fracJourney = distCovered / journeyLength;
 
-            interactiveObject.transform.Find("Press").position = Vector3.MoveTowards(startPosition, endPosition, fracJourney);
+            interactiveObject.transform.Find("Press").position = Vector3.Lerp(startPosition, endPosition, fracJourney);
             // The 0.001 tolerance catches the last frame. Snapping to endPosition removes any
             // float error left over.
             if (Vector3.Distance(interactiveObject.transform.Find("Press").position, endPosition) < 0.001f)
@@ -237,8 +236,8 @@ public class InteractiveAnimationPlay : MonoBehaviour
 
                         // The Up branch prepares a raise by DeltaHeight but does not reset type,
                         // so Update keeps checking this switch every frame.
-                        startPosition = interactiveObject.transform.position;
-                        endPosition = interactiveObject.transform.position + Vector3.up * DeltaHeight;
+                        startPosition = interactiveObject.transform.Find("Press").position;
+                        endPosition = startPosition + Vector3.up * DeltaHeight;
                         journeyLength = Vector3.Distance(startPosition, endPosition);
                     }
                 }
@@ -265,10 +264,10 @@ public class InteractiveAnimationPlay : MonoBehaviour
                         Const.player.transform.rotation = targetRotation;
                         Const.player.transform.position = targetPosition;
 
-                        startPosition = interactiveObject.transform.position;
+                        startPosition = interactiveObject.transform.Find("Press").position;
                         // In the Default state the chest switch moves down by DeltaHeight. In the
                         // Altered state it moves up.
-                        endPosition = interactiveObject.transform.position - Vector3.up * DeltaHeight;
+                        endPosition = startPosition - Vector3.up * DeltaHeight;
                         journeyLength = Vector3.Distance(startPosition, endPosition);
                     }
                 }
@@ -291,8 +290,8 @@ public class InteractiveAnimationPlay : MonoBehaviour
                         Const.player.transform.rotation = targetRotation;
                         Const.player.transform.position = targetPosition;
 
-                        startPosition = interactiveObject.transform.position;
-                        endPosition = interactiveObject.transform.position + Vector3.up * DeltaHeight;
+                        startPosition = interactiveObject.transform.Find("Press").position;
+                        endPosition = startPosition + Vector3.up * DeltaHeight;
                         journeyLength = Vector3.Distance(startPosition, endPosition);
                     }
                 }
