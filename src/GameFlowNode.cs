@@ -64,8 +64,8 @@ public class GameFlowNode : MonoBehaviour {
             }
         }
 
-        flow.setCurrNode(this);
         activated = validNode;
+        flow.setCurrNode(this);
 
         return activated;
     }
