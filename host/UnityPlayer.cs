@@ -59,8 +59,18 @@ public static class UnityPlayer
         return go;
     }
 
+    /// The files under Resources/ that ship with the game's code (checkpoints), as TextAssets under their path.
+    public static void RegisterResourceFiles()
+    {
+        var dir = Path.Combine(AppContext.BaseDirectory, "Resources");
+        if (!Directory.Exists(dir)) return;
+        foreach (var file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
+            Engine.RegisterResource(Path.ChangeExtension(Path.GetRelativePath(dir, file), null).Replace('\\', '/'), new TextAsset(File.ReadAllBytes(file)));
+    }
+
     static void RegisterPrefabs()
     {
+        RegisterResourceFiles();
         using (Engine.BuildingAssets())
         {
             Engine.RegisterResource("DevConsole", new GameObject("DevConsole", typeof(DevConsole.Console)));

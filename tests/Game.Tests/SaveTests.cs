@@ -146,8 +146,7 @@ public class SaveTests : FrameTest
     [Fact]
     public void TheDeveloperLoadCommandReadsAShippedCheckpointAndLoadsItsScene()
     {
-        var file = Path.Combine(Path.GetDirectoryName(Here()), "Checkpoints", "Chapter2_2.bytes");
-        Engine.RegisterResource("Checkpoints/Chapter2_2", new TextAsset(File.ReadAllBytes(file)));
+        UnityPlayer.RegisterResourceFiles();
         Director();
         ConsoleCommands.InitAllCommands();
 
@@ -161,7 +160,6 @@ public class SaveTests : FrameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    static string Here([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
 
     [Fact]
     public void AFirstStartCreatesTheSettingsFilesStampedWithTheVersion()
