@@ -17,6 +17,7 @@ public class EasyAudioUtility : MonoBehaviour
         if (instance != null)
         {
             Destroy(this.gameObject);
+            return;
         }
         else
         {

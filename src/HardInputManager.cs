@@ -88,7 +88,7 @@ public class HardInputManager : MonoBehaviour
     }
 
     [HideInInspector]
-    public InputType inputType;
+    public InputType inputType = InputType.Joystick_XBox | InputType.KeyboardCode | InputType.Mouse | InputType.Axes;
 
 
     private void Awake()
@@ -749,9 +749,9 @@ public class HardInputManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Only two paths exist. Input.GetKey selects a held-button check, and both GetKeyDown and
-    /// GetKeyUp end up on GetButtonDown. The checkButtonFunc delegate is passed on so the bridged
-    /// lookup can pick the matching Rewired call.
+    /// Input.GetKey selects a held-button check, GetKeyUp a release check, and GetKeyDown a press
+    /// check. The checkButtonFunc delegate is passed on so the bridged lookup can pick the
+    /// matching Rewired call.
     /// </summary>
     private bool checkKey(InputKey inputKey, Func<KeyCode, bool> checkKeyCodeFunc, Func<string, bool> checkButtonFunc)
     {
@@ -763,6 +763,10 @@ public class HardInputManager : MonoBehaviour
             if (checkKeyCodeFunc == Input.GetKey)
             {
                 getKeyDown = EasyInputUtility.instance.GetButton(inputKey.inputName);
+            }
+            else if (checkKeyCodeFunc == Input.GetKeyUp)
+            {
+                getKeyDown = EasyInputUtility.instance.GetButtonUp(inputKey.inputName);
             }
             else
             {
@@ -893,8 +897,7 @@ public class HardInputManager : MonoBehaviour
 
         if (newIndex == -1)
         {
-            // The custom controller index carries on from the joystick count. With 2 joysticks
-            // connected, the first custom controller gets 100 + 2 = 102, not 100.
+            index = 0;
             foreach (CustomController j in ReInput.controllers.CustomControllers)
             {
                 if (ctrl == j)

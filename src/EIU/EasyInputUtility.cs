@@ -22,6 +22,7 @@ namespace EIU
             if (instance != null)
             {
                 Destroy (this.gameObject);
+                return;
             }
             else
             {
@@ -99,6 +100,19 @@ namespace EIU
                     result = Input.GetKeyDown (Axes[i].positiveKey);
                 }
 
+            }
+            return result;
+        }
+
+        public bool GetButtonUp (string name)
+        {
+            bool result = false;
+            for (int i = 0; i < Axes.Count; i++)
+            {
+                if (string.Equals (Axes[i].axisName, name))
+                {
+                    result = Input.GetKeyUp (Axes[i].positiveKey);
+                }
             }
             return result;
         }

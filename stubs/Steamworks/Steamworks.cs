@@ -1,5 +1,6 @@
 // Stand-in for Steamworks.NET (store and platform service): a client that is not running. Only a test's own call
-// (SteamAPI.StandInRunAsLocalUser) sets it running, as one local user whose stats and achievements live in memory.
+// (SteamAPI.StandInRunAsLocalUser) sets it running, as one local user whose stats and achievements live in memory;
+// the pads Steam Input reports are the ones a test connects (SteamController.StandInConnect).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -89,7 +90,7 @@ namespace Steamworks
         internal static void Init0() => Engine.ResetSystems += () =>
         {
             running = initialized = false; persona = null; appId = 0;
-            pending.Clear(); stats.Clear(); achievements.Clear(); unstored.Clear();
+            pending.Clear(); stats.Clear(); achievements.Clear(); unstored.Clear(); SteamController.connected.Clear();
             Resets();
         };
     }
@@ -169,9 +170,21 @@ namespace Steamworks
     // No Steam Input controller is connected to the local store.
     public static class SteamController
     {
+        internal static readonly List<ESteamInputType> connected = new List<ESteamInputType>();
+        // Set by a test: a pad that Steam Input reports while Steam runs (handles 1, 2, ... in order of connection).
+        public static void StandInConnect(ESteamInputType type) => connected.Add(type);
+        static bool Known(ControllerHandle_t h) => SteamAPI.initialized && h.m_ControllerHandle >= 1 && h.m_ControllerHandle <= (ulong)connected.Count;
+
         public static bool Init() => SteamAPI.initialized;
-        public static int GetConnectedControllers(ControllerHandle_t[] handlesOut) => 0;
-        public static ESteamInputType GetInputTypeForHandle(ControllerHandle_t controllerHandle) => ESteamInputType.k_ESteamInputType_Unknown;
-        public static int GetGamepadIndexForController(ControllerHandle_t ulControllerHandle) => -1;
+        public static int GetConnectedControllers(ControllerHandle_t[] handlesOut)
+        {
+            int n = SteamAPI.initialized ? Math.Min(connected.Count, handlesOut.Length) : 0;
+            for (int i = 0; i < n; i++) handlesOut[i] = new ControllerHandle_t((ulong)i + 1);
+            return n;
+        }
+        public static ESteamInputType GetInputTypeForHandle(ControllerHandle_t controllerHandle)
+            => Known(controllerHandle) ? connected[(int)controllerHandle.m_ControllerHandle - 1] : ESteamInputType.k_ESteamInputType_Unknown;
+        public static int GetGamepadIndexForController(ControllerHandle_t ulControllerHandle)
+            => Known(ulControllerHandle) ? (int)ulControllerHandle.m_ControllerHandle - 1 : -1;
     }
 }

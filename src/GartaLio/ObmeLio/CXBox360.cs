@@ -54,15 +54,11 @@ namespace GartaLio.ObmeLio
             return base.GetAxis(aAxis);
         }
 
-        /// <summary>
-        /// Under XInput aThreshold is not passed on; CXInput decides when the trigger counts as
-        /// pressed.
-        /// </summary>
         public override bool GetTrigger(Axis aAxis, float aThreshold = 1)
         {
             if (CInputControl.useXInput)
             {
-                return CXInput.GetTrigger(_playerIndex, aAxis);
+                return CXInput.GetTrigger(_playerIndex, aAxis, aThreshold);
             }
             return base.GetTrigger(aAxis, aThreshold);
         }

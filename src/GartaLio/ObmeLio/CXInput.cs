@@ -285,12 +285,14 @@ namespace GartaLio.ObmeLio {
                     vibration.left.intensity = aIntensity;
                     vibration.left.decay = aDecay;
                     vibration.left.delay = aDelay;
+                    vibration.left.time = 0;
                     vibration.left.active = true;
                 }
             } else if (aMotor == 1 && vibration.right.intensity < aIntensity) { // Right
                 vibration.right.intensity = aIntensity;
                 vibration.right.decay = aDecay;
                 vibration.right.delay = aDelay;
+                vibration.right.time = 0;
                 vibration.right.active = true;
             }
         }
