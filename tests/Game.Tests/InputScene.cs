@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using AnimatorUtils;
 using EIU;
 using GartaLio.ObmeLio;
+using HutongGames.PlayMaker;
+using UnityEditor.Animations;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -181,5 +184,45 @@ static class InputScene
         });
         Engine.Step();
         return manager;
+    }
+
+    /// The player as its prefab holds it: the agent on a child of "Player", its animator with the named climb and
+    /// jump behaviours on their states, its health FSM, the climb curves; a camera rig with the main camera.
+    public static PlayerGlobalVariableAgent Player()
+    {
+        var controller = new AnimatorController();
+        controller.AddLayer("Base Layer");
+        var states = controller.layers[0].stateMachine;
+        states.AddState("Idle");
+        void Named<T>(string name) where T : NamedAnimatorSMB => SetField(states.AddState(name).AddStateMachineBehaviour<T>(), "smbName", name);
+        Named<ClimbEdgeState>("ClimbEdgeState");
+        Named<ClimbCliffState>("ClimbCliffState");
+        Named<ClimbCirrusState>("ClimbCirrusState");
+        Named<ClimbLadderState>("ClimbLadderState");
+        Named<FastMatchingState.ClimbRattanState>("ClimbRattanState");
+        Named<JumpState>("JumpState");
+        PlayerGlobalVariableAgent agent = null;
+        Engine.BuildScene(() =>
+        {
+            var camera = Child(new GameObject("CameraRig"), "Main Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            var body = Child(new GameObject("Player"), "Body");
+            agent = body.AddComponent<PlayerGlobalVariableAgent>();
+            agent.PlayerAnimator = body.AddComponent<Animator>();
+            agent.PlayerAnimator.runtimeAnimatorController = controller;
+            agent.PlayerHealthFSM = body.AddComponent<PlayMakerFSM>();
+            agent.PlayerHealthFSM.FsmVariables.AddVariable(new FsmFloat("BloodUpLimit") { Value = 100 });
+            agent.PlayerHealthFSM.FsmVariables.AddVariable(new FsmFloat("curBlood"));
+            agent.ClimbEdgeMoveHCurve = agent.ClimbCliffMoveHCurve = agent.ClimbCirrusMoveHCurve = agent.ClimbCirrusMoveVCurve = AnimationCurve.Linear(0, 0, 1, 1);
+        });
+        return agent;
+    }
+
+    /// Steps frames until one physics step (FixedUpdate) has run.
+    public static void FixedStep()
+    {
+        float t = Time.fixedTime;
+        while (Time.fixedTime == t) Engine.Step();
     }
 }

@@ -316,4 +316,57 @@ public class InputTests : FrameTest
         Engine.Step();
         Assert.Null(GameObject.Find("EasyInputUtility copy"));
     }
+
+    // Job 4: the player's FixedUpdate turns the axes and buttons into its Input* fields, skipped while control is disabled.
+    [Fact]
+    public void PlayerReadsSticksAndButtonsIntoItsInputFieldsWithEdgeFlags()
+    {
+        Director();
+        var player = Player();
+        Input.SetKey(KeyCode.Space, true);
+        Input.SetKey(KeyCode.W, true);
+        ReInput.StandIn.SetAxis(0, "RightStickXAxis", 0.5f, ReInput.StandIn.AddJoystick("Xbox One Controller"));
+        FixedStep();
+        Assert.True(player.InputAButtonDown);
+        Assert.True(player.InputAButtonIncessant);
+        Assert.Equal(0.5f, player.InputRightStickX);
+        Assert.InRange(player.InputLeftStickY, 0.01f, 0.1f);
+        FixedStep();
+        Assert.False(player.InputAButtonDown);
+        Assert.True(player.InputAButtonIncessant);
+        RunFor(0.5f);
+        Assert.Equal(1f, player.InputLeftStickY);
+
+        player.SetDisableControl(true);
+        Input.SetKey(KeyCode.J, true);
+        FixedStep();
+        Assert.Equal(0f, player.InputLeftStickY);
+        Assert.False(player.InputXButtonIncessant);
+        player.SetDisableControl(false);
+        FixedStep();
+        Assert.True(player.InputXButtonDown);
+        Assert.Equal(1f, player.InputLeftStickY);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TriggerPressesNeedMoreThanPointTwoAndReleasesLessThanPointOne()
+    {
+        Director();
+        var player = Player();
+        var pad = ReInput.StandIn.AddJoystick("Xbox One Controller");
+        bool Down(float trigger)
+        {
+            ReInput.StandIn.SetAxis(0, "LeftTriggerAxis", trigger, pad);
+            FixedStep();
+            Assert.Equal(trigger, player.InputLeftTrigger);
+            return player.InputLeftTriggerDown;
+        }
+        Assert.False(Down(0.15f));
+        Assert.True(Down(0.3f));
+        Assert.False(Down(0.15f));
+        Assert.False(Down(0.3f));
+        Assert.False(Down(0.05f));
+        Assert.True(Down(0.25f));
+    }
 }
