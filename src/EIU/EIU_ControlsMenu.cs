@@ -30,6 +30,7 @@ namespace EIU
         private string rebindAxisName;
         private bool rebindNegative;
         private KeyCode pendingKey = KeyCode.None;
+        private int openedFrame = -1;
 
         public static EIU_ControlsMenu Instance()
         {
@@ -83,6 +84,7 @@ namespace EIU
             rebindAxisName = axisName;
             rebindNegative = negative;
             rebinding = true;
+            openedFrame = Time.frameCount;
             if (rebBtn != null)
             {
                 rebBtn.gameObject.SetActive(true);
@@ -91,7 +93,8 @@ namespace EIU
 
         void Update()
         {
-            if (!rebinding || pendingKey != KeyCode.None)
+            // The key that submitted the row in this frame is not the new key.
+            if (!rebinding || pendingKey != KeyCode.None || Time.frameCount == openedFrame)
             {
                 return;
             }

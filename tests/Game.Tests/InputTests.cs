@@ -276,6 +276,27 @@ public class InputTests : FrameTest
     }
 
     [Fact]
+    public void TheKeyThatSubmitsTheRowIsNotTakenAsItsNewKey()
+    {
+        Director();
+        Engine.BuildScene(() =>
+        {
+            var events = new GameObject("EventSystem");
+            events.AddComponent<UnityEngine.EventSystems.EventSystem>();
+            events.AddComponent<UnityEngine.EventSystems.StandaloneInputModule>();
+        });
+        var menu = ControlsMenu();
+        var row = Row(menu, "XButton");
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(row.gameObject);
+        Input.SetButton("Submit", true);
+        Tap(KeyCode.Return);
+        Assert.Equal("J", row.keyName_text.text);
+        Assert.True(menu.rebBtn.gameObject.activeSelf);
+        Tap(KeyCode.M);
+        Assert.Equal("M", row.keyName_text.text);
+    }
+
+    [Fact]
     public void RestorePutsBackTheDefaultKeysForThisAndTheNextStart()
     {
         Director();
