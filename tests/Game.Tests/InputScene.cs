@@ -21,6 +21,7 @@ static class InputScene
     {
         Data.instance = null; HandleData.instance = null; CollectionData.instance = null; ConfigData.instance = null;
         LocalConfigData.instance = null; SaveEasyInputUtility.instance = null; PlayerConst.rDisableInput = false;
+        EasyInputUtility.instance = null; EasyAudioUtility.instance = null; EIU_ControlsMenu.instance = null;
     }
 
     static EIU_AxisBase Axis(string name, KeyCode positive, KeyCode negative = KeyCode.None) => new EIU_AxisBase
