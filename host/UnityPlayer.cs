@@ -114,7 +114,8 @@ public static class UnityPlayer
         }
         var subtitles = Child(gameCanvas, "SubtitleArea", typeof(RectTransform));
         Child(subtitles, "Text", typeof(RectTransform), typeof(TextMeshProUGUI));
-        Child(gameCanvas, "PauseMenu", typeof(RectTransform));
+        var pauseMenu = Child(gameCanvas, "PauseMenu", typeof(RectTransform));
+        pauseMenu.SetActive(false);
         var ui = gameUI.AddComponent<GameUI>();
         ui.menuObj = Child(gameCanvas, "Menu", typeof(RectTransform));
         ui.pickUpDialog = Child(gameCanvas, "PickUpDialog", typeof(RectTransform));
@@ -123,6 +124,24 @@ public static class UnityPlayer
         ui.inputAssets = ScriptableObject.CreateInstance<InputAssetDefinition>();
 
         new GameObject("HardInputManager", typeof(HardInputManager));
+
+        // The settings reader: it reads the save files into the game's data, then sets the options and the
+        // pause menu's languages from them.
+        var reader = new GameObject("ReadFileToDataOnDirector").AddComponent<ReadFileToDataOnDirector>();
+        reader.optionsController_Game = Child(pauseMenu, "Options").AddComponent<OptionsController_Game>();
+        var options = reader.optionsController_Game;
+        Slider Volume(string name) { var s = Child(options.gameObject, name, typeof(RectTransform), typeof(Slider)).GetComponent<Slider>(); s.maxValue = 10; return s; }
+        options.music_slider = Volume("Music"); options.sound_slider = Volume("Sound"); options.master_slider = Volume("Master");
+        options.mouse_slider = Volume("Mouse"); options.rightStick_slider = Volume("RightStick");
+        var menu = reader.pauseMenuController = pauseMenu.AddComponent<PauseMenuController>();
+        menu.languageButtonsParent = Child(pauseMenu, "Languages", typeof(RectTransform)).transform;
+        using (Engine.BuildingAssets())
+        {
+            var button = new GameObject("LanguageButton", typeof(RectTransform), typeof(LanguageButtonInfo));
+            Child(button, "displayName", typeof(RectTransform), typeof(Text));
+            Child(button, "languaButtonBg", typeof(RectTransform), typeof(Image));
+            menu.languageButtonPrefab = button;
+        }
     }
 
     /// Every scene the director loads: a blank placeholder holding a SceneOrganizer.
