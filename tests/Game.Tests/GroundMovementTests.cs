@@ -5,17 +5,62 @@ using static PlayerScene;
 
 public class GroundMovementTests : FrameTest
 {
-    [Fact]
-    public void ThePlayerStartsAndStandsOnTheGround()
+    static PlayerRig Stand(System.Action<PlayerRig> configure = null)
     {
         Floor();
-        var rig = Build(new Vector3(0, 0.5f, 0));
-        RunFor(0.5f);
-        Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
+        return Build(Vector3.zero, configure);
+    }
+
+    static void NoExceptions() => Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
+
+    [Fact]
+    public void ThePlayerStartsReadsThePadAndStandsOnTheGround()
+    {
+        var rig = Stand();
+        Stick(0.3f, 0.05f);
+        Button("BButton", true);
+        RunFor(0.1f);
+        NoExceptions();
         Assert.Same(rig.Root, Const.player);
         Assert.Same(rig.Pgva, Const.playerGlobalVariableAgent);
-        Assert.NotNull(rig.Pgva.JumpState);
-        Assert.True(rig.InState("Idle"), rig.Current + " " + rig.PlayerState + " y=" + rig.Root.transform.position.y);
-        Assert.InRange(rig.Root.transform.position.y, -0.01f, 0.01f);
+        Assert.NotNull(rig.Pgva.JumpState.JumpFromGroundMethod);
+        Assert.Equal(1f, Mathf.Abs(rig.Animator.GetFloat("IdleLeg")));
+        Assert.Equal(0.3f, rig.Pgva.InputLeftStickX);
+        Assert.True(rig.Pgva.InputBButtonIncessant);
+        Assert.Equal(100f, rig.Health.FsmVariables.GetFsmFloat("curBlood").Value);
+        Assert.True(rig.InState("Idle"));
+        Assert.Equal(0f, rig.Root.transform.position.y, 3);
+    }
+
+    [Fact]
+    public void TheStickWalksThePlayerForwardByRootMotion()
+    {
+        var rig = Stand();
+        Stick(0, 1);
+        RunFor(0.5f);
+        NoExceptions();
+        Assert.True(rig.InState("Move"), rig.Current);
+        Assert.True(rig.Animator.GetFloat("Forward") > 0.9f);
+        Assert.Equal(2f, rig.Body.velocity.z, 1);
+        Assert.True(rig.Root.transform.position.z > 0.3f);
+        Stick(0, 0);
+        RunFor(1f);
+        Assert.True(rig.InState("Idle"), rig.Current);
+        Assert.Equal(Vector3.zero, rig.Body.velocity);
+    }
+
+    [Fact]
+    public void AStickBehindTurnsThePlayerInPlace()
+    {
+        var rig = Stand();
+        Stick(0, -1);
+        RunFor(0.1f);
+        Assert.True(rig.InState("TurnInPlace"), rig.Current);
+        Assert.Equal(1f, Mathf.Abs(rig.Animator.GetFloat("TurnInPlace")));
+        Assert.Equal(1f, rig.Animator.GetFloat("TurnSpeed"), 2);
+        RunFor(0.4f);
+        NoExceptions();
+        Assert.True(Vector3.Angle(rig.Root.transform.forward, Vector3.back) < 1f);
+        Assert.True(rig.InState("Move"), rig.Current);
     }
 }
