@@ -17,7 +17,7 @@ public class GroundMovementTests : FrameTest
     public void ThePlayerStartsReadsThePadAndStandsOnTheGround()
     {
         var rig = Stand();
-        Stick(0.3f, 0.05f);
+        Stick(0.05f, 0.05f);
         Button("BButton", true);
         RunFor(0.1f);
         NoExceptions();
@@ -25,7 +25,7 @@ public class GroundMovementTests : FrameTest
         Assert.Same(rig.Pgva, Const.playerGlobalVariableAgent);
         Assert.NotNull(rig.Pgva.JumpState.JumpFromGroundMethod);
         Assert.Equal(1f, Mathf.Abs(rig.Animator.GetFloat("IdleLeg")));
-        Assert.Equal(0.3f, rig.Pgva.InputLeftStickX);
+        Assert.Equal(0.05f, rig.Pgva.InputLeftStickX);
         Assert.True(rig.Pgva.InputBButtonIncessant);
         Assert.Equal(100f, rig.Health.FsmVariables.GetFsmFloat("curBlood").Value);
         Assert.True(rig.InState("Idle"));
