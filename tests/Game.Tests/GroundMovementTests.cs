@@ -63,4 +63,26 @@ public class GroundMovementTests : FrameTest
         Assert.True(Vector3.Angle(rig.Root.transform.forward, Vector3.back) < 1f);
         Assert.True(rig.InState("Move"), rig.Current);
     }
+
+    [Fact]
+    public void TheRightTriggerRollsWithoutBeingHitAndEndsStanding()
+    {
+        var rig = Stand();
+        Stick(0, 1);
+        Trigger("RightTriggerAxis", 1);
+        RunFor(0.1f);
+        Assert.True(rig.InState("DodgeRoll"), rig.Current);
+        Assert.False(rig.Health.enabled);
+        Assert.Equal(PlayerConst.CapsuleHeight.Squat, rig.Capsule.height);
+        Trigger("RightTriggerAxis", 0);
+        RunFor(0.3f);
+        Assert.True(rig.Body.velocity.z > 3f);
+        RunFor(0.6f);
+        NoExceptions();
+        Assert.True(rig.Health.enabled);
+        Assert.False(rig.Animator.GetBool("Begin"));
+        Assert.Equal(1, rig.PlayerState);
+        Assert.False(rig.InState("DodgeRoll"), rig.Current);
+        Assert.True(rig.Root.transform.position.z > 1.5f);
+    }
 }
