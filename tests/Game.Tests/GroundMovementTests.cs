@@ -85,4 +85,32 @@ public class GroundMovementTests : FrameTest
         Assert.False(rig.InState("DodgeRoll"), rig.Current);
         Assert.True(rig.Root.transform.position.z > 1.5f);
     }
+
+    static void Press(string button, float seconds = 0.1f)
+    {
+        Button(button, true);
+        RunFor(seconds);
+        Button(button, false);
+        RunFor(seconds);
+    }
+
+    [Fact]
+    public void ALowCeilingCrouchesThePlayerAndKeepsItDownUntilClear()
+    {
+        var rig = Stand();
+        var ceiling = Ground(new Vector3(0, 1.6f, 0), new Vector3(2, 0.3f, 2), name: "Ceiling");
+        RunFor(0.2f);
+        Assert.Equal(2, rig.PlayerState);
+        Assert.True(rig.InState("CrouchIdle"), rig.Current);
+        Assert.Equal(PlayerConst.CapsuleHeight.Squat, rig.Capsule.height);
+        Press("LeftBumperButton");
+        Assert.Equal(2, rig.PlayerState);
+        Object.Destroy(ceiling);
+        RunFor(0.05f);
+        Press("LeftBumperButton");
+        NoExceptions();
+        Assert.Equal(1, rig.PlayerState);
+        Assert.True(rig.InState("Idle"), rig.Current);
+        Assert.Equal(PlayerConst.CapsuleHeight.Normal, rig.Capsule.height);
+    }
 }
