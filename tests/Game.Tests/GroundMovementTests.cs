@@ -113,4 +113,39 @@ public class GroundMovementTests : FrameTest
         Assert.True(rig.InState("Idle"), rig.Current);
         Assert.Equal(PlayerConst.CapsuleHeight.Normal, rig.Capsule.height);
     }
+
+    [Fact]
+    public void AJumpInPlaceRisesAndLandsStanding()
+    {
+        var rig = Stand();
+        Button("AButton", true);
+        RunFor(0.05f);
+        Assert.Equal(6, rig.PlayerState);
+        Assert.Same(rig.Pgva.JumpState, rig.Animator.GetBehaviours<JumpState>().First(j => j.SMBName == "JumpState"));
+        Assert.Equal(JumpState.JumpType.InPlace, rig.Pgva.JumpState.CurJumpType);
+        float top = 0;
+        for (int i = 0; i < 90; i++) { Engine.Step(); top = Mathf.Max(top, rig.Root.transform.position.y); }
+        Button("AButton", false);
+        RunFor(1f);
+        NoExceptions();
+        Assert.InRange(top, 1f, 1.6f);
+        Assert.Equal(1, rig.PlayerState);
+        Assert.True(rig.InState("Idle"), rig.Current);
+        Assert.Equal(0f, rig.Root.transform.position.y, 2);
+    }
+
+    [Fact]
+    public void AHighFallProneLandsAndTellsTheHealthFsm()
+    {
+        Floor();
+        var rig = Build(new Vector3(0, 20, 0), r => r.Pgva.FallProneHeight = 15);
+        RunFor(0.2f);
+        Assert.Equal(4, rig.PlayerState);
+        RunFor(2.5f);
+        Assert.True(rig.InState("HighGround"), rig.Current);
+        Assert.Equal("FallDown", rig.Health.ActiveStateName);
+        RunFor(2f);
+        NoExceptions();
+        Assert.True(rig.InState("Idle"), rig.Current);
+    }
 }

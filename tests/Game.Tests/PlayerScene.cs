@@ -89,7 +89,7 @@ public static class PlayerScene
         "AngleOnMove", "SlopeAngle", "JumpSpeed", "JumpType", "Transit", "hSpeed", "vSpeed", "LadderSpeed", "jumpInAirMult", "TurnLR" };
     static readonly string[] IntParams = { "PlayerState", "BalanceState", "EntryType", "AttackState", "InteractiveState", "DieState", "ThrowState", "Success", "JumpState" };
     static readonly string[] BoolParams = { "Turn", "Begin", "Roll", "Slide", "Throw", "IsMoving", "Push", "CanClimb", "CanBeOnTop", "Back", "CanMove" };
-    static readonly string[] TriggerParams = { "Switch", "Stop", "End", "Reverse", "AButton", "FallDown", "OnGround", "Jump", "Down", "Break", "FindWay", "JumpEnd" };
+    static readonly string[] TriggerParams = { "Switch", "Stop", "End", "Reverse", "AButton", "FallDown", "OnGround", "Jump", "Down", "Break", "FindWay", "JumpEnd", "JumpDown" };
 
     /// Builds the player at `at` in the Director scene (loaded first if need be).
     public static PlayerRig Build(Vector3 at = default, Action<PlayerRig> configure = null)
@@ -97,7 +97,7 @@ public static class PlayerScene
         Director();
         var rig = new PlayerRig();
         Engine.BuildScene(() => BuildPlayer(rig, at, configure));
-        Engine.Step();
+        Engine.Step(6); // the animator (AnimatePhysics) enters its first states
         return rig;
     }
 
@@ -151,6 +151,7 @@ public static class PlayerScene
         agent.layer = PlayerLayer;
         rig.Animator = agent.AddComponent<Animator>();
         rig.Animator.runtimeAnimatorController = rig.Controller = BuildController(rig);
+        rig.Animator.updateMode = AnimatorUpdateMode.AnimatePhysics;
 
         // Detectors, then PlayerStateDetect (its Awake reads the groups).
         var detRoot = Child(agent, "Detectors");
@@ -163,7 +164,7 @@ public static class PlayerScene
 
         // FSMs the code reads and sends to.
         var fsms = Child(agent, "FSMs");
-        rig.Health = Fsm(fsms, "PlayerHealth", new FsmFloat("curBlood") { Value = 0 }, new FsmFloat("BloodUpLimit") { Value = 100 },
+        rig.Health = Fsm(fsms, "PlayerHealth", "FallDown", new FsmFloat("curBlood") { Value = 0 }, new FsmFloat("BloodUpLimit") { Value = 100 },
             new FsmBool("IsDead"), new FsmBool("IsFall"), new FsmFloat("跌落掉血") { Value = 30 });
         rig.Energy = Fsm(fsms, "EnergyVessel", new FsmInt("当前能量") { Value = 0 }, new FsmInt("能量上限") { Value = 100 }, new FsmInt("虚拟能量"));
         rig.Receive = Fsm(fsms, "PlayerReceive");
@@ -198,6 +199,8 @@ public static class PlayerScene
         p.AkEventGather = Enumerable.Range(0, 49).Select(i => Child(sounds, "Ak" + i).AddComponent<AkEvent>()).ToArray();
         p.VibratorGather = Enumerable.Range(0, 3).Select(i => { var v = Child(agent, "Vibrator" + i); v.SetActive(false); return v; }).ToArray();
         p.LineRenderers = new LineRendererDraw[29];
+        p.ThumpAttackObject = Child(agent, "ThumpAttack"); p.ThumpAttackObject.SetActive(false);
+        p.TouchAttackObject = Child(agent, "TouchAttack"); p.TouchAttackObject.SetActive(false);
         p.StickPointGroup = new List<Transform>();
         var checker = Child(agent, "ClimbChecker").AddComponent<PhysicsCheckerData>();
         SetField(checker, "type", PhysicsCheckerData.CheckerType.Shpere);
@@ -219,11 +222,14 @@ public static class PlayerScene
         return sword;
     }
 
-    static PlayMakerFSM Fsm(GameObject parent, string name, params NamedVariable[] vars)
+    static PlayMakerFSM Fsm(GameObject parent, string name, params NamedVariable[] vars) => Fsm(parent, name, null, vars);
+    /// An FSM holding the variables, whose "Idle" state goes to a state named after `heard` on that event.
+    static PlayMakerFSM Fsm(GameObject parent, string name, string heard, params NamedVariable[] vars)
     {
         var fsm = Child(parent, name).AddComponent<PlayMakerFSM>();
         fsm.FsmName = name;
-        fsm.Fsm.AddState("Idle");
+        var idle = fsm.Fsm.AddState("Idle");
+        if (heard != null) { fsm.Fsm.AddState(heard); idle.AddTransition(heard, heard); }
         foreach (var v in vars) fsm.FsmVariables.AddVariable(v);
         return fsm;
     }
@@ -299,16 +305,28 @@ public static class PlayerScene
         var jump = rig.AddMachine(b, "JumpState", typeof(JumpState));
         SetField(jump.behaviours[0], "smbName", "JumpState");
         var jumpUp = rig.AddState(jump, "JumpUp", "Jumping_Up", 0.5f);
+        var jumpDown = rig.AddState(jump, "JumpDown", "Jumping_Down", 1f, 0f, true);
+        var jumpLand = rig.AddState(jump, "JumpLand", "Jump_Exit", 0.5f, 0f, false, typeof(JumpEndControl));
+        rig.Link(jumpUp, jumpDown, "JumpDown");
+        rig.Link(jumpUp, jumpLand, "JumpEnd");
+        rig.Link(jumpDown, jumpLand, "JumpEnd");
         var fall = rig.AddMachine(b, "FallState", typeof(FallState));
         var lowAir = rig.AddState(fall, "LowAir", "Air", 1f, 0f, true, typeof(LowAirControl));
         var lowGround = rig.AddState(fall, "LowGround", "Land", 0.4f, 0f, false, typeof(LowGroundControl));
+        var groundRoll = rig.AddState(fall, "GroundRoll", "Land", 0.6f, 2f, false, typeof(LowGroundControl));
+        var highAir = rig.AddState(fall, "HighAir", "Air", 1f, 0f, true, typeof(HighAirControl));
+        var highGround = rig.AddState(fall, "HighGround", "CrashLand", 1.5f, 0f, false, typeof(HighGroundControl));
         rig.Link(lowAir, lowGround, "OnGround");
+        rig.Link(lowAir, groundRoll, "End");
+        rig.Link(lowAir, highAir, "Switch");
+        rig.Link(highAir, highGround, "OnGround");
+        rig.Link(lowAir, jump, "PlayerState", 6);
         rig.FromStanding(jump, "PlayerState", 6);
         rig.FromStanding(fall, "PlayerState", 4);
         rig.Link(roll, fall, "PlayerState", 4);
         rig.Link(roll, jump, "PlayerState", 6);
         rig.Link(jumpUp, fall, "PlayerState", 4);
-        foreach (var s in new[] { lowGround }) rig.Link(s, idle, "PlayerState", 1).hasExitTime = false;
+        foreach (var s in new[] { lowGround, groundRoll, highGround, jumpLand, jumpUp, jumpDown }) rig.Link(s, idle, "PlayerState", 1);
 
         // Crouch.
         var crouch = rig.AddMachine(b, "Crouch", typeof(CrouchState));
