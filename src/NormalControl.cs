@@ -232,7 +232,7 @@ public class NormalControl : StateMachineBehaviour
 
             // SlopeAngle maps the ground tilt: 40° gives 0 and 80° gives 1.
             animator.SetFloat(HASH_SLOPEANGLE, (Vector3.Angle(PlayerConst.Hit.normal, Vector3.up) - 40) / 40);
-            animator.SetTrigger(HASH_SLIDE);
+            animator.SetBool(HASH_SLIDE, true);
             mHasEnd = true;
         } else if (Const.playerGlobalVariableAgent.ClimbRattanState.checkJumpFromGroundToRattan()) {
             Debug.Log("RattanState");

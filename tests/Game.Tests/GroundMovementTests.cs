@@ -148,4 +148,16 @@ public class GroundMovementTests : FrameTest
         NoExceptions();
         Assert.True(rig.InState("Idle"), rig.Current);
     }
+
+    [Fact]
+    public void StandingOnASteepSlopeStartsTheSlideDownhill()
+    {
+        Slope(Vector3.zero, 50);
+        var rig = Build();
+        RunFor(0.3f);
+        NoExceptions();
+        Assert.True(rig.InState("Slide"), rig.Current);
+        Assert.Equal(0.25f, rig.Animator.GetFloat("SlopeAngle"), 2);
+        Assert.True(Vector3.Angle(rig.Root.transform.forward, Vector3.back) < 5f);
+    }
 }

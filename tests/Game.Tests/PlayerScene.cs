@@ -178,7 +178,7 @@ public static class PlayerScene
         p.EnergyVesselFSM = rig.Energy;
         p.PlayerReceiveFSM = rig.Receive;
         p.FallDownHeight = 3f;
-        p.PlayerMaterials = new[] { new PhysicMaterial("Friction"), new PhysicMaterial("NoFriction") };
+        p.PlayerMaterials = new[] { new PhysicMaterial("Friction"), new PhysicMaterial("NoFriction"), new PhysicMaterial("Climb"), new PhysicMaterial("Slide") };
         p.GroundFBBIK = Child(agent, "GroundIK").AddComponent<GrounderFBBIK>();
         p.GroundFBBIK.weight = 1;
         p.AimIK = Child(agent, "AimIK").AddComponent<AimIK>();
@@ -336,6 +336,11 @@ public static class PlayerScene
         rig.Link(crouchIdle, idle, "PlayerState", 1);
         rig.Link(roll, idle, "PlayerState", 1, "!Begin");
 
+        // Slope slide.
+        var slide = rig.AddState(b, "Slide", "Slope", 1f, 0f, true, typeof(SlopeControl));
+        rig.FromStanding(slide, "Slide");
+        rig.Link(slide, idle, "End");
+
         // The climbing machines PlayerGlobalVariableAgent finds by name (their entries are the climbing issue's).
         foreach (var (name, type) in new[] { ("ClimbEdgeState", typeof(ClimbEdgeState)), ("ClimbCliffState", typeof(ClimbCliffState)),
             ("ClimbCirrusState", typeof(ClimbCirrusState)), ("ClimbLadderState", typeof(ClimbLadderState)), ("ClimbRattanState", typeof(FastMatchingState.ClimbRattanState)) })
@@ -355,6 +360,14 @@ public static class PlayerScene
         var g = new GameObject(name) { layer = layer };
         g.transform.position = top - new Vector3(0, size.y / 2, 0);
         g.AddComponent<BoxCollider>().size = size;
+        return g;
+    }
+    /// A solid slope (layer "Slope") through `at`, rising `degrees` toward +z.
+    public static GameObject Slope(Vector3 at, float degrees)
+    {
+        var g = Ground(at, new Vector3(10, 1, 10), SlopeLayer, "Slope");
+        g.transform.rotation = Quaternion.Euler(-degrees, 0, 0);
+        g.transform.position = at - g.transform.up * 0.5f;
         return g;
     }
     public static GameObject Floor(float y = 0f) => Ground(new Vector3(0, y, 0), new Vector3(100, 1, 100));

@@ -90,9 +90,16 @@ namespace UnityEngine
         public bool GetBool(string name) => GetB(StringToHash(name));
         public bool GetBool(int id) => GetB(id);
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
-        public void SetTrigger(int id) => P(id, AnimatorControllerParameterType.Trigger).b = true;
+        // As Unity: SetTrigger/ResetTrigger on a parameter of another type only warns.
+        public void SetTrigger(int id) { if (IsTrigger(id)) P(id, AnimatorControllerParameterType.Trigger).b = true; }
         public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
-        public void ResetTrigger(int id) { if (R.pars.TryGetValue(id, out var p)) p.b = false; }
+        public void ResetTrigger(int id) { if (IsTrigger(id) && R.pars.TryGetValue(id, out var p)) p.b = false; }
+        bool IsTrigger(int id)
+        {
+            if (!R.pars.TryGetValue(id, out var p) || p.type == AnimatorControllerParameterType.Trigger) return true;
+            Debug.LogWarning($"Parameter '{id}' is not a trigger.");
+            return false;
+        }
         public bool IsParameterControlledByCurve(string name) => false;
         public bool IsParameterControlledByCurve(int id) => false;
         public AnimatorControllerParameter[] parameters => (controller as AnimatorController)?.parameters ?? new AnimatorControllerParameter[0];
