@@ -160,4 +160,22 @@ public class GroundMovementTests : FrameTest
         Assert.Equal(0.25f, rig.Animator.GetFloat("SlopeAngle"), 2);
         Assert.True(Vector3.Angle(rig.Root.transform.forward, Vector3.back) < 5f);
     }
+
+    [Theory]
+    [InlineData(true, 0f, "DodgeRoll", 1)]     // roll outranks the jump pressed with it
+    [InlineData(false, 1f, "JumpUp", 6)]      // A with the stick held: a forward jump
+    [InlineData(false, 0f, "JumpUp", 6)]      // A alone: a jump in place
+    public void NormalControlPicksByPriority(bool trigger, float stick, string state, int playerState)
+    {
+        var rig = Stand();
+        Stick(0, stick);
+        if (trigger) Trigger("RightTriggerAxis", 1);
+        Button("AButton", true);
+        RunFor(0.1f);
+        NoExceptions();
+        Assert.True(rig.InState(state), rig.Current);
+        Assert.Equal(playerState, rig.PlayerState);
+        if (playerState == 6)
+            Assert.Equal(stick > 0 ? JumpState.JumpType.ForwardFree : JumpState.JumpType.InPlace, rig.Pgva.JumpState.CurJumpType);
+    }
 }
