@@ -219,9 +219,9 @@ public class DataStore : MonoBehaviour
         if (System.IO.Directory.Exists(path))
         {
             DirectoryInfo dirInfo = new DirectoryInfo(path);
-            // Files are scanned from the end of the GetFiles result. Whichever "scene*" file comes
-            // last in that order is the one read, and any directory depth counts.
-            FileInfo[] fileInfos = dirInfo.GetFiles("*", SearchOption.AllDirectories);
+            // Files are scanned from the end in name order, so the newest dated "scene*" file is
+            // the one read, and any directory depth counts.
+            FileInfo[] fileInfos = dirInfo.GetFiles("*", SearchOption.AllDirectories).OrderBy(f => f.Name, StringComparer.OrdinalIgnoreCase).ToArray();
 
             for (int i = fileInfos.Length - 1; i >= 0; i--)
             {
@@ -595,11 +595,7 @@ public class DataStore : MonoBehaviour
                 {
                     if (value.ShowInInspector)
                     {
-                        // The quaternion variable's text is parsed as three values and passed
-                        // through Quaternion.Euler. The restore side assigns the stored Quaternion
-                        // directly, without converting back.
-                        Vector3 new_Value = Vector3Parse(value.ToString());
-                        Quaternion value_Quaternion = Quaternion.Euler(new_Value);
+                        Quaternion value_Quaternion = QuaternionParse(value.ToString());
                         string name = value.Name;
                         if (!quaternion_TempDic.ContainsKey(name))
                         {
