@@ -307,6 +307,11 @@ public class HandleData
                     CollectionData.instance.animations = JsonUtility.FromJson<Serialization<string, bool>>(CollectionData.instance.animationsStr).ToDictionary();
                 }
 
+                if (!string.IsNullOrEmpty(CollectionData.instance.cloakDicStr))
+                {
+                    CollectionData.instance.cloakDic = JsonUtility.FromJson<Serialization<string, bool>>(CollectionData.instance.cloakDicStr).ToDictionary();
+                }
+
                 if (!string.IsNullOrEmpty(CollectionData.instance.levelMonstersDic_Die_Str))
                 {
                     if (CollectionData.instance.levelMonstersDic_Die == null)
@@ -505,7 +510,7 @@ public class HandleData
             {
                 File.Delete(Application.persistentDataPath + "/" + CollectionData.instance.saveFilesList[i].path);
                 CollectionData.instance.saveFilesList.Remove(CollectionData.instance.saveFilesList[i]);
-
+                i--;
             }
         }
         // Appended last, so index 0 is the oldest save.
