@@ -1,0 +1,60 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static PlayerScene;
+using static ClimbScene;
+
+public class ClimbingTests : FrameTest
+{
+    static void NoExceptions() => Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
+
+    static void Press(string button, float seconds = 0.1f)
+    {
+        Button(button, true);
+        RunFor(seconds);
+        Button(button, false);
+    }
+
+    /// A wall 1 m deep in front of the player (its face at z 0.4) with a ledge on its top front line at `height`.
+    static ClimbableEdge Wall(float height, bool onTop = true, float width = 4f)
+    {
+        Ground(new Vector3(0, height, 0.9f), new Vector3(width, height, 1f), name: "Wall");
+        return Edge(new Vector3(0, height, 0.4f), width, onTop: onTop);
+    }
+
+    [Fact]
+    public void AJumpCatchesTheLedgeShimmiesAndClimbsOverTheTop()
+    {
+        Floor();
+        var edge = Wall(2.6f);
+        var rig = Player();
+        Button("AButton", true);
+        RunFor(0.5f);
+        Button("AButton", false);
+        Assert.Equal(7, rig.PlayerState);
+        Assert.Same(edge, PlayerConst.rCurrentClimbableObject);
+        RunFor(0.5f);
+        Assert.True(rig.InState("ClimbIdle"), rig.Current);
+        var p = rig.Root.transform.position;
+        Assert.Equal(0.6f, p.y, 2);
+        Assert.Equal(0.1f, p.z, 2);
+        Stick(1, 0);
+        RunFor(0.1f);
+        Assert.Equal(1f, rig.Animator.GetFloat("hSpeed"));
+        Assert.True(rig.InState("ClimbMoveRight"), rig.Current);
+        RunFor(0.4f);
+        Stick(0, 0);
+        RunFor(0.5f);
+        Assert.True(rig.Root.transform.position.x > 0.4f);
+        Stick(0, 1);
+        RunFor(0.2f);
+        Assert.True(rig.InState("ClimbReachTop"), rig.Current);
+        Stick(0, 0);
+        RunFor(1.5f);
+        NoExceptions();
+        Assert.Equal(1, rig.PlayerState);
+        Assert.True(rig.InState("Idle"), rig.Current);
+        Assert.Equal(2.6f, rig.Root.transform.position.y, 1);
+        Assert.True(rig.Root.transform.position.z > 0.5f);
+    }
+}
