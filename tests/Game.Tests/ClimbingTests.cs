@@ -57,4 +57,46 @@ public class ClimbingTests : FrameTest
         Assert.Equal(2.6f, rig.Root.transform.position.y, 1);
         Assert.True(rig.Root.transform.position.z > 0.5f);
     }
+
+    /// Jumps from the ground onto `edge` and waits until the player hangs in ClimbIdle.
+    static PlayerRig Hang(System.Action<PlayerRig> more = null)
+    {
+        var rig = Player(default, more);
+        Button("AButton", true);
+        RunFor(0.5f);
+        Button("AButton", false);
+        RunFor(0.5f);
+        Assert.True(rig.InState("ClimbIdle"), rig.Current);
+        return rig;
+    }
+
+    [Fact]
+    public void AtTheLedgesEndAJumpRightFliesToTheChainedLedgeAndHangsThere()
+    {
+        Floor();
+        var a = Edge(new Vector3(0, 2.6f, 0.4f), 0.6f);
+        var b = Edge(new Vector3(2.5f, 3f, 0.4f), 2f, name: "Right");
+        a.rightChains = new ClimbableObject[] { b };
+        var rig = Hang();
+        Stick(1, 0);
+        RunFor(0.1f);
+        Assert.True(rig.InState("ClimbLookRight"), rig.Current);
+        Button("AButton", true);
+        RunFor(0.05f);
+        Assert.Equal(6, rig.PlayerState);
+        Assert.Equal((int)JumpState.JumpType.Right, rig.Animator.GetInteger("EntryType"));
+        Assert.Equal(2f, rig.Animator.GetFloat("JumpType"));
+        Assert.Same(b, PlayerConst.rCurrentClimbableObject);
+        var target = JumpState.JumpMessage.jumpTargetPosition;
+        Assert.True(Vector3.Distance(new Vector3(1.8f, 1f, 0.1f), target) < 0.001f, target.ToString());
+        Button("AButton", false);
+        Stick(0, 0);
+        RunFor(1.5f);
+        NoExceptions();
+        Assert.Equal(7, rig.PlayerState);
+        Assert.True(rig.InState("ClimbIdle"), rig.Current);
+        Assert.Equal(1f, rig.Animator.speed);
+        Assert.True(Vector3.Distance(target, rig.Root.transform.position) < 0.01f, rig.Root.transform.position.ToString());
+        Assert.False(PlayerConst.climbableObjectMessage.hasRegister);
+    }
 }
