@@ -19,6 +19,7 @@ public static class ClimbScene
             foreach (var p in new[] { "canMoveLeft", "canMoveRight", "canTurnLeft", "canTurnRight", "backwardKey", "isEndClimbUp", "isEndClimbDown", "CanBeOnTop" })
                 rig.Controller.AddParameter(p, AnimatorControllerParameterType.Bool);
             EdgeMachine(rig);
+            LadderMachine(rig);
             DirectedJumps(rig);
             more?.Invoke(rig);
         });
@@ -81,6 +82,60 @@ public static class ClimbScene
         Go(top, rig.State("Idle"), "PlayerState=1");
         foreach (var s in new[] { "JumpUp", "JumpDown", "LowAir" }) Go(rig.State(s), m, "PlayerState=7");
         foreach (var s in m.states) if (s != top) Go(s, rig.Machine("JumpState"), "PlayerState=6");
+    }
+
+    static void LadderMachine(PlayerRig rig)
+    {
+        var m = rig.Machine("ClimbLadderState");
+        SetField(m.behaviours[0], "ClimbLayer", (LayerMask)(1 << ClimbGrabLayer));
+        var entry = rig.State("ClimbLadderIdle");
+        var up = rig.AddState(m, "LadderEnterUp", "EntryLadder", 0.5f, 0f, false, typeof(LadderUpAdjust));
+        var jump = rig.AddState(m, "LadderEnterJump", "EntryLadder", 0.5f, 0f, false, typeof(LadderJumpAdjust));
+        var idle = rig.AddState(m, "LadderIdle", "LadderIdle", 1f, 0f, true, typeof(LadderCheckHandOnTop));
+        var step = Rise(rig.AddState(m, "LadderUp", "LadderRightHand", 0.4f, 0f, false, typeof(LadderLevelUp)), 1f, 0f);
+        var down = Rise(rig.AddState(m, "LadderDown", "LadderSlide", 0.4f, 0f, false, typeof(LadderLevelDown)), -1f, 0f);
+        var top = Rise(rig.AddState(m, "LadderTopExit", "LadderTop", 1f, 0f, false, typeof(LadderToNormalExit)), 1.6f, 0.8f);
+        var bottom = rig.AddState(m, "LadderBottomExit", "LadderBottom", 0.3f, 0f, false, typeof(LadderToNormalDownExit));
+        Go(entry, up, "EntryType=0"); Go(entry, jump, "EntryType=2"); Go(entry, idle, "EntryType=3");
+        After(up, idle); After(jump, idle); After(step, idle); After(down, idle);
+        Go(idle, step, "vSpeed>0.5", "!isEndClimbUp");
+        Go(idle, top, "vSpeed>0.5", "isEndClimbUp");
+        Go(idle, down, "vSpeed<-0.5", "!isEndClimbDown");
+        Go(idle, bottom, "vSpeed<-0.5", "isEndClimbDown");
+        Go(top, rig.State("Idle"), "PlayerState=1");
+        Go(bottom, rig.State("Idle"), "PlayerState=1");
+        rig.FromStanding(m, "PlayerState", 11);
+        foreach (var s in new[] { "JumpUp", "JumpDown" }) Go(rig.State(s), m, "PlayerState=11");
+    }
+
+    static AnimatorState Rise(AnimatorState s, float up, float forward) { ((AnimationClip)s.motion).averageSpeed = new Vector3(0, up, forward); return s; }
+
+    /// A ladder 4 m high at `at` (its foot), facing `forward` (into the wall): rungs 0.4 m apart, the top reachable rung 3 below the last.
+    public static ClimbableLadder Ladder(Vector3 at, float height = 4.035f, string name = "Ladder")
+    {
+        var go = new GameObject(name) { layer = ClimbGrabLayer };
+        go.transform.position = at + new Vector3(0, height / 2, 0);
+        var box = go.AddComponent<BoxCollider>();
+        box.size = new Vector3(0.7f, height, 0.1f);
+        box.isTrigger = true;
+        var l = go.AddComponent<ClimbableLadder>();
+        l.CanBeOnTop = true;
+        l.climbUpTrans = Child(go, "ClimbUp").transform;
+        l.climbUpTrans.position = at - new Vector3(0, 0, 0.3f);
+        l.climbDownTrans = Child(go, "ClimbDown").transform;
+        l.climbDownTrans.position = at + new Vector3(0, height, -0.3f);
+        l.climbUpArea = Area(go, "ClimbUpArea", at - new Vector3(0, 0, 0.5f));
+        l.climbDownArea = Area(go, "ClimbDownArea", at + new Vector3(0, height, 0.8f));
+        l.leftChain = l.rightChain = l.backChain = new ClimbableObject[0];
+        return l;
+    }
+    static PhysicsCheckerData Area(GameObject parent, string name, Vector3 at)
+    {
+        var d = Child(parent, name).AddComponent<PhysicsCheckerData>();
+        d.transform.position = at;
+        SetField(d, "type", PhysicsCheckerData.CheckerType.Shpere);
+        SetField(d, "radius", 0.6f);
+        return d;
     }
 
     /// Directed jumps (EntryType 10..19) fly in their own state and land in a Jump_Exit state with no landing control.

@@ -99,4 +99,45 @@ public class ClimbingTests : FrameTest
         Assert.True(Vector3.Distance(target, rig.Root.transform.position) < 0.01f, rig.Root.transform.position.ToString());
         Assert.False(PlayerConst.climbableObjectMessage.hasRegister);
     }
+
+    /// A ladder in front of the player (foot at z 0.5) up the face of a platform 4 m high.
+    static ClimbableLadder LadderUpAPlatform()
+    {
+        Floor();
+        Ground(new Vector3(0, 4f, 1.55f), new Vector3(3, 4, 2), name: "Platform");
+        return Ladder(new Vector3(0, 0, 0.5f));
+    }
+
+    [Fact]
+    public void TheStickTowardALadderClimbsItRungByRungAndGetsOffAtTheTop()
+    {
+        var ladder = LadderUpAPlatform();
+        var rig = Player();
+        Stick(0, 1);
+        RunFor(0.1f);
+        Assert.Equal(11, rig.PlayerState);
+        Assert.Same(ladder, PlayerConst.rCurrentClimbableObject);
+        Assert.Equal(0, rig.Animator.GetInteger("EntryType"));
+        Stick(0, 0);
+        RunFor(0.6f);
+        Assert.True(rig.InState("LadderIdle"), rig.Current);
+        Assert.Equal(ClimbLadderType.Climbing, rig.Pgva.ClimbLadderState.mClimbLadderType);
+        Assert.True(Vector3.Distance(new Vector3(0, 0, 0.2f), rig.Root.transform.position) < 0.001f);
+        Stick(0, 1);
+        RunFor(0.1f);
+        Assert.True(rig.InState("LadderUp"), rig.Current);
+        while (rig.InState("LadderUp")) Engine.Step();
+        Assert.Equal(0.435f, rig.Root.transform.position.y, 3);
+        Assert.Equal(ladder.getCurLevelHeight(), rig.Root.transform.position.y, 3);
+        RunFor(3f);
+        Stick(0, 0);
+        RunFor(0.5f);
+        Assert.True(ladder.isOnEndLevel2());
+        Assert.True(rig.Animator.GetBool("isEndClimbUp"));
+        NoExceptions();
+        Assert.Equal(1, rig.PlayerState);
+        Assert.True(rig.InState("Idle"), rig.Current);
+        Assert.Equal(4f, rig.Root.transform.position.y, 1);
+        Assert.True(rig.Root.transform.position.z > 0.6f);
+    }
 }
