@@ -219,8 +219,16 @@ public class ClimbEdgeState : AnimatorUtils.NamedAnimatorSMB
             {
                 if (PlayerConst.climbableObjectMessage.climbableObjectType == ClimbableObjectType.Edge)
                 {
-                    mCurClimbEdge = PlayerConst.climbableObjectMessage.getClimbableObject<ClimbableEdge>();
+                    ClimbableObject caught = PlayerConst.climbableObjectMessage.getClimbableObject<ClimbableObject>();
+                    mCurClimbEdge = caught as ClimbableEdge;
                     mEnterJumpDirection = PlayerConst.climbableObjectMessage.climbJumpDirection;
+                    if (caught is ClimbableCliff cliff)
+                    {
+                        // A cliff reports the Edge type; it is climbed by ClimbCliffState, which the animator enters at PlayerState 9.
+                        Const.playerGlobalVariableAgent.ClimbCliffState.setClimbEdge(mEnterJumpDirection, cliff);
+                        Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_PLAYERSTATE, (int)PlayerState.ClimbCliffState);
+                        return false;
+                    }
                     mType = ClimbEdgeType.PrepareForDirectClimbing;
                     return true;
                 }

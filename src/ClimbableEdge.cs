@@ -379,9 +379,7 @@ public class ClimbableEdge : ClimbableObject
             for (int i = 0; i < chainsLen; i++)
             {
                 float dis = 1000f;
-                    // The cast assumes every side chain is a ClimbableEdge; any other type gives a
-                    // null reference.
-                    dis =Vector3.Distance((chains[i] as ClimbableEdge).getCatchPoint(playerPos),playerPos);
+                    dis =Vector3.Distance(chains[i].getCatchPoint(fromDiretion, playerPos),playerPos);
                 if (dis < minDis)
                 {
                     minDis = dis;

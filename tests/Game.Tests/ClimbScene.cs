@@ -21,6 +21,7 @@ public static class ClimbScene
             EdgeMachine(rig);
             LadderMachine(rig);
             DirectedJumps(rig);
+            CliffMachine(rig);
             more?.Invoke(rig);
         });
     }
@@ -106,6 +107,24 @@ public static class ClimbScene
         Go(bottom, rig.State("Idle"), "PlayerState=1");
         rig.FromStanding(m, "PlayerState", 11);
         foreach (var s in new[] { "JumpUp", "JumpDown" }) Go(rig.State(s), m, "PlayerState=11");
+    }
+
+    static void CliffMachine(PlayerRig rig)
+    {
+        var m = rig.Machine("ClimbCliffState");
+        m.defaultState = rig.AddState(m, "Cliff_Idle", "Cliff_Idle", 1f, 0f, true);
+        Go(rig.State("JumpDirectedLand"), m, "PlayerState=9");
+    }
+
+    /// A cliff: like Edge, a trigger box whose top back line runs through `top`.
+    public static ClimbableCliff Cliff(Vector3 top, float width = 2f, string name = "Cliff")
+    {
+        var go = new GameObject(name) { layer = ClimbGrabLayer };
+        go.transform.position = top - new Vector3(0, 0.1f, 0.1f);
+        go.AddComponent<BoxCollider>().size = new Vector3(width, 0.2f, 0.2f);
+        var c = go.AddComponent<ClimbableCliff>();
+        c.upChains = c.downChains = c.backwardChains = new ClimbableObject[0];
+        return c;
     }
 
     static AnimatorState Rise(AnimatorState s, float up, float forward) { ((AnimationClip)s.motion).averageSpeed = new Vector3(0, up, forward); return s; }

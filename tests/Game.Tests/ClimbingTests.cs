@@ -140,4 +140,31 @@ public class ClimbingTests : FrameTest
         Assert.Equal(4f, rig.Root.transform.position.y, 1);
         Assert.True(rig.Root.transform.position.z > 0.6f);
     }
+
+    [Fact]
+    public void AJumpRightFromALedgeToAChainedCliffIsCaughtAndClimbedAsACliff()
+    {
+        Floor();
+        var a = Edge(new Vector3(0, 2.6f, 0.4f), 0.6f);
+        var cliff = Cliff(new Vector3(2.5f, 3f, 0.4f));
+        a.rightChains = new ClimbableObject[] { cliff };
+        var rig = Hang();
+        Stick(1, 0);
+        RunFor(0.1f);
+        Button("AButton", true);
+        RunFor(0.05f);
+        Button("AButton", false);
+        Stick(0, 0);
+        Assert.Equal(JumpState.JumpType.Right, rig.Pgva.JumpState.CurJumpType);
+        var target = JumpState.JumpMessage.jumpTargetPosition;
+        RunFor(1.5f);
+        NoExceptions();
+        Assert.Equal(9, rig.PlayerState);
+        Assert.True(rig.InState("Cliff_Idle"), rig.Current);
+        Assert.Same(cliff, PlayerConst.rCurrentClimbableObject);
+        Assert.True(Vector3.Distance(cliff.getCatchPoint(JumpFromDirection.Left, rig.Root.transform.position), rig.Root.transform.position) < 0.01f);
+        Stick(0, 0.5f);
+        RunFor(0.1f);
+        Assert.Equal(0.5f, rig.Animator.GetFloat("vSpeed"));
+    }
 }
