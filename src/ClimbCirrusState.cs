@@ -178,7 +178,8 @@ public class ClimbCirrusState : NamedAnimatorSMB
 	//进入攀爬状态
     private void doClimbing(Animator animator, AnimatorStateInfo stateInfo)
     {
-
+		animator.SetFloat(HASH_HSPEED, Const.playerGlobalVariableAgent.InputLeftStickX);
+		animator.SetFloat(HASH_VSPEED, Const.playerGlobalVariableAgent.InputLeftStickY);
 	}
 
 	//检查跳跃情况

@@ -165,6 +165,11 @@ public class JumpDirectionMethod : PlayerJumpMethod {
             Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_PLAYERSTATE, 11);
             mHasEnd = true;
         }
+        if (!mHasEnd && Const.playerGlobalVariableAgent.ClimbCirrusState.CheckJumpToClimbCirrus())
+        {
+            Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_PLAYERSTATE, (int)PlayerState.ClimbCirrusState);
+            mHasEnd = true;
+        }
     }
 	
 	public override void onAnimatorMove()

@@ -54,4 +54,43 @@ public class ClimbingTests2 : FrameTest
         Assert.Equal(12, rig.PlayerState);
         Assert.InRange(rig.Root.transform.position.z, 0.7f, 1.1f);
     }
+
+    static void Press(string button) { Button(button, true); RunFor(0.05f); Button(button, false); }
+
+    /// A ledge 0.6 m wide at 2.6 m in front of the player, caught by a jump; `side` is chained to its right.
+    static PlayerRig HangBeside(ClimbableObject side)
+    {
+        var a = Edge(new Vector3(0, 2.6f, 0.4f), 0.6f);
+        a.rightChains = new[] { side };
+        var rig = Player2();
+        Press("AButton");
+        RunFor(1f);
+        Assert.True(rig.InState("ClimbIdle"), rig.Current);
+        return rig;
+    }
+
+    [Fact]
+    public void AJumpRightFromALedgeToAChainedCirrusIsCaughtAndTheStickClimbsIt()
+    {
+        Floor();
+        var cirrus = Cirrus(new Vector3(2.5f, 0.5f, 0.3f));
+        var rig = HangBeside(cirrus);
+        Stick(1, 0);
+        RunFor(0.1f);
+        Press("AButton");
+        Stick(0, 0);
+        Assert.Equal(3f, rig.Animator.GetFloat("JumpType"));
+        var target = JumpState.JumpMessage.jumpTargetPosition;
+        Assert.True(Vector3.Distance(new Vector3(1.3f, 0.6f, 0.1f), target) < 0.01f, target.ToString());
+        RunFor(1.5f);
+        NoExceptions();
+        Assert.Equal(10, rig.PlayerState);
+        Assert.True(rig.InState("Cirrus_Idle"), rig.Current);
+        Assert.False(PlayerConst.climbableObjectMessage.hasRegister);
+        Assert.True(Vector3.Distance(target, rig.Root.transform.position) < 0.01f, rig.Root.transform.position.ToString());
+        Stick(1, 0);
+        RunFor(0.2f);
+        Assert.Equal(1f, rig.Animator.GetFloat("hSpeed"));
+        Assert.True(rig.InState("Cirrus_Move"), rig.Current);
+    }
 }
