@@ -244,7 +244,7 @@ public class ClimbableCirrus : ClimbableObject
             for (int i = 0; i < chainsCount; i++)
             {
                 float tempDis = 1000;
-                tempDis = Vector3.Distance((chains[i] as ClimbableEdge).getCatchPoint(playerPos), playerPos);
+                tempDis = Vector3.Distance(chains[i].getCatchPoint(fromDiretion, playerPos), playerPos);
                 if (tempDis < maxDis)
                 {
                     maxDis = tempDis;

@@ -138,7 +138,7 @@ public class ClimbableLadder : ClimbableObject {
 
     /// <summary>
     /// A chain is treated as one kind by its first entry: a ladder or vine wins outright at index
-    /// 0, otherwise every entry is cast to ClimbableEdge and the closest catch point wins. The
+    /// 0, otherwise the entry with the closest catch point wins. The
     /// JumpType animator value (1 ladder, 2 edge, 3 vine) is set as a side effect.
     /// </summary>
     ClimbableObject GetNearbyLastClimbObject(JumpToDirection fromDiretion, ClimbableObject[] chains, Vector3 playerPos) {
@@ -158,9 +158,7 @@ public class ClimbableLadder : ClimbableObject {
 
 			for (int i=0; i<chainLength; i++) {
 				float curDistance = 1000.0f;
-				// A chain that mixes in something other than ClimbableEdge makes this cast null
-				// and throws.
-				curDistance = Vector3.Distance ((chains [i] as ClimbableEdge).getCatchPoint (playerPos), playerPos);
+				curDistance = Vector3.Distance (chains [i].getCatchPoint (fromDiretion == JumpToDirection.Left ? JumpFromDirection.Right : JumpFromDirection.Left, playerPos), playerPos);
 				// Entries 1000 units or more away are never picked, so the result can still be
 				// null.
 				if (curDistance < shortestDiatance) {

@@ -93,4 +93,20 @@ public class ClimbingTests2 : FrameTest
         Assert.Equal(1f, rig.Animator.GetFloat("hSpeed"));
         Assert.True(rig.InState("Cirrus_Move"), rig.Current);
     }
+
+    [Fact]
+    public void ASideChainMixingKindsPicksTheNearestCatchWhateverItsKind()
+    {
+        Floor();
+        var far = Edge(new Vector3(9f, 2.6f, 0.4f), name: "Far");
+        var ladder = Ladder(new Vector3(2f, 0, 0.5f));
+        var cirrus = Cirrus(new Vector3(-3f, 0f, 0.3f));
+        var rig = Player2();
+        cirrus.rightChains = new ClimbableObject[] { far, ladder };
+        Assert.Same(ladder, cirrus.getCatchClimbObject(JumpToDirection.Right, new Vector3(-1.8f, 1f, 0.1f)));
+        Assert.Equal(2f, rig.Animator.GetFloat("JumpType"));
+        ladder.leftChain = new ClimbableObject[] { far, cirrus };
+        Assert.Same(cirrus, ladder.getCatchClimbObject(JumpToDirection.Left, new Vector3(2f, 1f, 0.2f)));
+        NoExceptions();
+    }
 }
