@@ -165,7 +165,7 @@ public class JumpDirectionMethod : PlayerJumpMethod {
             Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_PLAYERSTATE, 11);
             mHasEnd = true;
         }
-        if (!mHasEnd && Const.playerGlobalVariableAgent.ClimbCirrusState.CheckJumpToClimbCirrus())
+        if (PlayerConst.climbableObjectMessage.hasRegister && Const.playerGlobalVariableAgent.ClimbCirrusState.CheckJumpToClimbCirrus())
         {
             Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_PLAYERSTATE, (int)PlayerState.ClimbCirrusState);
             mHasEnd = true;
