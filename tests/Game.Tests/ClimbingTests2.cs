@@ -109,4 +109,23 @@ public class ClimbingTests2 : FrameTest
         Assert.Same(cirrus, ladder.getCatchClimbObject(JumpToDirection.Left, new Vector3(2f, 1f, 0.2f)));
         NoExceptions();
     }
+
+    [Fact]
+    public void AtTheRattansFootTheStickDownLetsGoToStanding()
+    {
+        Floor();
+        Rattan(new Vector3(0, 1.2f, 0.5f));
+        var rig = Player2();
+        Stick(0, 0.6f);
+        RunFor(0.05f);
+        Assert.Equal(14, rig.PlayerState);
+        Stick(0, -1);
+        RunFor(0.5f);
+        Assert.False(rig.Animator.GetBool("canMoveDown"));
+        Stick(0, 0);
+        RunFor(0.5f);
+        NoExceptions();
+        Assert.Equal(1, rig.PlayerState);
+        Assert.True(rig.InState("Idle"), rig.Current);
+    }
 }
