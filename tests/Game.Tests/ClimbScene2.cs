@@ -56,7 +56,7 @@ public static class ClimbScene2
         Go(rig.State("JumpDown"), m, "PlayerState=10");
     }
 
-    /// A QTE machine (its behaviour on the machine) entered from standing at PlayerState 12's trigger "Break",
+    /// A QTE machine (its behaviour on the machine) entered from standing on the trigger "Break",
     /// with one state moving the root 1 m/s forward, back to Idle on "End".
     public static AnimatorState QteMachine(PlayerRig rig)
     {
