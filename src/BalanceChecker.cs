@@ -43,7 +43,7 @@ public class BalanceChecker : MonoBehaviour
                     // Zero input counts as agreeing, so a standing player can still step on.
                     if (Vector3.Angle(t1.forward, Const.playerGlobalVariableAgent.GetInputDirection()) <= mAngleLimit || Const.playerGlobalVariableAgent.GetInputDirection() == Vector3.zero)
                     {
-                        PlayerConst.HitCollider = other;
+                        other.Raycast(new Ray(t1.position + Vector3.up, Vector3.down), out PlayerConst.Hit, 2f);
                         Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(mHashPlayerState, 3);
                         Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger("BalanceState", (int)PlayerState.B_IntoDown);
                         Const.playerGlobalVariableAgent.setGroundIKEnable(false);
@@ -58,7 +58,7 @@ public class BalanceChecker : MonoBehaviour
                 {
                     if (Vector3.Angle(t2.forward, Const.playerGlobalVariableAgent.GetInputDirection()) <= mAngleLimit || Const.playerGlobalVariableAgent.GetInputDirection() == Vector3.zero)
                     {
-                        PlayerConst.HitCollider = other;
+                        other.Raycast(new Ray(t2.position + Vector3.up, Vector3.down), out PlayerConst.Hit, 2f);
                         Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(mHashPlayerState, 3);
                         Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger("BalanceState", (int)PlayerState.B_IntoDown);
                         Const.playerGlobalVariableAgent.setGroundIKEnable(false);
@@ -87,7 +87,7 @@ public class BalanceChecker : MonoBehaviour
                         // from above count.
                         if (Const.player.transform.position.y - t1.position.y >= 0.0f || Const.player.transform.position.y - t2.position.y >= 0.0f)
                         {
-                            PlayerConst.HitCollider = other;
+                            other.Raycast(new Ray(Const.player.transform.position + Vector3.up, Vector3.down), out PlayerConst.Hit, 2f);
                             Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(mHashPlayerState, 3);
                             Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger("BalanceState", (int)PlayerState.B_Balance);
                             Const.playerGlobalVariableAgent.setFrictionEnable(true);
