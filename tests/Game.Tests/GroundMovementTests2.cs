@@ -85,4 +85,69 @@ public class GroundMovementTests2 : FrameTest
         Assert.Equal(0.15f, rig.Root.transform.position.x, 3);
         Assert.Equal(0.3f, rig.Root.transform.position.y, 2);
     }
+
+    // ---- push a box ----
+    /// The push states: Push → PushBegin → PushBox (PushControl), End → Idle.
+    static void PushStates(PlayerRig rig)
+    {
+        var begin = rig.AddState(rig.Base, "PushBegin", "Push", 0.4f);
+        var push = rig.AddState(rig.Base, "PushBox", "Push", 1f, 1f, true, typeof(PushControl));
+        foreach (var s in rig.Standing) rig.Link(s, begin, "Push").duration = 0.1f; // CaseBox lines the player up during the blend
+        var t = begin.AddTransition(push); t.hasExitTime = true; t.exitTime = 1f;
+        foreach (var s in new[] { begin, push }) rig.Link(s, rig.State("Idle"), "End");
+        rig.Pgva.BoxPusher = Child(rig.Agent, "BoxPusher");
+        rig.Pgva.BoxPusher.SetActive(false);
+        var checker = Child(rig.Agent, "InteractiveChecker");
+        checker.AddComponent<CapsuleCollider>().isTrigger = true;
+        checker.AddComponent<InteractiveChecker>();
+    }
+
+    /// A box (layer "Interactive", 1 m) whose near face is at z 0.5, that slides along z only, with the player's
+    /// push slot behind it and a PushStopControl zone around it.
+    static CaseBox Box()
+    {
+        var go = Ground(new Vector3(0, 1, 1), Vector3.one, InteractiveLayer, "CaseBox");
+        var body = go.AddComponent<Rigidbody>();
+        body.isKinematic = true;
+        var box = go.AddComponent<CaseBox>();
+        box.Rigid = body;
+        box.LockPosX = true;
+        box.PushSound = Child(go, "PushSound").AddComponent<AkEvent>();
+        box.PlayerPos = new[] { new Vector3(0.05f, 0, 0.1f), new Vector3(0, 0, 1.9f), new Vector3(-0.9f, 0, 1), new Vector3(0.9f, 0, 1) }
+            .Select((p, i) => { var slot = Child(go, "Slot" + i); slot.transform.position = p; return slot.transform; }).ToArray();
+        var zone = new GameObject("PushZone");
+        zone.transform.position = new Vector3(0, 0.5f, 1);
+        zone.AddComponent<BoxCollider>().isTrigger = true;
+        zone.AddComponent<PushStopControl>().canForwardMove = true;
+        return box;
+    }
+
+    [Fact]
+    public void PushingABoxWalksThePlayerBehindItAndLocksTheBoxToItsAxis()
+    {
+        Floor();
+        var box = Box();
+        var rig = Build(new Vector3(0, 0, -1), PushStates);
+        Stick(0, 1);
+        RunFor(0.65f);
+        Assert.True(rig.InState("PushBegin"), rig.Current);
+        Assert.True(box.IsActivate);
+        Assert.Same(box.gameObject, PlayerConst.rCurrentInteractive);
+        Assert.Equal(RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezeRotation, box.RigidBody.constraints);
+        RunFor(0.3f);
+        Assert.True(rig.InState("PushBox"), rig.Current);
+        Assert.Equal(0.1f, box.RigidBody.mass);
+        Assert.True(rig.Pgva.BoxPusher.activeSelf);
+        Assert.True(rig.Animator.GetBool("CanMove"));
+        Assert.Equal(0f, rig.Root.transform.position.x, 3);
+        Assert.Equal(1f, rig.Body.velocity.z, 1);
+        Stick(0, 0);
+        for (int i = 0; i < 10 && !rig.InState("Idle"); i++) Engine.Step(); // let go: back to standing
+        NoExceptions();
+        Assert.True(rig.InState("Idle"), rig.Current);
+        Assert.False(box.IsActivate);
+        Assert.False(PlayerConst.rInteracting);
+        Assert.Equal(RigidbodyConstraints.FreezeAll, box.RigidBody.constraints);
+        Assert.Equal(box.RigidMass, box.RigidBody.mass);
+    }
 }

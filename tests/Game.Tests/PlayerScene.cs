@@ -88,8 +88,8 @@ public static class PlayerScene
     static readonly string[] FloatParams = { "Forward", "TurnOnMove", "TurnInPlace", "TurnSpeed", "TurnLeg", "IdleLeg", "MoveLeg", "RapidLeg",
         "AngleOnMove", "SlopeAngle", "JumpSpeed", "JumpType", "Transit", "hSpeed", "vSpeed", "LadderSpeed", "jumpInAirMult", "TurnLR" };
     static readonly string[] IntParams = { "PlayerState", "BalanceState", "EntryType", "AttackState", "InteractiveState", "DieState", "ThrowState", "Success", "JumpState" };
-    static readonly string[] BoolParams = { "Turn", "Begin", "Roll", "Slide", "Throw", "IsMoving", "Push", "CanClimb", "CanBeOnTop", "Back", "CanMove" };
-    static readonly string[] TriggerParams = { "Switch", "Stop", "End", "Reverse", "AButton", "FallDown", "OnGround", "Jump", "Down", "Break", "FindWay", "JumpEnd", "JumpDown" };
+    static readonly string[] BoolParams = { "Turn", "Begin", "Roll", "Slide", "Throw", "IsMoving", "CanClimb", "CanBeOnTop", "Back", "CanMove" };
+    static readonly string[] TriggerParams = { "Switch", "Stop", "End", "Reverse", "AButton", "FallDown", "OnGround", "Jump", "Down", "Break", "FindWay", "JumpEnd", "JumpDown", "Push" };
 
     /// Builds the player at `at` in the Director scene (loaded first if need be).
     public static PlayerRig Build(Vector3 at = default, Action<PlayerRig> configure = null)
