@@ -139,9 +139,7 @@ public class PlayerStateDetect : MonoBehaviour
                     if (Vector3.Angle(ThrowDets[6].hitInfo.normal, Vector3.up) <= ThrowAngle && !ThrowDets[7].detect(false) && !ThrowDets[8].detect(false))
                     {
                         float y;
-                        // Unlike the other bands, height is measured from detector 5's local y,
-                        // not detector 6's own y.
-                        y = ThrowDets[5].transform.localPosition.y - ThrowDets[6].hitInfo.distance;
+                        y = ThrowDets[6].transform.localPosition.y - ThrowDets[6].hitInfo.distance;
                         if (y >= 0.8f)
                         {
                             PlayerConst.rTargetDisV = ThrowDets[6].hitInfo.point.y;

@@ -150,4 +150,76 @@ public class GroundMovementTests2 : FrameTest
         Assert.Equal(RigidbodyConstraints.FreezeAll, box.RigidBody.constraints);
         Assert.Equal(box.RigidMass, box.RigidBody.mass);
     }
+
+    // ---- vault and mantle ----
+    static readonly Type[] ThrowControls = { typeof(ThrowControl0), typeof(ThrowControl1), typeof(ThrowControl2), typeof(ThrowControl3), typeof(ThrowControl4) };
+
+    /// Throw (with ThrowState n) → Throw n (ThrowControl n, a clip that climbs 1.3 m and goes 1 m forward) → ThrowEnd → Idle.
+    static void ThrowStates(PlayerRig rig)
+    {
+        GrabProbe(rig);
+        var end = rig.AddState(rig.Base, "ThrowEnd", "Normal", 0.2f, 0f, false, typeof(throwControlEnd));
+        for (int n = 0; n < ThrowControls.Length; n++)
+        {
+            var s = rig.AddState(rig.Base, "Throw" + n, "Throw", 1f, 0f, false, ThrowControls[n]);
+            ((AnimationClip)s.motion).averageSpeed = new Vector3(0, 1.3f, 1f);
+            rig.FromStanding(s, "Throw", "ThrowState", n);
+            var t = s.AddTransition(end); t.hasExitTime = true; t.exitTime = 1f;
+        }
+        var back = end.AddTransition(rig.State("Idle")); back.hasExitTime = true; back.exitTime = 1f;
+    }
+
+    /// ThrowDets[11], the jump grab's top probe (ThrowDetect5), which the builder's Throw group lacks.
+    static void GrabProbe(PlayerRig rig)
+    {
+        var go = Child(rig.Detectors.gameObject, "Throw11");
+        go.transform.localPosition = new Vector3(0, 2.2f, 0);
+        var d = go.AddComponent<DetectorPhysics>();
+        d.detectorSet = rig.Detectors; d.type = DetectorPhysicsType.Ray; d.direction = Vector3.forward; d.maxDistance = 0.6f; d.layerMask = DetectMask;
+        d.groupIds.Add(rig.Detectors.groups.First(g => g.name == "Throw").guid);
+    }
+
+    /// A wall 2 m wide whose near face is at z 0.6 and whose top is at `top`, `depth` deep, on a floor.
+    static void Wall(float top, float depth)
+    {
+        Floor();
+        Ground(new Vector3(0, top, 0.6f + depth / 2), new Vector3(2, top, depth), name: "Wall");
+    }
+
+    [Fact]
+    public void AButtonAtAWaistHighWallVaultsThePlayerOntoIt()
+    {
+        Wall(0.9f, 2f);
+        var rig = Build(Vector3.zero, ThrowStates);
+        Stick(0, 1);
+        Button("AButton", true);
+        RunFor(0.1f);
+        Assert.True(rig.InState("Throw2"), rig.Current);
+        Assert.Equal(0.9f, PlayerConst.rTargetDisV, 3);
+        Assert.True(Vector3.Distance(new Vector3(0, 0.25f, 0.57f), PlayerConst.rTargetPosition) < 0.01f);
+        Button("AButton", false);
+        Stick(0, 0);
+        RunFor(2f);
+        NoExceptions();
+        Assert.True(rig.InState("Idle") || rig.InState("Move"), rig.Current);
+        Assert.False(PlayerConst.rInteracting);
+        Assert.Equal(0.9f, rig.Root.transform.position.y, 2);
+        Assert.True(rig.Root.transform.position.z > 0.8f);
+    }
+
+    /// ThrowDetect2 reads the top's height from the probe it cast (ThrowDets[6]); it read ThrowDets[5], 0.8 m too
+    /// high, so a thin fence whose top the probe misses passed as a ledge at floor height.
+    [Fact]
+    public void AThinFenceIsNoLedgeToVaultOnto()
+    {
+        Wall(0.9f, 0.1f);
+        Ground(new Vector3(0, 0.1f, 3f), new Vector3(2, 0.1f, 4.6f), name: "Step"); // a step behind it, 0.1 high
+        var rig = Build(Vector3.zero, ThrowStates);
+        Stick(0, 1);
+        Button("AButton", true);
+        RunFor(0.1f);
+        NoExceptions();
+        Assert.False(rig.Animator.GetBool("Throw"));
+        Assert.Equal(6, rig.PlayerState);
+    }
 }
