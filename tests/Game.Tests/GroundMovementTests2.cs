@@ -222,4 +222,66 @@ public class GroundMovementTests2 : FrameTest
         Assert.False(rig.Animator.GetBool("Throw"));
         Assert.Equal(6, rig.PlayerState);
     }
+
+    // ---- edge drop ----
+    /// A platform ending at z 1.8 with a ledge lip (ClimbableEdge, a trigger facing back into the platform) from 1.8
+    /// to 2.0, the pose table the edge reads, and the edge states: FallDown → EdgeBegin → EdgeDown → Idle, Back → EdgeBack → Idle.
+    static ClimbableEdge EdgeScene()
+    {
+        Ground(new Vector3(0, 0, -4.1f), new Vector3(4, 1, 11.8f), name: "Platform");
+        Ground(new Vector3(0, -3, 0), new Vector3(40, 1, 40), name: "Below");
+        var pose = new GameObject("PlayerPoseOffset").AddComponent<PlayerPoseOffset>();
+        pose.offsetDataArray = new[] { "Climb", "Jump" }.Select(n => new PlayerPoseOffsetData { name = n, toHands = 2f, toWall = 0.3f, toLeft = 0.3f, toRight = 0.3f }).ToArray();
+        var go = new GameObject("Edge") { layer = ClimbGrabLayer };
+        go.transform.rotation = Quaternion.LookRotation(Vector3.back);
+        go.transform.position = new Vector3(0, -0.1f, 1.9f);
+        go.AddComponent<BoxCollider>().size = new Vector3(4, 0.2f, 0.2f);
+        var edge = go.AddComponent<ClimbableEdge>();
+        edge.IsStatic = false;
+        edge.leftChains = edge.rightChains = edge.upChains = edge.downChains = edge.backwardChains = new ClimbableObject[0];
+        return edge;
+    }
+
+    static void EdgeStates(PlayerRig rig)
+    {
+        // The EdgeDown probe sees the ledge's trigger (the inspector sets it to collide with triggers).
+        rig.Detectors.GetComponentsInChildren<DetectorPhysics>().First(d => d.name == "EdgeDown").queryTriggerInteraction = QueryTriggerInteraction.Collide;
+        var begin = rig.AddState(rig.Base, "EdgeBegin", "Edge", 1f, 0f, false, typeof(EdgeBeginControl));
+        var down = rig.AddState(rig.Base, "EdgeDown", "Edge", 1f, 0f, false, typeof(EdgeDownControl));
+        var back = rig.AddState(rig.Base, "EdgeBack", "Edge", 0.5f, 0f, false, typeof(EdgeBackControl));
+        rig.FromStanding(begin, "FallDown");
+        rig.Link(begin, back, "Back");
+        foreach (var (from, to) in new[] { (begin, down), (down, rig.State("Idle")), (back, rig.State("Idle")) })
+        {
+            var t = from.AddTransition(to); t.hasExitTime = true; t.exitTime = 1f;
+        }
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void WalkingSlowlyToALedgeLowersThePlayerOverItOrStepsBack(bool pullBack)
+    {
+        var edge = EdgeScene();
+        var rig = Build(new Vector3(0, 0, 0.5f), EdgeStates);
+        Stick(0, 0.5f);
+        for (int i = 0; i < 120 && !rig.InState("EdgeBegin"); i++) Engine.Step();
+        Assert.True(rig.InState("EdgeBegin"), rig.Current);
+        Assert.Same(edge, PlayerConst.rCurrentClimbableObject);
+        Assert.True(rig.Body.isKinematic);
+        Assert.Contains(rig.Animator.GetInteger("InteractiveState"), new[] { (int)PlayerConst.InteractiveState.EdgeBegin, (int)PlayerConst.InteractiveState.EdgeBegin2 });
+        var pinned = PlayerConst.rTargetPosition;
+        Assert.Equal(pinned, rig.Root.transform.position);
+        Assert.True(Vector3.Angle(rig.Root.transform.forward, Vector3.forward) < 1f);
+        Stick(0, pullBack ? -1 : 0);
+        RunFor(0.3f);
+        Assert.Equal(pullBack, rig.InState("EdgeBack"));
+        Stick(0, 0);
+        RunFor(2f);
+        NoExceptions();
+        Assert.True(rig.InState("Idle"), rig.Current);
+        Assert.False(PlayerConst.rInteracting);
+        Assert.False(rig.Animator.GetBool("Back"));
+        if (!pullBack) Assert.Equal(0, rig.Animator.GetInteger("EntryType"));
+    }
 }
