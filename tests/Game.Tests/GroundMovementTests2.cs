@@ -284,4 +284,28 @@ public class GroundMovementTests2 : FrameTest
         Assert.False(rig.Animator.GetBool("Back"));
         if (!pullBack) Assert.Equal(0, rig.Animator.GetInteger("EntryType"));
     }
+
+    // ---- wind field ----
+    [Fact]
+    public void AWindFieldTurnsAStandingPlayerIntoItAndPushesIt()
+    {
+        Floor();
+        var wind = new GameObject("Wind") { tag = "Wind" };
+        wind.transform.rotation = Quaternion.Euler(0, 90, 0); // blows toward +x
+        wind.transform.position = new Vector3(0, 1, 0);
+        wind.AddComponent<BoxCollider>().size = new Vector3(20, 4, 20);
+        wind.GetComponent<BoxCollider>().isTrigger = true;
+        var fsm = wind.AddComponent<PlayMakerFSM>();
+        fsm.FsmName = "风场";
+        fsm.FsmVariables.AddVariable(new HutongGames.PlayMaker.FsmVector3("WindForce") { Value = new Vector3(0, 0, 2) });
+        var rig = Build(Vector3.zero, r => r.Root.AddComponent<WindFieldDetect>().WindDetectSwitch = true);
+        RunFor(0.5f);
+        var x = rig.Root.transform.position.x;
+        RunFor(1f);
+        NoExceptions();
+        Assert.True(rig.Pgva.InWind);
+        Assert.Equal(5f, rig.Animator.GetFloat("IdleLeg"));
+        Assert.True(Vector3.Angle(rig.Root.transform.forward, Vector3.right) < 1f);
+        Assert.Equal(1.5f, rig.Root.transform.position.x - x, 1); // 2 m/s × 0.75 standing
+    }
 }
