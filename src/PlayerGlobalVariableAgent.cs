@@ -1148,8 +1148,7 @@ public class PlayerGlobalVariableAgent : MonoBehaviour
     public void TransSubClear()
     {
         transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-        // All four quaternion components are zero here, not identity.
-        transform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+        transform.localRotation = Quaternion.identity;
     }
 
     /// <summary>

@@ -308,4 +308,26 @@ public class GroundMovementTests2 : FrameTest
         Assert.True(Vector3.Angle(rig.Root.transform.forward, Vector3.right) < 1f);
         Assert.Equal(1.5f, rig.Root.transform.position.x - x, 1); // 2 m/s × 0.75 standing
     }
+
+    // ---- console ----
+    /// The console's godMode plays GodAngle (GodAngleState takes control and physics away) after TransSubClear puts
+    /// the animated child back on its root: at the identity rotation (it wrote the zero quaternion).
+    [Fact]
+    public void TheConsolesGodModeEntersTheFreeCameraStateWithTheBodyBackOnItsRoot()
+    {
+        Floor();
+        var rig = Build(Vector3.zero, r => r.AddState(r.Base, "GodAngle", "", 1f, 0f, true, typeof(GodAngleState)));
+        ConsoleCommands.InitAllCommands();
+        rig.Agent.transform.localRotation = Quaternion.Euler(0, 30, 0);
+        rig.Agent.transform.localPosition = new Vector3(0.2f, 0, 0);
+        Assert.True(DevConsole.Console.Run("godMode"));
+        RunFor(0.1f);
+        NoExceptions();
+        Assert.True(rig.InState("GodAngle"), rig.Current);
+        Assert.True(rig.Pgva.GetDisableControl());
+        Assert.True(rig.Body.isKinematic);
+        Assert.False(rig.CameraRig.GetComponent<ThirdPersonCamera>().enabled);
+        Assert.Equal(Vector3.zero, rig.Agent.transform.localPosition);
+        Assert.Equal(Quaternion.identity, rig.Agent.transform.localRotation);
+    }
 }
