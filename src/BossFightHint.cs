@@ -29,7 +29,7 @@ public class BossFightHint : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		// Clears the instance even when a later duplicate is destroyed.
-		instance = null;
+		if (instance == this)
+			instance = null;
 	}
 }

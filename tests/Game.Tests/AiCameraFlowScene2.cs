@@ -1,0 +1,106 @@
+using BehaviorDesigner.Runtime;
+using BehaviorDesigner.Runtime.Tasks;
+using HutongGames.PlayMaker;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using static AiCameraFlowScene;
+
+/// Scene pieces for the bosses, enemies, cameras and idle tests: the music object, the player's agent, FSMs holding
+/// flags, enemies with their "Brain" trees, and the boss health bar as the chapter's canvas holds it.
+static class AiCameraFlowScene2
+{
+    /// Wwise state ids the music object posts: group*10 + index, so a test reads which state of a group is set.
+    public const int StageGroup = 1, BossGroup = 2, CameraGroup = 3;
+
+    public static InteractiveMusic Music()
+    {
+        var music = new GameObject("InteractiveMusic").AddComponent<InteractiveMusic>();
+        void S(string field, int group, int id) => Set(music, field, new AK.Wwise.State { name = field, groupID = group, ID = group * 10 + id });
+        S("StageNone", StageGroup, 0); S("StageAmbient", StageGroup, 1); S("StageFighting", StageGroup, 2);
+        S("BossFightNone", BossGroup, 0); S("BossFight2", BossGroup, 3); S("BossFight3", BossGroup, 4);
+        S("CameraDefault", CameraGroup, 0); S("CameraPlayer", CameraGroup, 1); S("CameraPuzzle", CameraGroup, 2);
+        return music;
+    }
+
+    public static int State(int group) => AkSoundEngine.States.TryGetValue((uint)group, out var id) ? (int)id % 10 : -1;
+
+    /// The player's agent as the camera and input calls read it: its health FSM (IsFall, IsDead), the grounder,
+    /// under an inactive holder (the agent's own start-up is the player's job).
+    public static PlayerGlobalVariableAgent Agent(GameObject player)
+    {
+        var holder = new GameObject("Agent");
+        holder.SetActive(false);
+        holder.transform.SetParent(player.transform, false);
+        var agent = holder.AddComponent<PlayerGlobalVariableAgent>();
+        var health = new GameObject("Health").AddComponent<PlayMakerFSM>();
+        health.FsmVariables.AddVariable(new FsmBool("IsFall"));
+        health.FsmVariables.AddVariable(new FsmBool("IsDead"));
+        agent.PlayerHealthFSM = health;
+        agent.GroundFBBIK = holder.AddComponent<RootMotion.FinalIK.GrounderFBBIK>();
+        Const.player = player;
+        Const.playerGlobalVariableAgent = agent;
+        return agent;
+    }
+
+    /// A PlayMaker FSM named name holding the given bool variables.
+    public static PlayMakerFSM Flags(GameObject go, string name, params string[] bools)
+    {
+        var fsm = go.AddComponent<PlayMakerFSM>();
+        fsm.FsmName = name;
+        foreach (var b in bools) fsm.FsmVariables.AddVariable(new FsmBool(b));
+        return fsm;
+    }
+
+    public static FsmBool Flag(PlayMakerFSM fsm, string name) => fsm.FsmVariables.GetFsmBool(name);
+
+    /// A task that keeps its tree running, as an enemy's patrol does.
+    public class Patrol : Action
+    {
+        public override TaskStatus OnUpdate() => TaskStatus.Running;
+    }
+
+    /// An enemy as the chapter holds it: a Seeker with its running "Brain" tree (warning level, chasing), its
+    /// identity, and its "FSM" with IsDead.
+    public static BehaviorTree Enemy(string name, Vector3 at)
+    {
+        var go = new GameObject(name);
+        go.transform.position = at;
+        go.AddComponent<Seeker>();
+        go.AddComponent<ObjectIdentity>();
+        var brain = go.AddComponent<BehaviorTree>();
+        brain.BehaviorName = "Brain";
+        brain.SetVariable("FltWarningLevel", new SharedFloat());
+        brain.SetVariable("IsChasing", new SharedBool());
+        brain.SetVariable("FltEndReachedDistance", new SharedFloat { Value = 0.5f });
+        brain.AddTask(new Patrol());
+        Flags(go, "FSM", "IsDead");
+        return brain;
+    }
+
+    public static void Warn(BehaviorTree brain, float level, bool chasing)
+    {
+        brain.SetVariableValue("FltWarningLevel", level);
+        brain.SetVariableValue("IsChasing", chasing);
+    }
+
+    /// The boss bar on the chapter's canvas: HP, its trail and mask, the boss and chapter names with shadows (TMP
+    /// texts with I18NUI), a layout group.
+    public static BossHealthBar HealthBar()
+    {
+        using (Engine.BuildingAssets())
+        {
+            var fonts = ScriptableObject.CreateInstance<FontDefinition>();
+            fonts.fontForLanguageList = new FontForLanguageList();
+            Engine.RegisterResource("Fonts/FontDefinitions/Normal", fonts);
+        }
+        var go = new GameObject("BossHealthBar", typeof(RectTransform), typeof(CanvasGroup));
+        Image I(string n) => Child(go.transform, n).gameObject.AddComponent<Image>();
+        TextMeshProUGUI T(string n) { var t = Child(go.transform, n).gameObject.AddComponent<TextMeshProUGUI>(); t.gameObject.AddComponent<I18NUI>(); return t; }
+        Child(go.transform, "Names").gameObject.AddComponent<VerticalLayoutGroup>();
+        var bar = go.AddComponent<BossHealthBar>();
+        (bar.HP, bar.HPTransition, bar.HPTransitionMask) = (I("HP"), I("HPTransition"), I("HPTransitionMask"));
+        (bar.TMPBossName, bar.TMPBossNameShadow, bar.TMPChapterName, bar.TMPChapterNameShadow) = (T("Boss"), T("BossShadow"), T("Chapter"), T("ChapterShadow"));
+        return bar;
+    }
+}

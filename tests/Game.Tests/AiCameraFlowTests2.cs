@@ -1,0 +1,242 @@
+using BehaviorDesigner.Runtime;
+using Pathfinding;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using static AiCameraFlowScene;
+using static AiCameraFlowScene2;
+
+/// The bosses, the enemies' glue and combat music, the third-person camera, scripted shots and the idle timer, each
+/// run through the game's own classes by the frame loop.
+public class AiCameraFlowTests2 : FrameTest
+{
+    [Fact]
+    public void FlyingBossTurnsTowardThePlayerAtThirteenDegreesASecondAndSinksIntoTheDeadZoneAndBack()
+    {
+        var player = new GameObject("Player");
+        player.transform.position = new Vector3(20, 10, 0);
+        Const.player = player;
+        var root = new GameObject("BossRoot").transform;
+        var boss = Child(root, "Boss", new Vector3(0, 10, 0)).gameObject;
+        var animator = boss.AddComponent<Animator>();
+        var control = boss.AddComponent<BossSkyIdleControl>();
+        var range = Flags(boss, "Range", "inRange");
+        var deadZone = Flags(boss, "DeadZone", "inDeadZone");
+        Set(control, "UpPoint", Child(root, "Up", new Vector3(0, 10, 0)));
+        Set(control, "DownPoint", Child(root, "Down", new Vector3(0, 2, 0)));
+        Set(control, "BossAnimator", animator);
+        Set(control, "RangeDetectFSM", range);
+        Set(control, "DeadZoneFSM", deadZone);
+        Engine.Step();
+
+        // The idle clip's event: the player is out of range on the boss's right.
+        control.ToSkyVIdle();
+        Engine.Step();
+        Assert.True(animator.GetBool("right"));
+        control.ToSkyMove();
+        RunFor(3.5f);
+        Assert.InRange(root.eulerAngles.y, 43f, 48f);
+        RunFor(4f);
+        Assert.Equal(90f, root.eulerAngles.y, 0);
+        Flag(range, "inRange").Value = true;
+        Engine.Step();
+        Assert.True(animator.GetBool("stop"));
+        control.ToSkyHIdle();
+        Engine.Step();
+        Assert.True(animator.GetBool("end"));
+
+        animator.ResetTrigger("end");
+        control.ToSkyVIdle();
+        Flag(deadZone, "inDeadZone").Value = true;
+        RunFor(1f);
+        Assert.True(animator.GetBool("down"));
+        Assert.Equal(5f, boss.transform.position.y, 0);
+        RunFor(1f);
+        Assert.Equal(2f, boss.transform.position.y);
+        Assert.True(animator.GetBool("end"));
+        Flag(deadZone, "inDeadZone").Value = false;
+        RunFor(2f);
+        Assert.True(animator.GetBool("up"));
+        Assert.Equal(10f, boss.transform.position.y);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BossBarFillsPerPhaseTrailsItsDamageSwitchesTheFightMusicAndHidesWithInputOff()
+    {
+        Music();
+        var agent = Agent(new GameObject("Player"));
+        var bar = HealthBar();
+        var group = bar.GetComponent<CanvasGroup>();
+        Engine.Step();
+        Assert.False(bar.gameObject.activeSelf);
+
+        BossHealthBar.SetBossName("Golem");
+        BossHealthBar.SetChapterName("Forest");
+        BossHealthBar.SetPhaseHealth(40);
+        Engine.Step();
+        Assert.True(bar.gameObject.activeSelf);
+        Assert.Equal(1f, group.alpha);
+        Assert.Equal("Golem", bar.TMPBossNameShadow.text);
+        const string dot = "<sprite name=\"point\" tint=1>";
+        Assert.Equal(dot + "Forest" + dot, bar.TMPChapterName.text);
+
+        BossHealthBar.Damage(10);
+        Assert.Equal(2f / 3 + 30f / 120, bar.HP.fillAmount, 4);
+        Assert.Equal(1 - bar.HP.fillAmount, bar.HPTransitionMask.fillAmount, 4);
+        RunFor(1f);
+        Assert.InRange(bar.HPTransition.fillAmount, bar.HP.fillAmount + 0.03f, bar.HP.fillAmount + 0.05f);
+        RunFor(1.1f);
+        Assert.Equal(bar.HP.fillAmount, bar.HPTransition.fillAmount, 4);
+
+        BossHealthBar.Damage(30);
+        Assert.Equal(3, State(BossGroup));
+        Assert.Equal(2f / 3, bar.HP.fillAmount, 4);
+        BossHealthBar.SetPhaseHealth(20);
+        BossHealthBar.Damage(25);
+        Assert.Equal(4, State(BossGroup));
+        Assert.Equal(1f / 3, bar.HP.fillAmount, 4);
+
+        agent.SetDisableInput(true);
+        Engine.Step();
+        Assert.Equal(0f, group.alpha);
+        SceneManager.LoadScene("Arena", LoadSceneMode.Additive);
+        Engine.Step();
+        Assert.False(bar.gameObject.activeSelf);
+        Assert.Equal(1f, bar.HP.fillAmount);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BossFightHintKeepsTheFirstInstanceWhenADuplicateGoes()
+    {
+        var first = new GameObject("Hint").AddComponent<BossFightHint>();
+        var second = new GameObject("Hint2").AddComponent<BossFightHint>();
+        Assert.Same(first, BossFightHint.instance);
+        Object.Destroy(second.gameObject);
+        Engine.Step();
+        Assert.Same(first, BossFightHint.instance);
+        Object.Destroy(first.gameObject);
+        Engine.Step();
+        Assert.Null(BossFightHint.instance);
+    }
+
+    /// The chapter "Forest" with its music state keeper and three enemies, loaded beside a scene holding a fourth.
+    static (SceneEnemyState state, BehaviorTree[] enemies) Forest()
+    {
+        Engine.RegisterScene("Director", () => { Music(); Enemy("Visitor", Vector3.zero); });
+        Engine.LoadFirstScene("Director");
+        SceneEnemyState state = null;
+        var enemies = new BehaviorTree[3];
+        Engine.RegisterScene("Forest", () =>
+        {
+            state = new GameObject("SceneEnemyState").AddComponent<SceneEnemyState>();
+            enemies[0] = Enemy("Wolf", new Vector3(5, 0, 0));
+            enemies[1] = Enemy("Bear", new Vector3(-5, 0, 0));
+            enemies[2] = Enemy("BatSleeper", new Vector3(0, 0, 5));
+            var legs = enemies[1].gameObject.AddComponent<BehaviorTree>();
+            legs.BehaviorName = "Legs";
+        });
+        SceneManager.LoadScene("Forest", LoadSceneMode.Additive);
+        Engine.Step(2);
+        return (state, enemies);
+    }
+
+    [Fact]
+    public void CombatMusicFollowsTheWarnedEnemiesOfTheChapterAndFallsBackToAmbientThreeSecondsAfter()
+    {
+        var (state, enemies) = Forest();
+        Warn(GameObject.Find("Visitor").GetComponent<BehaviorTree>(), 1, false);
+        Assert.Equal(3, state.allBehaviorTrees.Count);
+        RunFor(1f);
+        Assert.Equal(-1, State(StageGroup));
+
+        Warn(enemies[0], 0.5f, false);
+        RunFor(0.5f);
+        Assert.Equal(2, State(StageGroup));
+        Warn(enemies[0], 0.5f, true);
+        RunFor(2.5f);
+        Assert.Equal(2, State(StageGroup));
+        RunFor(1f);
+        Assert.Equal(1, State(StageGroup));
+
+        Warn(enemies[1], 1, true);
+        RunFor(0.5f);
+        Assert.Equal(2, State(StageGroup));
+        enemies[1].DisableBehavior();
+        RunFor(3.5f);
+        Assert.Equal(1, State(StageGroup));
+
+        state.gameObject.SetActive(false);
+        Assert.Equal(0, State(StageGroup));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void KillRecordCountsTheChaptersEnemiesButSleepersAndEnemyStateKeepsADeathFromItsFsm()
+    {
+        CollectionData.instance = new CollectionData();
+        HandleData.instance = new HandleData();
+        Collections.mMonsterScenes = new[] { "Forest" };
+        var (_, enemies) = Forest();
+        var dead = Flag(enemies[0].GetComponent<PlayMakerFSM>(), "IsDead");
+        dead.Value = true;
+        SceneEnemyState.CheckAllDead();
+        Assert.Empty(CollectionData.instance.levelMonstersDic_Alive);
+        Assert.Empty(CollectionData.instance.levelMonstersDic_Die);
+
+        Flag(enemies[1].GetComponent<PlayMakerFSM>(), "IsDead").Value = true;
+        SceneEnemyState.CheckAllDead();
+        Assert.True(CollectionData.instance.levelMonstersDic_Die["Forest"]);
+        Assert.Empty(CollectionData.instance.levelMonstersDic_Alive);
+
+        var wolfState = enemies[0].gameObject.AddComponent<EnemyState>();
+        wolfState.fsm = enemies[0].GetComponent<PlayMakerFSM>();
+        var loaded = enemies[1].gameObject.AddComponent<EnemyState>();
+        loaded.fsm = enemies[1].GetComponent<PlayMakerFSM>();
+        loaded.isDead = true;
+        Flag(loaded.fsm, "IsDead").Value = false;
+        Engine.Step();
+        Assert.True(wolfState.isDead);
+        Assert.True(loaded.isDead);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    /// An enemy walking with its RichAI agent, with an avoidance trigger on a child as the prefab holds it.
+    static RichAIAgent Walker(string name, Vector3 at, Transform target)
+    {
+        var brain = Enemy(name, at);
+        brain.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+        var agent = brain.gameObject.AddComponent<RichAIAgent>();
+        (agent.target, agent.maxSpeed, agent.endReachedDistance, agent.repeatedlySearchPaths) = (target, 2, 0.5f, true);
+        var avoid = Child(brain.transform, "Avoidance");
+        var sphere = avoid.gameObject.AddComponent<SphereCollider>();
+        (sphere.isTrigger, sphere.radius) = (true, 1);
+        avoid.gameObject.AddComponent<EnemyLocalAvoidance>();
+        return agent;
+    }
+
+    [Fact]
+    public void AnEnemyHeadingForTheSpotAnotherHoldsStopsShortAndGoesOnOnceItLeaves()
+    {
+        var target = new GameObject("Target").transform;
+        target.position = new Vector3(0, 0, 10);
+        var holder = Walker("Holder", new Vector3(0, 0, 9.8f), target);
+        var comer = Walker("Comer", new Vector3(0, 0, 4), target);
+        var avoidance = comer.GetComponentInChildren<EnemyLocalAvoidance>();
+
+        RunFor(4f);
+        Assert.True(holder.TargetReached);
+        Assert.True(comer.TargetReached);
+        Assert.True(avoidance.isAvoiding);
+        Assert.InRange(comer.transform.position.z, 7.5f, 8.3f);
+
+        holder.transform.position = new Vector3(30, 0, 0);
+        holder.enabled = false;
+        RunFor(2f);
+        Assert.False(avoidance.isAvoiding);
+        Assert.Equal(0.5f, comer.endReachedDistance);
+        Assert.InRange(comer.transform.position.z, 9.4f, 9.6f);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
