@@ -1,4 +1,6 @@
 using BehaviorDesigner.Runtime;
+using Cinemachine;
+using SWS;
 using BehaviorDesigner.Runtime.Tasks;
 using HutongGames.PlayMaker;
 using TMPro;
@@ -102,5 +104,36 @@ static class AiCameraFlowScene2
         (bar.HP, bar.HPTransition, bar.HPTransitionMask) = (I("HP"), I("HPTransition"), I("HPTransitionMask"));
         (bar.TMPBossName, bar.TMPBossNameShadow, bar.TMPChapterName, bar.TMPChapterNameShadow) = (T("Boss"), T("BossShadow"), T("Chapter"), T("ChapterShadow"));
         return bar;
+    }
+
+    /// The main camera tagged MainCamera with its Cinemachine brain.
+    public static CinemachineBrain Brain()
+    {
+        var go = new GameObject("Main Camera") { tag = "MainCamera" };
+        go.AddComponent<Camera>();
+        return go.AddComponent<CinemachineBrain>();
+    }
+
+    /// A virtual camera of the given priority with its sequencer (added off, so its inspector fields are set before
+    /// it wakes).
+    public static CameraSequencer Shot(string name, int priority, System.Action<CameraSequencer> setup)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        go.AddComponent<CinemachineVirtualCamera>().Priority = priority;
+        var seq = go.AddComponent<CameraSequencer>();
+        setup(seq);
+        go.SetActive(true);
+        return seq;
+    }
+
+    /// An object moved by a spline over the given waypoints in the given seconds.
+    public static splineMove Spline(string name, float seconds, params Vector3[] points)
+    {
+        var path = new GameObject(name + "Path").AddComponent<PathManager>();
+        foreach (var p in points) Child(path.transform, "Waypoint").position = p;
+        var move = new GameObject(name).AddComponent<splineMove>();
+        (move.pathContainer, move.timeValue, move.speed) = (path, TimeValue.time, seconds);
+        return move;
     }
 }

@@ -1,4 +1,5 @@
 using BehaviorDesigner.Runtime;
+using Cinemachine;
 using Pathfinding;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -237,6 +238,56 @@ public class AiCameraFlowTests2 : FrameTest
         Assert.False(avoidance.isAvoiding);
         Assert.Equal(0.5f, comer.endReachedDistance);
         Assert.InRange(comer.transform.position.z, 9.4f, 9.6f);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AScriptedShotTakesTheCameraRunsItsRigAlongItsPathAndGivesItBackWithInputOffMeanwhile()
+    {
+        Music();
+        new GameObject("GameUI");
+        Agent(new GameObject("Player"));
+        var brain = Brain();
+        var playerCam = Shot("PlayerCam", 10, s => (s.usage, s.disableInput, s.disableInputInTransition, s.autoFinish) = (CameraSequencer.Usage.Player, false, false, false));
+        var rig = Spline("Rig", 2, new Vector3(0, 5, 0), new Vector3(5, 5, 0), new Vector3(10, 5, 0));
+        var look = Spline("LookTarget", 1, new Vector3(0, 0, 5), new Vector3(0, 0, 10));
+        var shot = Shot("ShotCam", 20, s =>
+        {
+            (s.startOnEnable, s.finishDelay, s.usage) = (false, 0.5f, CameraSequencer.Usage.Puzzle);
+            (s.hasRig, s.hasMovementPath, s.hasTargetPath) = (true, true, true);
+            s.GetComponent<CinemachineVirtualCamera>().Follow = rig.transform;
+            s.GetComponent<CinemachineVirtualCamera>().LookAt = look.transform;
+        });
+        var fsm = new GameObject("Cutscene").AddComponent<PlayMakerFSM>();
+        fsm.Fsm.AddState("Wait").AddTransition("start shot", "Shot");
+        var action = fsm.Fsm.AddState("Shot").AddAction<HutongGames.PlayMaker.Actions.CameraSequencerAction>();
+        action.camSeq = shot;
+        RunFor(0.2f);
+        Assert.False(shot.cmCam.enabled);
+        Assert.NotNull(brain.GetComponent<CameraNotifier>());
+        Assert.True(playerCam.running && playerCam.focused);
+        Assert.Equal(1, State(CameraGroup));
+
+        fsm.SendEvent("start shot");
+        Engine.Step();
+        Assert.True(shot.cmCam.enabled);
+        Assert.True(shot.running);
+        Assert.False(playerCam.running || playerCam.focused);
+        Assert.True(Const.GetPlayerDisableInput());
+        Assert.Equal(2, State(CameraGroup));
+        RunFor(2.05f);
+        Assert.Equal(new Vector3(10, 5, 0), rig.transform.position);
+        Assert.Equal(new Vector3(0, 0, 10), look.transform.position);
+        Assert.True(shot.focused);
+        Assert.True(Const.GetPlayerDisableInput());
+        Assert.True(shot.cmCam.enabled, "held for its finish delay");
+        RunFor(0.5f);
+        Assert.False(shot.cmCam.enabled);
+        Assert.True(playerCam.running);
+        Assert.Equal(1, State(CameraGroup));
+        RunFor(2.1f);
+        Assert.True(playerCam.focused);
+        Assert.False(Const.GetPlayerDisableInput());
         Assert.Empty(Engine.Exceptions);
     }
 }
