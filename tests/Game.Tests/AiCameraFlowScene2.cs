@@ -136,4 +136,59 @@ static class AiCameraFlowScene2
         (move.pathContainer, move.timeValue, move.speed) = (path, TimeValue.time, seconds);
         return move;
     }
+
+    /// The third-person camera as the chapter holds it: the rig "Camera" with the main camera (brain) as its child,
+    /// the player's and the bow's virtual cameras, the crosshair in GameUI, following the player's "Follow" point;
+    /// the input manager with the right stick and its click, and the settings its sensitivity comes from.
+    public static ThirdPersonCamera ThirdPerson(out Transform playerXform, out EIU.EasyInputUtility sticks)
+    {
+        Input(("RightStickXAxis", KeyCode.None), ("RightStickYAxis", KeyCode.None), ("RightStickButton", KeyCode.JoystickButton9));
+        var player = new GameObject("Player");
+        playerXform = player.transform;
+        sticks = EIU.EasyInputUtility.instance;
+        ConfigData.instance = new ConfigData();
+        LocalConfigData.instance = new LocalConfigData();
+        Agent(player);
+        var ui = GameUI.instance;
+        ui.aimCross = new GameObject("AimCross");
+        ui.aimCrossBG = new GameObject("AimCrossBG");
+        ui.aimCross.SetActive(false);
+        ui.aimCrossBG.SetActive(false);
+
+        var rig = new GameObject("Camera");
+        rig.SetActive(false);
+        var cam = rig.AddComponent<ThirdPersonCamera>();
+        var main = Child(rig.transform, "MainCamera").gameObject;
+        main.tag = "MainCamera";
+        main.AddComponent<Camera>();
+        main.AddComponent<CinemachineBrain>();
+        Set(cam, "cameraXform", main.transform);
+        Set(cam, "followXform", Child(player.transform, "Follow", new Vector3(0, 1.5f, 0)));
+        var one = new AnimationCurve(new Keyframe(0, 1), new Keyframe(10, 1));
+        Set(cam, "lerpCurve", one);
+        Set(cam, "freeRotationCurve", one);
+        Set(cam, "stickValueCurve", new AnimationCurve(new Keyframe(0, 0.1f), new Keyframe(10, 0.1f)));
+        Set(cam, "lerpSmooth", 3f);
+        Set(cam, "collitionLayerMask", (LayerMask)1);
+        cam.lookPlayerCamera = new GameObject("LookPlayerCam");
+        cam.lookPlayerCamera.AddComponent<CinemachineVirtualCamera>();
+        cam.shootCamera = new GameObject("ShootCam");
+        cam.shootCamera.AddComponent<CinemachineVirtualCamera>().Priority = 20;
+        cam.shootCamera.SetActive(false);
+        rig.SetActive(true);
+        return cam;
+    }
+
+    public static void Stick(EIU.EasyInputUtility sticks, string axis, float value) => sticks.Axes.Find(a => a.axisName == axis).axis = value;
+
+    /// The horizontal direction from the camera rig to the player's follow point.
+    public static Vector3 Facing(ThirdPersonCamera cam, Transform player)
+    {
+        var d = player.Find("Follow").position - cam.transform.position;
+        d.y = 0;
+        return d.normalized;
+    }
+
+    public static void Near(Vector3 expected, Vector3 actual, float within = 0.01f)
+        => Xunit.Assert.True(Vector3.Distance(expected, actual) <= within, $"expected {expected}, got {actual}");
 }

@@ -290,4 +290,49 @@ public class AiCameraFlowTests2 : FrameTest
         Assert.False(Const.GetPlayerDisableInput());
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void ThirdPersonCameraFollowsKeepsOutOfWallsOrbitsWithTheStickAndTurnsToTheClosestEnemyAtItsPanningDistance()
+    {
+        var cam = ThirdPerson(out var player, out var sticks);
+        Engine.Step();
+        Near(new Vector3(0, 2, -3), cam.transform.position);
+
+        player.position = new Vector3(0, 0, 5);
+        RunFor(1f);
+        Near(new Vector3(0, 2, 2), cam.transform.position);
+
+        var wall = new GameObject("Wall").AddComponent<BoxCollider>();
+        wall.size = new Vector3(10, 10, 0.2f);
+        wall.center = new Vector3(0, 0, 3.5f);
+        Engine.Step(2);
+        Assert.InRange(cam.transform.position.z, 3.55f, 4f);
+        Object.Destroy(wall.gameObject);
+
+        Stick(sticks, "RightStickXAxis", 1);
+        RunFor(0.5f);
+        Stick(sticks, "RightStickXAxis", 0);
+        Engine.Step();
+        float yaw = Vector3.SignedAngle(Vector3.forward, Facing(cam, player), Vector3.up);
+        Assert.InRange(yaw, 40f, 60f);
+
+        var enemy = new GameObject("Enemy").AddComponent<SphereCollider>();
+        enemy.transform.position = new Vector3(-10, 0, 5);
+        Const.playerGlobalVariableAgent.ClosedEnemy = enemy;
+        Const.playerGlobalVariableAgent.CameraPanning = 2;
+        UnityEngine.Input.SetKey(KeyCode.JoystickButton9, true);
+        Engine.Step();
+        UnityEngine.Input.SetKey(KeyCode.JoystickButton9, false);
+        Assert.Equal(ThirdPersonCamera.CamStates.Target, cam.CamState);
+        RunFor(3f);
+        Assert.True(Vector3.Angle(Vector3.left, Facing(cam, player)) < 1f, "faces the closest enemy past the player");
+        var away = cam.transform.position - player.Find("Follow").position;
+        away.y = 0;
+        Assert.InRange(away.magnitude, 8.5f, 9.05f);
+
+        Stick(sticks, "RightStickYAxis", 1);
+        Engine.Step();
+        Assert.Equal(ThirdPersonCamera.CamStates.Free, cam.CamState);
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -85,10 +85,12 @@ namespace UnityEngine
                     ResumeCoroutines(1);
                 }
             }
+            Time.phaseSeconds = 0.0001f;
             Call("Update");
             RunInvokes();
             ResumeCoroutines(0);
             AnimationSystems();
+            Time.phaseSeconds = 0.0002f;
             Call("LateUpdate");
             LateSystems();
             ResumeCoroutines(2);

@@ -10,7 +10,9 @@ namespace UnityEngine
         public static float deltaTime => inFixedTimeStep ? fixedDeltaTime : delta;
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime => unscaledDelta;
-        public static float realtimeSinceStartup => unscaledTime;
+        // The real clock runs on while a frame's scripts run: Update and LateUpdate read it a little after the fixed step.
+        public static float realtimeSinceStartup => unscaledTime + phaseSeconds;
+        internal static float phaseSeconds;
         public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float fixedUnscaledDeltaTime => fixedDeltaTime;
@@ -27,6 +29,7 @@ namespace UnityEngine
         {
             unscaledDelta = frameSeconds;
             unscaledTime += frameSeconds;
+            phaseSeconds = 0;
             delta = frameSeconds * timeScale;
             time += delta;
             frameCount++;
@@ -34,7 +37,7 @@ namespace UnityEngine
 
         internal static void ResetClock()
         {
-            time = unscaledTime = fixedTime = delta = unscaledDelta = fixedAccumulator = levelLoadTime = 0;
+            time = unscaledTime = fixedTime = delta = unscaledDelta = fixedAccumulator = levelLoadTime = phaseSeconds = 0;
             frameCount = 0;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
