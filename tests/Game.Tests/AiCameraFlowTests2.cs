@@ -335,4 +335,44 @@ public class AiCameraFlowTests2 : FrameTest
         Assert.Equal(ThirdPersonCamera.CamStates.Free, cam.CamState);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void DrawingTheBowHandsTheCrosshairToAnUnblockedTargetAndLockAndBackToFreeSetTheRigAsked()
+    {
+        var cam = ThirdPerson(out var player, out var sticks);
+        cam.aimLayerMask = 1 << 9;
+        cam.shootAllCollidersMask = ~0;
+        var target = new GameObject("Target") { layer = 9, tag = "SwordCollider" }.AddComponent<BoxCollider>();
+        target.transform.position = new Vector3(0.3f, 0.36f, 6.86f);
+        var cover = new GameObject("Cover").AddComponent<BoxCollider>();
+        (cover.center, cover.size) = (new Vector3(0, 1, 3), new Vector3(4, 4, 0.2f));
+        Engine.Step();
+        var aimCross = GameUI.instance.aimCross;
+
+        PlayerConst.rIsArcheryState = true;
+        cam.shootCamera.SetActive(true);
+        Engine.Step(2);
+        Assert.Equal(ThirdPersonCamera.CamStates.PullBow, cam.CamState);
+        Assert.True(aimCross.activeSelf && GameUI.instance.aimCrossBG.activeSelf);
+        Assert.Null(cam.aimTarget);
+        cover.enabled = false;
+        Engine.Step(2);
+        Assert.Same(target.gameObject, cam.aimTarget);
+        PlayerConst.rIsArcheryState = false;
+        Engine.Step();
+        Assert.Equal(ThirdPersonCamera.CamStates.Free, cam.CamState);
+        Assert.False(aimCross.activeSelf);
+
+        cam.LockCamera(90);
+        RunFor(1f);
+        Assert.True(Vector3.Angle(Vector3.right, Facing(cam, player)) < 1f, "held at 90 degrees from the player's forward");
+        Stick(sticks, "RightStickYAxis", 1);
+        Engine.Step();
+        Stick(sticks, "RightStickYAxis", 0);
+        cam.CameraBackToFree();
+        Engine.Step();
+        Assert.Equal(ThirdPersonCamera.CamStates.Free, cam.CamState);
+        Near(new Vector3(0, 2, -3), cam.transform.position);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
