@@ -375,4 +375,61 @@ public class AiCameraFlowTests2 : FrameTest
         Near(new Vector3(0, 2, -3), cam.transform.position);
         Assert.Empty(Engine.Exceptions);
     }
+
+    static void StepUntil(System.Func<bool> done)
+    {
+        for (int i = 0; i < 1200 && !done(); i++) Engine.Step();
+        Assert.True(done());
+    }
+
+    static bool Playing(string scene) => SceneManager.GetActiveScene().name == scene && Time.timeScale == 1;
+
+    [Fact]
+    public void IdleTimerPlaysTheAttractVideoInTheMenuAndSendsAnIdleChapterBackToTheMenuKeepingItsPlayTime()
+    {
+        Engine.RegisterScene("SkyWalkerMainMenu", () =>
+        {
+            new GameObject("SceneOrganizer", typeof(SceneOrganizer));
+            new GameObject("SoundBank");
+            new GameObject("MenuRoot");
+        });
+        UnityPlayer.Boot();
+        // The input utility the input manager reads the mouse through (the host's Director holds none).
+        using (Engine.BuildingAssets()) EIU.EasyInputUtility.instance = new GameObject("EasyInputUtility").AddComponent<EIU.EasyInputUtility>();
+        (Data.instance, CollectionData.instance, HandleData.instance) = (new Data(), new CollectionData(), new HandleData());
+        var settings = BuildSettingsLoader.LoadedSettings;
+        (settings.noInputPlayVideo, settings.mainMenuVideoDuration, settings.noInputDuration) = (true, 2, 5);
+        var idle = new GameObject("IdleTimer").AddComponent<IdleTimer>();
+        Object.DontDestroyOnLoad(idle.gameObject);
+        idle.playVideoObjPC = Child(idle.transform, "Video").gameObject;
+        idle.playVideoObjPC.SetActive(false);
+        StepUntil(() => Playing("SkyWalkerMainMenu"));
+
+        RunFor(1.9f);
+        Assert.False(idle.playVideoObjPC.activeSelf);
+        RunFor(0.2f);
+        Assert.True(idle.playVideoObjPC.activeSelf);
+        Assert.False(GameObject.Find("MenuRoot") != null);
+        Assert.True(GameObject.Find("SoundBank").activeSelf);
+
+        UnityEngine.Input.SetAxis("Mouse X", 1);
+        Engine.Step(2);
+        UnityEngine.Input.SetAxis("Mouse X", 0);
+        Assert.False(idle.playVideoObjPC.activeSelf);
+        StepUntil(() => Playing("SkyWalkerMainMenu") && GameObject.Find("MenuRoot") != null);
+
+        Const.director.loadScene("Prologue");
+        StepUntil(() => Playing("Prologue"));
+        CollectionData.instance.ScenesInfosDic["Prologue"].playTime = 100;
+        Timer.playTime = 42;
+        RunFor(4.9f);
+        Assert.Equal("Prologue", SceneManager.GetActiveScene().name);
+        RunFor(0.2f);
+        var prologue = CollectionData.instance.ScenesInfosDic["Prologue"];
+        Assert.Equal(42f, prologue.thisPlayTime);
+        Assert.Equal(142f, prologue.playTime);
+        Assert.True(System.IO.File.Exists(System.IO.Path.Combine(dataDir, "collect.sav")));
+        StepUntil(() => Playing("SkyWalkerMainMenu"));
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -68,11 +68,12 @@ namespace UnityEngine
             return ctor != null ? ctor.Invoke(null) : RuntimeHelpers.GetUninitializedObject(t);
         }
 
-        // The fields Unity serializes, base class first; Unity's own types give all their instance fields.
+        // The fields Unity serializes, base class first (a plug-in's base class too); Unity's own types give all their
+        // instance fields.
         static FieldInfo[] Fields(Type type) => fieldCache.GetOrAdd(type, t =>
         {
             var chain = new List<Type>();
-            for (var b = t; b != null && b != typeof(object) && b != typeof(ValueType) && (b.Assembly != engine || b == t); b = b.BaseType) chain.Insert(0, b);
+            for (var b = t; b != null && b != typeof(object) && b != typeof(ValueType) && (b.Assembly != engine || b == t || b.Namespace?.StartsWith("UnityEngine") != true); b = b.BaseType) chain.Insert(0, b);
             var list = new List<FieldInfo>();
             foreach (var c in chain)
                 foreach (var f in c.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
