@@ -24,7 +24,8 @@ namespace UnityEngine
         public bool hasRootMotion => avatar != null;
         public bool isInitialized => controller != null;
         public float humanScale => 1f;
-        public Vector3 deltaPosition => Vector3.zero;
+        // Root motion of the last update: the base layer's clip's averageSpeed, turned by the transform, times the time step.
+        public Vector3 deltaPosition { get; private set; }
         public Quaternion deltaRotation => Quaternion.identity;
         public Vector3 velocity => Vector3.zero;
         public Vector3 angularVelocity => Vector3.zero;
@@ -89,9 +90,16 @@ namespace UnityEngine
         public bool GetBool(string name) => GetB(StringToHash(name));
         public bool GetBool(int id) => GetB(id);
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
-        public void SetTrigger(int id) => P(id, AnimatorControllerParameterType.Trigger).b = true;
+        // As Unity: SetTrigger/ResetTrigger on a parameter of another type only warns.
+        public void SetTrigger(int id) { if (IsTrigger(id)) P(id, AnimatorControllerParameterType.Trigger).b = true; }
         public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
-        public void ResetTrigger(int id) { if (R.pars.TryGetValue(id, out var p)) p.b = false; }
+        public void ResetTrigger(int id) { if (IsTrigger(id) && R.pars.TryGetValue(id, out var p)) p.b = false; }
+        bool IsTrigger(int id)
+        {
+            if (!R.pars.TryGetValue(id, out var p) || p.type == AnimatorControllerParameterType.Trigger) return true;
+            Debug.LogWarning($"Parameter '{id}' is not a trigger.");
+            return false;
+        }
         public bool IsParameterControlledByCurve(string name) => false;
         public bool IsParameterControlledByCurve(int id) => false;
         public AnimatorControllerParameter[] parameters => (controller as AnimatorController)?.parameters ?? new AnimatorControllerParameter[0];
@@ -480,6 +488,8 @@ namespace UnityEngine
             if (r.layers.Count == 0) return;
             foreach (var l in r.layers.ToList()) { if (rt != r || !this) return; StepLayer(l, dt); }
             if (rt != r || !this) return;
+            var l0 = r.layers[0]; var rs = l0.next ?? l0.cur;
+            deltaPosition = rs?.motion is AnimationClip rc ? transform.rotation * (rc.averageSpeed * rs.speed) * dt : Vector3.zero;
             var receivers = gameObject.GetComponents<MonoBehaviour>();
             foreach (var mb in receivers) if (mb.isActiveAndEnabled) Messages.Invoke(mb, "OnAnimatorMove");
             foreach (var l in r.layers)
