@@ -122,7 +122,8 @@ namespace UnityEngine
             if (l?.next == null || l.cur == null) return default;
             return new AnimatorTransitionInfo
             {
-                name = StringToHash(l.cur.name + " -> " + l.next.name),
+                // As Unity names them: a transition from Any State is "AnyState -> <state>".
+                name = StringToHash((l.transAny ? "AnyState" : l.cur.name) + " -> " + l.next.name),
                 fullPath = StringToHash(l.FullName(l.cur) + " -> " + l.FullName(l.next)),
                 userName = StringToHash(l.trans?.name ?? ""),
                 time = l.transDuration > 0 ? Mathf.Clamp01(l.transElapsed / l.transDuration) : 1f,
