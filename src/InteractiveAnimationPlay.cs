@@ -371,9 +371,7 @@ public class InteractiveAnimationPlay : MonoBehaviour
                     // branches that run afterwards.
                     DeltaHeight = 0.09f;
                     startPosition = interactiveObject.transform.Find("Press").position;
-                    // The end point is measured from the object root, not from Press, so
-                    // journeyLength depends on where Press sits relative to the root.
-                    endPosition = interactiveObject.transform.position - interactiveObject.transform.forward * DeltaHeight;
+                    endPosition = startPosition - interactiveObject.transform.forward * DeltaHeight;
                     journeyLength = Vector3.Distance(startPosition, endPosition);
                 }
             }

@@ -50,4 +50,32 @@ public class InteractableTests2 : FrameTest
         Assert.Equal("X操作", Hint(out _));
         NoExceptions();
     }
+
+    [Fact]
+    public void AFanSwitchFlipsWithBAndItsPressRisesFromWhereItIs()
+    {
+        var rig = Player();
+        var go = Mechanism("FanSwitch", new Vector3(0, 1, 0.9f), out var heard, "Original", "Altered");
+        var fan = go.AddComponent<TwoWaySwitch>();
+        fan.type = TwoWaySwitch.Type.BigFanSwitch;
+        fan.playerPos = go.transform.Find("PlayerPos");
+        var press = go.transform.Find("Press");
+        var from = press.position;
+        RunFor(0.2f);
+        Assert.Same(fan, GameUI.instance.hintSource);
+
+        Press("BButton");
+        Assert.Equal(new[] { "Altered" }, heard);
+        Assert.Null(Hint(out _));
+        Assert.Equal((int)InteractiveState.BigFanClockwise_2, rig.Animator.GetInteger("InteractiveState"));
+        while (press.position == from && Time.time < 2) Engine.Step();
+        Assert.True(rig.InState("BigFanSwitchUp"), rig.Current);
+        Assert.Equal(fan.playerPos.position, rig.Root.transform.position);
+        var first = press.position - from;
+        Assert.True(first.y > 0 && first.y < 0.09f && first.x == 0 && first.z == 0, first.ToString());
+        RunFor(0.2f);
+        Assert.Equal(from + Vector3.up * 0.09f, press.position);
+        Assert.Equal(new[] { "Altered", "Original" }, heard);
+        NoExceptions();
+    }
 }
