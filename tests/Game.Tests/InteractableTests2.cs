@@ -3,6 +3,7 @@ using UnityEngine;
 using Xunit;
 using static MechanismScene;
 using static PlayerScene;
+using static InteractableScene;
 
 /// Mechanisms the player uses (InteractiveChecker, the interactables, InteractiveAnimationPlay and
 /// InterActiveEndControl) and aiming from a switch pillar, with the player built as a chapter scene holds it.
@@ -21,11 +22,8 @@ public class InteractableTests2 : FrameTest
     public void ATimingButtonInReachShowsItsHintAndIsPressedWithB()
     {
         var rig = Player();
-        var go = Mechanism("TimingButton", new Vector3(0.3f, 1, 0.9f), out var heard, "Triggered");
-        var button = go.AddComponent<DelayedButton>();
-        button.type = DelayedButton.Type.TimingButton;
+        var button = Delayed(DelayedButton.Type.TimingButton, new Vector3(0.3f, 1, 0.9f), out var heard);
         button.delayToReenable = 2f;
-        button.playerPos = go.transform.Find("PlayerPos");
         RunFor(0.2f);
         Assert.Equal("X操作", Hint(out var source));
         Assert.Same(button, source);
@@ -76,6 +74,95 @@ public class InteractableTests2 : FrameTest
         RunFor(0.2f);
         Assert.Equal(from + Vector3.up * 0.09f, press.position);
         Assert.Equal(new[] { "Altered", "Original" }, heard);
+        NoExceptions();
+    }
+
+    static DelayedButton Delayed(DelayedButton.Type type, Vector3 pos, out System.Collections.Generic.List<string> heard)
+    {
+        var go = Mechanism(type.ToString(), pos, out heard, "Triggered");
+        var button = go.AddComponent<DelayedButton>();
+        button.type = type;
+        button.playerPos = go.transform.Find("PlayerPos");
+        return button;
+    }
+
+    [Fact]
+    public void OpeningATreasureBoxTakesControlAndPausesWhileThePlayerAnimatesOn()
+    {
+        var rig = Player();
+        var box = Delayed(DelayedButton.Type.TreasureBox, new Vector3(-0.3f, 1, 0.9f), out var heard);
+        RunFor(0.2f);
+        Press("BButton");
+        Assert.Equal(new[] { "Triggered" }, heard);
+        Assert.True(rig.Pgva.GetDisableControl());
+        for (int i = 0; i < 60 && Time.timeScale > 0; i++) Engine.Step();
+
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(AnimatorUpdateMode.UnscaledTime, rig.Animator.updateMode);
+        Assert.Equal(box.playerPos.position, rig.Root.transform.position);
+        Engine.Step(120);
+        Assert.True(rig.InState("Idle"), rig.Current);
+        Assert.Equal(AnimatorUpdateMode.AnimatePhysics, rig.Animator.updateMode);
+        Assert.False(rig.Pgva.GetDisableControl());
+        Assert.True(box.delaying);
+
+        Const.GameResume();
+        RunFor(1.1f);
+        Assert.False(box.delaying);
+        Assert.Same(box, GameUI.instance.hintSource);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void TheHintFollowsTheNearestMechanismAndAPassiveHintTakesNoButton()
+    {
+        var rig = Player();
+        var sign = Mechanism("Sign", new Vector3(0.6f, 1, 0.6f), out _);
+        sign.AddComponent<PassiveHint>().Set("hintKey", HintDataDefinition.DialogContinue);
+        RunFor(0.2f);
+        Assert.Equal("A继续", Hint(out var source));
+        Assert.Same(sign.GetComponent<PassiveHint>(), source);
+        Assert.False(PlayerConst.rCanInteractive);
+        Press("BButton");
+        RunFor(0.3f);
+        Assert.True(rig.InState("Idle"), rig.Current);
+        Assert.False(rig.Body.isKinematic);
+
+        var button = Delayed(DelayedButton.Type.TimingButton, new Vector3(0, 1, 0.5f), out _);
+        RunFor(0.1f);
+        Assert.Equal("X操作", Hint(out source));
+        Assert.Same(button, source);
+        Assert.True(PlayerConst.rCanInteractive);
+
+        rig.Root.transform.position = new Vector3(0, 0, -5);
+        RunFor(0.1f);
+        Assert.Null(Hint(out _));
+        Assert.False(PlayerConst.rCanInteractive);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void ADodgeMechanismActsOnAOnceUntilReenabled()
+    {
+        var rig = Player();
+        var ledge = Mechanism("DodgeLedge", new Vector3(0, 1, 0.7f), out var heard, "Triggered");
+        var dodge = ledge.AddComponent<DodgeOperate>();
+        RunFor(0.2f);
+
+        Press("AButton");
+        Assert.Equal(new[] { "Triggered" }, heard);
+        Assert.Equal(2f, rig.Animator.GetFloat("JumpType"));
+        Assert.Equal((int)InteractiveState.Dodge, rig.Animator.GetInteger("InteractiveState"));
+        Assert.False(dodge.isReceivingInput());
+        RunFor(1.5f);
+        Assert.False(dodge.isReceivingInput());
+
+        ledge.SetActive(false);
+        RunFor(0.1f);
+        ledge.SetActive(true);
+        RunFor(0.2f);
+        Press("AButton");
+        Assert.Equal(2, heard.Count);
         NoExceptions();
     }
 }
