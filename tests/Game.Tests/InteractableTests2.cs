@@ -165,4 +165,48 @@ public class InteractableTests2 : FrameTest
         Assert.Equal(2, heard.Count);
         NoExceptions();
     }
+
+    [Fact]
+    public void AimingASwitchPillarTurnsItByTheStickAndLocksOntoACore()
+    {
+        var rig = Player();
+        rig.CameraRig.transform.Find("Main Camera").gameObject.AddComponent<Cinemachine.CinemachineBrain>();
+        new GameObject("InteractiveMusic").AddComponent<InteractiveMusic>().Set("CameraDefault", new AK.Wwise.State())
+            .Set("CameraPlayer", new AK.Wwise.State()).Set("CameraPuzzle", new AK.Wwise.State());
+        var source = new GameObject("SourcePillar").AddComponent<Pillar>();
+        source.transform.position = new Vector3(0, 0, 10);
+        Engine.Step();
+        var battery = Child(source.core, "Battery");
+        battery.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
+        battery.AddComponent<PowerBlock>();
+        var post = new GameObject("SwitchPillar");
+        post.transform.position = new Vector3(3, 0, 0);
+        var pillar = post.AddComponent<SwitchPillar>();
+        var turret = post.AddComponent<TurretControl>();
+        Engine.Step();
+
+        pillar.startAim();
+        RunFor(0.1f);
+        var line = post.GetComponentInChildren<LineRenderer>(true);
+        Assert.Equal("Y退出", Hint(out _));
+        Assert.Equal(pillar.core.transform.position + Vector3.forward * 50, line.GetPosition(1));
+
+        Stick(-1, 0);
+        for (int i = 0; i < 600 && Hint(out _) != "X吸附"; i++) Engine.Step();
+        Stick(0, 0);
+        Assert.Equal("X吸附", Hint(out var source2));
+        Assert.Same(pillar, source2);
+        Assert.Same(battery, pillar.targetObject);
+        Assert.True(Vector3.Angle(pillar.core.transform.forward, battery.transform.position - pillar.core.transform.position) < 0.01f);
+        Assert.True(turret.locked);
+        Assert.True(line.gameObject.activeSelf);
+        var aimed = pillar.core.transform.rotation;
+        Stick(1, 0);
+        RunFor(0.5f);
+        Assert.Equal(aimed, pillar.core.transform.rotation);
+        RunFor(0.5f);
+        Assert.False(turret.locked);
+        Assert.NotEqual(aimed, pillar.core.transform.rotation);
+        NoExceptions();
+    }
 }
