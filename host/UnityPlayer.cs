@@ -125,6 +125,12 @@ public static class UnityPlayer
 
         new GameObject("HardInputManager", typeof(HardInputManager));
 
+        // The keyboard bindings, and the copy of them that Restore puts back.
+        var bindings = File.ReadAllText(Path.Combine(settingsDir, "InputAxes.json"));
+        var eiu = new GameObject("EasyInputUtility").AddComponent<EIU.EasyInputUtility>();
+        JsonUtility.FromJsonOverwrite(bindings, eiu);
+        eiu.AxesCopy = eiu.Axes.Select(a => JsonUtility.FromJson<EIU.EIU_AxisBase>(JsonUtility.ToJson(a))).ToList();
+
         // The settings reader: it reads the save files into the game's data, then sets the options and the
         // pause menu's languages from them.
         var reader = new GameObject("ReadFileToDataOnDirector").AddComponent<ReadFileToDataOnDirector>();
