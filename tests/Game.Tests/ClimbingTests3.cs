@@ -1,0 +1,55 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static PlayerScene;
+using static ClimbScene;
+using static ClimbScene2;
+
+public class ClimbingTests3 : FrameTest
+{
+    static void NoExceptions() => Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
+    static void Press(string button) { Button(button, true); RunFor(0.05f); Button(button, false); }
+
+    /// From a lone ledge (nothing chained) the stick and A give a free jump: sideways the player turns along the ledge,
+    /// flies off and lands standing away from it; down it drops to the floor; up it hops and catches the same ledge.
+    [Theory]
+    [InlineData(-1, 0, JumpState.JumpType.LeftFree)]
+    [InlineData(1, 0, JumpState.JumpType.RightFree)]
+    [InlineData(0, 1, JumpState.JumpType.UpFree)]
+    [InlineData(0, -1, JumpState.JumpType.DownFree)]
+    public void AFreeJumpFromALoneLedgeLeavesItOrCatchesItAgain(float x, float y, JumpState.JumpType type)
+    {
+        Floor();
+        var edge = Edge(new Vector3(0, 2.6f, 0.4f), 0.6f);
+        var rig = Player2(more: r => r.Link(r.State("JumpDown"), r.Machine("FallState"), "PlayerState", 4));
+        Press("AButton");
+        RunFor(1f);
+        Assert.True(rig.InState("ClimbIdle"), rig.Current);
+        Stick(x, y);
+        RunFor(0.1f);
+        Press("AButton");
+        Stick(0, 0);
+        Assert.Equal(type, rig.Pgva.JumpState.CurJumpType);
+        Assert.Equal((int)type, rig.Animator.GetInteger("EntryType"));
+        RunFor(4f);
+        NoExceptions();
+        var p = rig.Root.transform.position;
+        if (type == JumpState.JumpType.UpFree)
+        {
+            Assert.Equal(7, rig.PlayerState);
+            Assert.True(rig.InState("ClimbIdle"), rig.Current);
+            Assert.Same(edge, PlayerConst.rCurrentClimbableObject);
+            Assert.True(Vector3.Distance(new Vector3(0, 0.6f, 0.1f), p) < 0.01f, p.ToString());
+            return;
+        }
+        Assert.Equal(1, rig.PlayerState);
+        Assert.True(rig.InState("Idle"), rig.Current);
+        Assert.Equal(0f, p.y, 1);
+        if (x != 0)
+        {
+            Assert.True(p.x * x > 3f, p.ToString());
+            Assert.True(Vector3.Angle(new Vector3(x, 0, 0), rig.Root.transform.forward) < 1f);
+        }
+        else Assert.True(Mathf.Abs(p.x) < 0.01f && Mathf.Abs(p.z - 0.1f) < 0.01f, p.ToString());
+    }
+}
