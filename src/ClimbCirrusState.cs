@@ -223,6 +223,7 @@ public class ClimbCirrusState : NamedAnimatorSMB
 	//检查从跳跃到环装物上攀爬
 	public bool checkJumpFromGroundToCirrus()
     {
+		detClimb = Const.playerGlobalVariableAgent.PlayerStateDetect.detSet.getDetectorsByGroupName(NAME_CLIMB, false)[0];
 		if (detClimb.detect(true))
 		{
 			Collider detectCollider = detClimb.hitInfo.collider;

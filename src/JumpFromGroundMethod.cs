@@ -467,7 +467,7 @@ public class JumpFromGroundMethod : PlayerJumpMethod
 
     /// <summary>
     /// The branches are checked in order and only the first match acts: attack, balance, slope
-    /// slide, rattan, edge, ladder, fall, grab. Every branch that acts sets mHasEnd.
+    /// slide, rattan, edge, ladder, cirrus, fall, grab. Every branch that acts sets mHasEnd.
     /// </summary>
     private void StateChangeDetect()
     {
@@ -515,6 +515,12 @@ public class JumpFromGroundMethod : PlayerJumpMethod
         {
             Const.playerGlobalVariableAgent.SwordAppear(true, (int)SwordEnterParam.Ladder);
             Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_PLAYERSTATE, 11);
+            mHasEnd = true;
+        }
+        else if (Const.playerGlobalVariableAgent.ClimbCirrusState.CheckJumpToClimbCirrus() && mJumpStep != JumpStep.Land && ((Const.playerGlobalVariableAgent.PlayerAnimator.GetCurrentAnimatorStateInfo(0).IsTag(TAG_JUMPINGUP) || Const.playerGlobalVariableAgent.PlayerAnimator.GetCurrentAnimatorStateInfo(0).IsTag(TAG_JUMPINGDOWN))))
+        {
+            Const.playerGlobalVariableAgent.SwordAppear(true, (int)SwordEnterParam.Ladder);
+            Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_PLAYERSTATE, (int)PlayerState.ClimbCirrusState);
             mHasEnd = true;
         }
         else if (Const.playerGlobalVariableAgent.PlayerAnimator.GetCurrentAnimatorStateInfo(0).IsTag(TAG_JUMPINGDOWN) && mDownTiming >= 1f && Const.playerGlobalVariableAgent.PlayerFallDownDetect())

@@ -52,4 +52,26 @@ public class ClimbingTests3 : FrameTest
         }
         else Assert.True(Mathf.Abs(p.x) < 0.01f && Mathf.Abs(p.z - 0.1f) < 0.01f, p.ToString());
     }
+
+    /// The ground jump's hand-offs include the cirrus (CheckJumpToClimbCirrus, whose ground search reads the "Climb"
+    /// detector; the cirrus is a trigger, so that detector collides with triggers, as its inspector would set).
+    [Fact]
+    public void AJumpFromTheGroundAtACirrusWallCatchesItAndTheStickClimbsIt()
+    {
+        Floor();
+        Cirrus(new Vector3(0, 0.5f, 0.3f));
+        var rig = Player2(more: r => r.Detectors.GetComponentsInChildren<DetectorPhysics>().First(d => d.name == "ClimbForward").queryTriggerInteraction = QueryTriggerInteraction.Collide);
+        Press("AButton");
+        RunFor(1f);
+        NoExceptions();
+        Assert.Equal(10, rig.PlayerState);
+        Assert.True(rig.InState("Cirrus_Idle"), rig.Current);
+        var p = rig.Root.transform.position;
+        Assert.Equal(PlayerConst.rTargetPosition, p);
+        Assert.Equal(0.1f, p.z, 3);
+        Assert.True(p.y > 0.5f, p.ToString());
+        Stick(1, 0);
+        RunFor(0.2f);
+        Assert.True(rig.InState("Cirrus_Move"), rig.Current);
+    }
 }
