@@ -127,6 +127,7 @@ public class Swim : MonoBehaviour
         handRaisIng = false;
         // Clears upper-layer weight left over from swimming.
         anim.SetLayerWeight(1, 0);
+        anim.runtimeAnimatorController = playerController;
     }
 	
 	private void Start () 
@@ -161,7 +162,7 @@ public class Swim : MonoBehaviour
     }
 
     /// <summary>
-    /// When not interactive, all input axes are zeroed; nothing else in the shown code writes them.
+    /// While interactive, the left stick steers and the A button held dives; otherwise all input axes are zeroed.
     /// </summary>
     void updateInput()
     {
@@ -171,6 +172,12 @@ public class Swim : MonoBehaviour
             h = 0f;
             v = 0f;
             dive = 0f;
+        }
+        else
+        {
+            h = Const.playerGlobalVariableAgent.InputLeftStickX;
+            v = Const.playerGlobalVariableAgent.InputLeftStickY;
+            dive = Const.playerGlobalVariableAgent.InputAButtonIncessant ? -1f : 0f;
         }
 
         if (underwater)

@@ -74,4 +74,37 @@ public class ClimbingTests3 : FrameTest
         RunFor(0.2f);
         Assert.True(rig.InState("Cirrus_Move"), rig.Current);
     }
+
+    /// Swim swaps in its controller and keeps the player on the surface; the stick swims and turns, A held dives, and
+    /// disabling it gives the player controller back. Nothing in src enters the water (see the report), so the test does.
+    [Fact]
+    public void SwimmingTheStickSwimsAndTurnsAHeldDivesAndLeavingHandsTheControllerBack()
+    {
+        Swim swim = null;
+        var rig = Build(configure: r => swim = SwimScene.Swimmer(r, 0.5f));
+        rig.Pgva.setPhysicsEnabled(false); // the spawned anchor carries the player, as every climb entry turns physics off
+        swim.enabled = true;
+        Engine.Step();
+        Assert.Same(swim.swimController, rig.Animator.runtimeAnimatorController);
+        Stick(0, 1);
+        RunFor(1.5f);
+        var p = rig.Root.transform.position;
+        Assert.True(rig.Animator.GetCurrentAnimatorStateInfo(0).IsName("swim_move1"));
+        Assert.True(p.z > 0.5f, p.ToString());
+        Assert.Equal(0.2f, p.y, 2);
+        Stick(1, 0);
+        RunFor(2f);
+        Assert.True(rig.Root.transform.forward.x > 0.7f, rig.Root.transform.forward.ToString());
+        Button("AButton", true);
+        RunFor(4f);
+        Assert.True(rig.Animator.GetBool("Underwater"));
+        Assert.True(rig.Root.transform.position.y < -0.5f, rig.Root.transform.position.ToString());
+        Assert.True(rig.Root.transform.forward.y < -0.3f, rig.Root.transform.forward.ToString());
+        Button("AButton", false);
+        Stick(0, 0);
+        swim.enabled = false;
+        Engine.Step();
+        NoExceptions();
+        Assert.Same(rig.Controller, rig.Animator.runtimeAnimatorController);
+    }
 }

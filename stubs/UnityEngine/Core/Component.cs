@@ -90,7 +90,7 @@ namespace UnityEngine
                 enabledValue = value;
                 if (gameObject == null || !gameObject.activeInHierarchy) return;
                 if (value) { if (!awoken) OnActivated(); else Enable(); }
-                else Disable();
+                else if (running) Disable();
             }
         }
         public bool isActiveAndEnabled => enabledValue && running && gameObject != null && gameObject.activeInHierarchy;
