@@ -16,7 +16,7 @@ public class ColorFade : MonoBehaviour
     private void OnEnable()
     {
         // Starts with alpha 0 so the fade begins fully transparent.
-        GetComponent<Image>().color = new Color(255, 255, 255, 0);
+        GetComponent<Image>().color = new Color(1, 1, 1, 0);
         Fade();
     }
 

@@ -149,9 +149,12 @@ public class CreateButtons : MonoBehaviour
             }
             else if (mButtonPrefab.name == "HintInterfaceconfirmButton(Clone)")
             {
-                // The confirm button takes a snapshot of whatever is currently on the shared
-                // action delegate, then every known handler is removed so the next hint window
-                // starts with an empty chain.
+                // The confirm button takes a snapshot of the pending click actions (a difficulty
+                // choice) and of whatever is currently on the shared action delegate, then both are
+                // emptied so the next hint window starts with an empty chain.
+                UnityAction<BaseEventData> clickActions = MenuManager.instance.mClickActions;
+                if (clickActions != null) mButtonPrefab.GetComponent<Button>().onClick.AddListener(() => clickActions(null));
+                MenuManager.instance.mClickActions = null;
                 mButtonPrefab.GetComponent<Button>().onClick.AddListener(MenuManager.instance.action);
                 MenuManager.instance.action -= TempAction;
                 MenuManager.instance.action -= MenuManager.instance.EnterChapter;
@@ -365,6 +368,9 @@ public class CreateButtons : MonoBehaviour
     /// </summary>
     public void FocusOnButton()
     {
+        // Every button, the hidden ones too, is recorded before any focus, so DestroyButtons finds
+        // them all.
+        buttonArray = this.GetComponentsInChildren<Button>(true);
         sliderArray = this.GetComponentsInChildren<Slider>();
         if (sliderArray.Length > 0)
         {
@@ -392,7 +398,6 @@ public class CreateButtons : MonoBehaviour
             }
         }
 
-        buttonArray = this.GetComponentsInChildren<Button>();
         if (buttonArray.Length > 0)
         {
             if (focusOnTheLastButton == false)

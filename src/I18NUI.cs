@@ -227,9 +227,9 @@ public class I18NUI : MonoBehaviour {
 
         if (fontDefinition == null) fontDefinition = FontDefinition.Default();
 
-        // The scale is taken between the previous and the next language, for example
-        // originalFontSize 20 at scale 1.2 gives 24.
-        int newFontSize = Convert.ToInt32(originalFontSize * fontDefinition.getRelativeScale(language, nextLang));
+        // The original size is unscaled, so the next language's own scale applies to it, for
+        // example originalFontSize 20 at scale 1.2 gives 24.
+        int newFontSize = Convert.ToInt32(originalFontSize * fontDefinition.getRelativeScale(SystemLanguage.Unknown, nextLang));
 
         switch (type) {
             case ComponentType.Text:
@@ -247,8 +247,8 @@ public class I18NUI : MonoBehaviour {
         if (OnRealTextChange != null) {
             OnRealTextChange(this, realText);
         }
-        // Updated only after the new text is applied, so the next scale is computed from this
-        // language.
+        // Updated only after the new text is applied, so the next refresh can tell a language
+        // change.
         language = nextLang;
         lastText = text;
     }

@@ -72,7 +72,7 @@ static class MenuScene
     public static EIU_AxisBase Axis(string name, KeyCode positive, KeyCode negative = KeyCode.None, string pDesc = null, string nDesc = null)
         => new EIU_AxisBase { axisName = name, positiveKey = positive, negativeKey = negative, pKeyDescription = pDesc ?? name, nKeyDescription = nDesc };
 
-    /// The root scene: build settings, input, audio, the shared menu objects (ClickBoard, Main Camera/Quad), the
+    /// The root scene: build settings, input, audio, the click effect (Main Camera/Quad), the
     /// GameUI with its hint and subtitle areas and pause holders, the scene director, and the player's health FSM.
     public static Director LoadDirector(GameObject menuPrefab = null, bool newPauseMenu = true, Action<BuildSettings> settings = null)
     {
@@ -84,6 +84,10 @@ static class MenuScene
             {
                 new LanguageInfos { displayName = "中文", value = SystemLanguage.Chinese },
                 new LanguageInfos { displayName = "English", value = SystemLanguage.English },
+            });
+            s.chapterDefinition = Asset<ChapterGroupDefinition>(c => c.chapters = new ChapterDefList
+            {
+                new ChapterDef { sceneName = "Chapter1", displayName = "第一章" }, new ChapterDef { sceneName = "Chapter2", displayName = "第二章" },
             });
             settings?.Invoke(s);
         });
@@ -105,7 +109,7 @@ static class MenuScene
             var eiu = Plain("EasyInputUtility").AddComponent<EasyInputUtility>();
             eiu.Axes = new List<EIU_AxisBase>
             {
-                Axis("LeftStickXAxis", KeyCode.D, KeyCode.A, "右", "左"), Axis("LeftStickYAxis", KeyCode.W, KeyCode.S, "上", "下"),
+                Axis("LeftStickXAxis", KeyCode.RightArrow, KeyCode.LeftArrow, "右", "左"), Axis("LeftStickYAxis", KeyCode.UpArrow, KeyCode.DownArrow, "上", "下"),
                 Axis("LeftStickXAxis_Menu", KeyCode.RightArrow, KeyCode.LeftArrow), Axis("LeftStickYAxis_Menu", KeyCode.UpArrow, KeyCode.DownArrow),
                 Axis("Submit", SubmitKey), Axis("Cancel", CancelKey), Axis("StartButton", StartKey), Axis("AButton", KeyCode.Space, pDesc: "跳跃"),
             };
@@ -119,8 +123,6 @@ static class MenuScene
             var cam = Plain("Main Camera").AddComponent<Camera>();
             cam.tag = "MainCamera";
             Plain("Quad", cam.transform).SetActive(false);
-            var board = Plain("ClickBoard").AddComponent<SetCurrentButtonSelect>();
-            board.selectionFrame = SelectionFrame(board.transform);
             var es = Plain("EventSystemUI").AddComponent<EventSystem>();
             es.gameObject.AddComponent<StandaloneInputModule>();
 
@@ -241,13 +243,15 @@ static class MenuScene
         return go;
     }
 
-    /// A sub-interface prefab: inactive until OpenInterface has handed its CreateButtons the definition.
+    /// A sub-interface prefab: inactive until OpenInterface has handed its CreateButtons the definition. Its
+    /// "CanNotPause" object keeps the pause key from closing the whole pause menu while it is open.
     public static GameObject InterfacePrefab(string name, bool withHintText = false)
     {
         using (Engine.BuildingAssets())
         {
             var root = UI(name, null);
             root.SetActive(false);
+            UI("CanNotPause", root.transform);
             if (withHintText) UI("HintText", root.transform, typeof(Text), typeof(I18NUI));
             UI("Buttons", root.transform, typeof(CreateButtons), typeof(VerticalLayoutGroup)).GetComponent<RectTransform>().sizeDelta = new Vector2(300, 200);
             return root;
@@ -269,7 +273,7 @@ static class MenuScene
     }
 
     /// The menu canvas prefab the pause holder instantiates: MenuManager and the option controllers on the root,
-    /// the shared background, and the first page that builds itself from firstPage.
+    /// the shared background, the ClickBoard with the selection frame, and the first page built from firstPage.
     public static GameObject MenuCanvasPrefab(ButtonsDefinition firstPage)
     {
         using (Engine.BuildingAssets())
@@ -281,6 +285,8 @@ static class MenuScene
             var page = UI("首页", root.transform, typeof(CreateButtons), typeof(VerticalLayoutGroup));
             page.GetComponent<RectTransform>().sizeDelta = new Vector2(400, 400);
             page.GetComponent<CreateButtons>().buttonsDefinition = firstPage;
+            var board = UI("ClickBoard", root.transform, typeof(SetCurrentButtonSelect)).GetComponent<SetCurrentButtonSelect>();
+            board.selectionFrame = SelectionFrame(board.transform);
             var team = UI("ProductionTeam", root.transform);
             team.SetActive(false);
             var manager = root.GetComponent<MenuManager>();
