@@ -80,7 +80,7 @@ public class PlayerBeaten : StateMachineBehaviour
         animator.ResetTrigger(HASH_DOWN);
         animator.ResetTrigger(HASH_END);
         animator.ResetTrigger(HASH_STOP);
-        animator.ResetTrigger(HASH_ROLL);
+        animator.SetBool(HASH_ROLL, false);
         animator.ResetTrigger(HASH_JUMPDOWN);
         animator.SetBool(HASH_BEGIN, false);
         // DieState 3 hands motion to root motion, turns off the head collider and shrinks the
@@ -171,7 +171,7 @@ public class PlayerBeaten : StateMachineBehaviour
         animator.ResetTrigger(HASH_DOWN);
         animator.ResetTrigger(HASH_END);
         animator.ResetTrigger(HASH_STOP);
-        animator.ResetTrigger(HASH_ROLL);
+        animator.SetBool(HASH_ROLL, false);
         animator.ResetTrigger(HASH_JUMPDOWN);
         animator.SetBool(HASH_BEGIN, false);
         Const.PlayerEnableControl();

@@ -492,6 +492,7 @@ public class PlayerGlobalVariableAgent : MonoBehaviour
         {
             SwordHandUpdate(false);
         }
+        GodCheat();
     }
 
     /// <summary>
