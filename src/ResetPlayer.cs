@@ -34,7 +34,7 @@ public class ResetPlayer : StateMachineBehaviour
 
 
         animator.ResetTrigger(HASH_ONGROUND);
-        animator.ResetTrigger(HASH_ROLL);
+        animator.SetBool(HASH_ROLL, false);
         animator.ResetTrigger(HASH_END);
         animator.ResetTrigger(HASH_STOP);
         animator.ResetTrigger(HASH_ABUTTON);

@@ -6,7 +6,8 @@ using Xunit;
 using static PlayerScene;
 
 /// The player's ground jobs, third set: find the way, the reset after a fall and the console's, godMode's way back,
-/// a hit during a chained roll. The player is CombatScene's (PlayerScene with the head collider, sword line, trail,
+/// a hit or a reset during a chained roll, NormalControl's priorities, the coyote jump, air steering and landing by
+/// height. The player is CombatScene's (PlayerScene with the head collider, sword line, trail,
 /// charge light and arm shine that the reset and the find-way clear, and the Beaten state).
 public class GroundMovementTests3 : FrameTest
 {
@@ -213,12 +214,15 @@ public class GroundMovementTests3 : FrameTest
         Assert.True(behind.z > 2f && behind.y < 0, behind.ToString());
     }
 
-    // ---- a hit during a chained roll ----
+    // ---- a hit or a reset as a chained roll is queued ----
     /// The chained roll runs from Any State on the Bool "Roll" (DodgeRollControl sets it at 70% on the right trigger
-    /// and clears it on entry). A hit landing as the chain is queued: PlayerBeaten clears Roll, so the player takes
-    /// the hit instead of rolling out of it (it reset Roll as a trigger, which does nothing to a Bool).
-    [Fact]
-    public void AHitAsAChainedRollIsQueuedCancelsTheRoll()
+    /// and clears it on entry). A hit (PlayerBeaten) or a reset (ResetPlayer) landing as the chain is queued clears
+    /// Roll, so the player takes the hit or stands up instead of rolling on (both reset Roll as a trigger, which does
+    /// nothing to a Bool).
+    [Theory]
+    [InlineData(false, "Beaten")]
+    [InlineData(true, "ResetPlayer")]
+    public void AHitOrAResetAsAChainedRollIsQueuedCancelsTheRoll(bool reset, string state)
     {
         PlayerBeHitDetect hit = null;
         var rig = Stand(r =>
@@ -229,6 +233,7 @@ public class GroundMovementTests3 : FrameTest
             SetField(hit, "HitDetect", r.Health);
             SetField(hit, "Vibrator", Child(r.Agent, "V")); SetField(hit, "CamShake", Child(r.Agent, "C"));
         });
+        ConsoleCommands.InitAllCommands();
         RunFor(1.5f); // past the hit detector's invincible window from the start
         Trigger("RightTriggerAxis", 1);
         RunFor(0.1f);
@@ -238,13 +243,103 @@ public class GroundMovementTests3 : FrameTest
         Trigger("RightTriggerAxis", 1);
         for (int i = 0; i < 10 && !rig.Animator.GetBool("Roll"); i++) Engine.Step();
         Assert.True(rig.Animator.GetBool("Roll"));
-        hit.BeEnemyHitCateGoryJudge(hit.giantDash, Vector3.back);
+        if (reset) DevConsole.Console.Run("resetPlayer");
+        else hit.BeEnemyHitCateGoryJudge(hit.giantDash, Vector3.back);
         Trigger("RightTriggerAxis", 0);
         RunFor(0.1f);
-        Assert.True(rig.InState("Beaten"), rig.Current);
+        Assert.True(rig.InState(state), rig.Current);
         Assert.False(rig.Animator.GetBool("Roll"));
         RunFor(1f);
         NoExceptions();
         Assert.True(rig.InState("Idle"), rig.Current);
+        Assert.True(rig.Health.enabled); // a roll cut short by the reset left the i-frames on
+        Assert.Equal(PlayerConst.CapsuleHeight.Normal, rig.Capsule.height);
+    }
+
+    // ---- NormalControl's priorities ----
+    /// Inputs pressed on the same frame from standing: "Ceiling" puts a low ceiling over the player on that frame.
+    [Theory]
+    [InlineData(true, "XButton AButton", "Attack1", 8)]            // the sword's attack outranks the jump
+    [InlineData(false, "XButton AButton", "JumpUp", 6)]            // no sword: X is nothing, A jumps
+    [InlineData(true, "RightTriggerAxis XButton", "DodgeRoll", 1)] // the roll outranks the attack
+    [InlineData(false, "LeftTriggerAxis AButton", "ArcheryBegin", 13)] // the bow outranks the jump
+    [InlineData(false, "Ceiling AButton", "CrouchIdle", 2)]        // a low ceiling crouches before A can jump
+    public void NormalControlPicksTheHigherActionOfThoseAskedTogether(bool sword, string inputs, string state, int playerState)
+    {
+        var rig = Stand();
+        rig.Pgva.HasSword = sword;
+        RunFor(0.2f);
+        foreach (var input in inputs.Split(' '))
+        {
+            if (input == "Ceiling") Ground(new Vector3(0, 1.6f, 0), new Vector3(2, 0.3f, 2), name: "Ceiling");
+            else if (input.EndsWith("Axis")) Trigger(input, 1);
+            else Button(input, true);
+        }
+        RunFor(0.1f);
+        NoExceptions();
+        Assert.True(rig.InState(state), rig.Current);
+        Assert.Equal(playerState, rig.PlayerState);
+    }
+
+    // ---- coyote jump, air steering, landing by height ----
+    /// States visited while stepping for the given time.
+    static System.Collections.Generic.HashSet<string> Visit(PlayerRig rig, float seconds)
+    {
+        var seen = new System.Collections.Generic.HashSet<string>();
+        float end = Time.time + seconds;
+        while (Time.time < end) { Engine.Step(); if (rig.Current != null) seen.Add(rig.Current); }
+        return seen;
+    }
+
+    /// Walking off a ledge 4 m high starts the fall (PlayerState 4); A within 0.2 s of leaving still jumps
+    /// (ForwardFree), later it doesn't.
+    [Theory]
+    [InlineData(0.05f, true)]
+    [InlineData(0.3f, false)]
+    public void AJumpPressedJustAfterWalkingOffALedgeStillJumps(float after, bool jumps)
+    {
+        Ground(new Vector3(0, 0, -4), new Vector3(4, 1, 10), name: "Ledge");
+        Ground(new Vector3(0, -4, 0), new Vector3(40, 1, 40), name: "Below");
+        var rig = CombatScene.Build(Vector3.zero, Player);
+        Stick(0, 1);
+        for (int i = 0; i < 120 && rig.Root.transform.position.y > -0.15f; i++) Engine.Step(); // off the edge
+        Assert.Equal(4, rig.PlayerState);
+        RunFor(after);
+        Button("AButton", true);
+        var seen = Visit(rig, 0.1f);
+        Button("AButton", false);
+        Assert.Equal(jumps, seen.Contains("JumpUp"));
+        if (jumps) Assert.Equal(JumpState.JumpType.ForwardFree, rig.Pgva.JumpState.CurJumpType);
+        Stick(0, 0);
+        RunFor(3f);
+        NoExceptions();
+        Assert.True(rig.InState("Idle"), rig.Current);
+        Assert.Equal(-4f, rig.Root.transform.position.y, 2);
+    }
+
+    /// From standing in the air: a drop under FallDownHeight (3 m) plus the probe's metre is no fall at all; a fall
+    /// steers at 1.5 m/s with the stick and lands plainly (OnGround), or rolling (End) from RollHeight (5 m) with the
+    /// stick ahead.
+    [Theory]
+    [InlineData(2f, 0f, null)]
+    [InlineData(4.5f, 1f, "LowGround")]
+    [InlineData(6f, 0f, "LowGround")]
+    [InlineData(6f, 1f, "GroundRoll")]
+    public void AFallSteersAndLandsByItsHeight(float height, float stick, string landing)
+    {
+        Floor();
+        var rig = CombatScene.Build(new Vector3(0, height, 0), Player);
+        Stick(0, stick);
+        var seen = Visit(rig, 0.4f);
+        if (stick > 0) Assert.Equal(1.5f, new Vector2(rig.Body.velocity.x, rig.Body.velocity.z).magnitude, 2);
+        seen.UnionWith(Visit(rig, 1.2f));
+        Stick(0, 0);
+        seen.UnionWith(Visit(rig, 1.5f));
+        NoExceptions();
+        Assert.Equal(landing != null, seen.Contains("LowAir"));
+        if (landing != null) Assert.Contains(landing, seen);
+        Assert.DoesNotContain(landing == "GroundRoll" ? "LowGround" : "GroundRoll", seen);
+        Assert.True(rig.InState("Idle"), rig.Current);
+        Assert.Equal(0f, rig.Root.transform.position.y, 2);
     }
 }
