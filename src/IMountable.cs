@@ -7,6 +7,8 @@ public interface IMountable
 {
 	Transform Transform { get; }
 
+	IRideable Rider { get; set; }
+
 	DoorOfMountable[] Doors { get; }
 
 	Transform GetMountPoint();

@@ -1,0 +1,124 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using static AiCameraFlowScene;
+
+/// The dolphin carrying a rider, sliding, and looking about with its neck, run through the game's own classes by the
+/// frame loop.
+public class DolphinTests : FrameTest
+{
+    /// The rider's side, which src does not hold (only its interface IRideable): as the player's riding state would,
+    /// it asks the mount whether it may board from where it stands, boards at the chosen door's mount point between
+    /// the two waiting hooks, and on RideDown gets off at that door.
+    class Rider : MonoBehaviour, IRideable
+    {
+        public IMountable mount;
+        public readonly List<string> events = new List<string>();
+        public Transform Transform => transform;
+        public void DoOnEvent(string eventName) => events.Add(eventName);
+
+        public bool RideUp()
+        {
+            if (!mount.CanRideUp(transform.position)) return false;
+            mount.DoBeforeWaitForRidingUp();
+            mount.Rider = this;
+            transform.SetParent(mount.GetMountPoint(), false);
+            transform.localPosition = Vector3.zero;
+            mount.DoAfterWaitForRidingUp();
+            return true;
+        }
+
+        public void RideDown()
+        {
+            events.Add("rideDown");
+            mount.DoBeforeWaitForRidingDown();
+            transform.SetParent(null);
+            transform.position = mount.GetDoor().transform.position;
+            mount.DoAfterWaitForRidingDown();
+        }
+    }
+
+    static void Door(Dolphin dolphin, string name, string group, float radius)
+    {
+        var door = dolphin.transform.Find(name)?.GetComponent<DoorOfMountable>()
+            ?? Child(dolphin.transform, name, new Vector3(-1.5f, 0, 0)).gameObject.AddComponent<DoorOfMountable>();
+        Set(door, "group", group);
+        Set(door, "doorRadius", radius);
+    }
+
+    static void StepUntil(System.Func<bool> done, float seconds)
+    {
+        float end = Time.time + seconds;
+        while (!done() && Time.time < end) Engine.Step();
+    }
+
+    /// The dolphin in the water beside the player with its right door ("Door") and a left one, 1.5 units off its
+    /// sides and reaching 2 units,
+    /// once it has swum onto its short path and gone idle.
+    static (Dolphin, DolphinWaterState, Rider, EIU.EasyInputUtility) Afloat()
+    {
+        Input(("XButton", KeyCode.X), ("LeftStickXAxis", KeyCode.None), ("LeftStickYAxis", KeyCode.None));
+        var rider = new GameObject("Player").AddComponent<Rider>();
+        rider.transform.position = new Vector3(1, 0, 1);
+        var dolphin = Dolphin(DolphinStateType.Water, rider.transform, Vector3.zero, new Vector3(0, 0, 1), new Vector3(0, 0, 1.5f));
+        Door(dolphin, "Door", "Right", 2);
+        Door(dolphin, "LeftDoor", "Left", 2);
+        var water = dolphin.GetComponent<DolphinWaterState>();
+        rider.mount = water;
+        StepUntil(() => water.CurStatus == DolphinWaterState.WaterInternalState.Idle && Time.time > 1, 10);
+        Assert.Equal(DolphinWaterState.WaterInternalState.Idle, water.CurStatus);
+        return (dolphin, water, rider, EIU.EasyInputUtility.instance);
+    }
+
+    [Fact]
+    public void ARiderBoardsAtTheNearestDoorSteersByTheStickFromTheCamerasViewAndGetsOffWithXWhenStill()
+    {
+        var (dolphin, water, rider, sticks) = Afloat();
+        var start = dolphin.transform.position;
+        DoorOfMountable right = dolphin.transform.Find("Door").GetComponent<DoorOfMountable>(), left = dolphin.transform.Find("LeftDoor").GetComponent<DoorOfMountable>();
+        Assert.False(water.CanRideUp(start + new Vector3(0, 0, 2.5f)));
+        Assert.Null(water.GetDoor());
+        Assert.True(water.CanRideUp(start + new Vector3(-0.2f, 0, 0), "Right"));
+        Assert.Same(right, water.GetDoor());
+        Assert.True(water.CanRideUp(start + new Vector3(-0.2f, 0, 1)));
+        Assert.Same(left, water.GetDoor());
+        rider.transform.position = start + new Vector3(0.2f, 0, 0);
+        Assert.True(rider.RideUp());
+        Assert.Same(right, water.GetDoor());
+        Assert.False(water.CanRideUp(rider.transform.position), "no second rider");
+
+        dolphin.cameraTransfrom.rotation = Quaternion.Euler(0, 90, 0);
+        AiCameraFlowScene2.Stick(sticks, "LeftStickYAxis", 1);
+        RunFor(1.5f);
+        Assert.True(dolphin.transform.position.x > start.x + 5, "pushed away from the camera, it swims along the camera's forward");
+        Assert.True(Vector3.Angle(Vector3.right, dolphin.transform.forward) < 2, "and turns to it");
+        Assert.Equal(new[] { "startMoving" }, rider.events);
+        UnityEngine.Input.SetKey(KeyCode.X, true);
+        Engine.Step();
+        UnityEngine.Input.SetKey(KeyCode.X, false);
+        Assert.Same(rider.transform.parent, water.GetMountPoint());
+
+        AiCameraFlowScene2.Stick(sticks, "LeftStickYAxis", 0);
+        RunFor(0.2f);
+        Assert.Equal(new[] { "startMoving", "stopMoving" }, rider.events);
+        UnityEngine.Input.SetKey(KeyCode.X, true);
+        Engine.Step();
+        UnityEngine.Input.SetKey(KeyCode.X, false);
+        Assert.Equal(new[] { "startMoving", "stopMoving", "standUp", "rideDown" }, rider.events);
+        Assert.Equal(DolphinWaterState.WaterInternalState.Box, water.CurStatus);
+
+        var at = dolphin.transform.position;
+        RunFor(1f);
+        Assert.Equal(at, dolphin.transform.position);
+        Assert.True(water.CanRideUp(rider.transform.position), "it waits for its rider to board again");
+        rider.transform.position = at + new Vector3(4, 0, 0);
+        Engine.Step(2);
+        Assert.Equal(DolphinWaterState.WaterInternalState.Idle, water.CurStatus);
+        Assert.Null(water.Rider);
+        RunFor(3.5f);
+        Assert.Equal(at, dolphin.transform.position);
+        RunFor(1f);
+        Assert.True(dolphin.GetComponent<Animator>().GetBool("isMoving"), "left alone for 4 s, it swims back to its path");
+        Assert.Empty(Engine.Exceptions);
+    }
+}
