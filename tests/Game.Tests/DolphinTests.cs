@@ -121,4 +121,58 @@ public class DolphinTests : FrameTest
         Assert.True(dolphin.GetComponent<Animator>().GetBool("isMoving"), "left alone for 4 s, it swims back to its path");
         Assert.Empty(Engine.Exceptions);
     }
+
+    /// The slide down the slope as the dolphin's controller holds it: from land idle a trigger starts the flushed
+    /// (into the water) or the failed slide; the failed one blends back to the slope's idle, the flushed one ends
+    /// swimming.
+    static UnityEditor.Animations.AnimatorController SlideController()
+    {
+        var c = DolphinController();
+        var sm = c.layers[0].stateMachine;
+        UnityEditor.Animations.AnimatorState State(string name) => System.Array.Find(sm.states, s => s.name == name) ?? sm.AddState(name);
+        var failed = State("Slide_FlushFailed");
+        var success = State("Slide_FlushSuccess");
+        var slope = State("Land_Idle_Slope");
+        foreach (var from in new[] { State("Land_Idle"), slope })
+        {
+            from.AddTransition(failed).AddCondition(UnityEditor.Animations.AnimatorConditionMode.If, 0, "toSlideFlushFailed");
+            from.AddTransition(success).AddCondition(UnityEditor.Animations.AnimatorConditionMode.If, 0, "toSlideFlushSuccess");
+        }
+        var back = failed.AddTransition(slope);
+        (back.hasExitTime, back.exitTime, back.duration) = (true, 0.9f, 0.5f);
+        success.AddTransition(State("Water_Idle"), true);
+        return c;
+    }
+
+    [Fact]
+    public void AFailedSlideBlocksANewOneUntilItsBlendBackIsFourFifthsDoneAndAFlushedOneEndsInTheWater()
+    {
+        Input(("XButton", KeyCode.X));
+        var player = new GameObject("Player").transform;
+        player.position = new Vector3(0, 0, 5);
+        var dolphin = Dolphin(DolphinStateType.Sliding, player, Vector3.zero, new Vector3(0, 0, 3), new Vector3(0, 0, 6));
+        var animator = dolphin.GetComponent<Animator>();
+        animator.runtimeAnimatorController = SlideController();
+        Engine.Step();
+        Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Land_Idle"));
+
+        dolphin.Slide(false);
+        RunFor(0.3f);
+        Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Slide_FlushFailed"));
+        dolphin.Slide(true);
+        StepUntil(() => animator.IsInTransition(0) && animator.GetAnimatorTransitionInfo(0).normalizedTime >= 0.7f, 2);
+        dolphin.Slide(true);
+        RunFor(0.5f);
+        Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Land_Idle_Slope"), "no slide while the failed one plays");
+        Assert.False(dolphin.IsInWater());
+
+        dolphin.Slide(true);
+        StepUntil(dolphin.IsInWater, 3);
+        Assert.True(dolphin.IsInWater());
+        Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Water_Idle"));
+        dolphin.Slide(false);
+        RunFor(2f);
+        Assert.True(dolphin.IsInWater());
+        Assert.Empty(Engine.Exceptions);
+    }
 }
