@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using RootMotion.FinalIK;
 using UnityEngine;
 using Xunit;
 using static AiCameraFlowScene;
@@ -173,6 +174,71 @@ public class DolphinTests : FrameTest
         dolphin.Slide(false);
         RunFor(2f);
         Assert.True(dolphin.IsInWater());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    /// The neck test rig as its scene holds it: a dolphin body facing +z with its animator, a LookAtIK over a two-bone
+    /// neck (0.8 long), and DolphinNeckUse in the given mode toward the target, its smoothing at 5 a second.
+    static (DolphinNeckUse, IKSolverLookAt) NeckRig(DolphinNeckUse.TestType mode, Transform target)
+    {
+        var go = new GameObject("Dolphin");
+        go.SetActive(false);
+        go.AddComponent<Animator>().runtimeAnimatorController = DolphinController();
+        var ik = go.AddComponent<LookAtIK>();
+        var neck = Child(go.transform, "Neck", new Vector3(0, 0.3f, 1));
+        var head = Child(neck, "Head", new Vector3(0, 0, 0.8f));
+        ik.solver.spine = new[] { new IKSolverLookAt.LookAtBone { transform = neck }, new IKSolverLookAt.LookAtBone { transform = head } };
+        ik.solver.head = new IKSolverLookAt.LookAtBone { transform = head };
+        var use = go.AddComponent<DolphinNeckUse>();
+        Set(use, "testType", mode);
+        (use.target, use.neckStareRadius) = (target, 6);
+        use.positionMoveSmooth = use.headMoveSmooth = use.bodyMoveSmooth = use.ikMoveSmooth = 5;
+        go.SetActive(true);
+        return (use, ik.solver);
+    }
+
+    [Fact]
+    public void TheNeckStaresAtANearTargetWithHeadAndBodyDropsTheBodyForOneBehindAndRecoversWhenItGoesOutOfReach()
+    {
+        var target = new GameObject("Target").transform;
+        target.position = new Vector3(0, 1, 4);
+        var (use, solver) = NeckRig(DolphinNeckUse.TestType.Stare, target);
+        var head = solver.head.transform;
+        head.rotation = Quaternion.AngleAxis(30, head.forward) * head.rotation;
+        RunFor(2f);
+        Assert.InRange(solver.IKPositionWeight, 0.99f, 1f);
+        Assert.InRange(solver.bodyWeight, 0.99f, 1f);
+        Assert.InRange(solver.headWeight, 0.99f, 1f);
+        AiCameraFlowScene2.Near(target.position, solver.IKPosition, 0.01f);
+        Assert.True(Vector3.Angle(Vector3.up, head.up) < 1, $"the head rolls level: {head.up}");
+        Assert.False(use.GetComponent<Animator>().GetBool("isMoving"));
+
+        target.position = new Vector3(0, 1, -4);
+        RunFor(2f);
+        Assert.InRange(solver.IKPositionWeight, 0.99f, 1f);
+        Assert.InRange(solver.bodyWeight, 0f, 0.01f);
+        Assert.InRange(solver.headWeight, 0f, 0.01f);
+
+        target.position = new Vector3(0, 1, 10);
+        RunFor(2f);
+        Assert.Equal(0f, solver.IKPositionWeight);
+        Assert.Equal(0f, solver.bodyWeight);
+        Assert.Equal(head.position, solver.IKPosition);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TheNeckLooksAheadOfTheBodyTowardTheTargetsSideAboveTheWater()
+    {
+        var target = new GameObject("Target").transform;
+        target.position = new Vector3(4, 5, 2);
+        var (use, solver) = NeckRig(DolphinNeckUse.TestType.Look, target);
+        RunFor(3f);
+        // Beside the body at the target's side, 3 neck lengths (rounded up) ahead and 2 up.
+        AiCameraFlowScene2.Near(new Vector3(4, 2, 3), solver.IKPosition, 0.01f);
+        Assert.InRange(solver.bodyWeight, 0.99f, 1f);
+        Assert.InRange(solver.headWeight, 0f, 0.01f);
+        Assert.True(use.GetComponent<Animator>().GetBool("isMoving"));
         Assert.Empty(Engine.Exceptions);
     }
 }
