@@ -241,4 +241,55 @@ public class DolphinTests : FrameTest
         Assert.True(use.GetComponent<Animator>().GetBool("isMoving"));
         Assert.Empty(Engine.Exceptions);
     }
+
+    static void Box(Vector3 top, Vector3 size)
+    {
+        var box = new GameObject("Ground").AddComponent<BoxCollider>();
+        box.size = size;
+        box.transform.position = top - new Vector3(0, size.y / 2, 0);
+    }
+
+    [Fact]
+    public void TheThirdPersonCameraStopsWhileThePlayerFallsOrDiesAndFollowsAgainOnceHeStandsOnGround()
+    {
+        var cam = AiCameraFlowScene2.ThirdPerson(out var player, out _);
+        // The player's ground probes: two rays down from his feet, in the group PlayerStateDetect reads.
+        var probes = new GameObject("Detectors");
+        probes.SetActive(false);
+        probes.transform.SetParent(player, false);
+        var set = probes.AddComponent<DetectorSet>();
+        var ground = new DetectorGroup { name = "IsGrounded" };
+        set.groups.Add(ground);
+        foreach (var z in new[] { 0f, 0.15f })
+        {
+            var ray = Child(probes.transform, "Grounded", new Vector3(0, 0.3f, z)).gameObject.AddComponent<DetectorPhysics>();
+            (ray.detectorSet, ray.type, ray.direction, ray.maxDistance, ray.layerMask) = (set, DetectorPhysicsType.Ray, Vector3.down, 0.45f, 1);
+            ray.groupIds.Add(ground.guid);
+        }
+        var detect = probes.AddComponent<PlayerStateDetect>();
+        detect.detSet = set;
+        probes.SetActive(true);
+        Const.playerGlobalVariableAgent.PlayerStateDetect = detect;
+        Set(cam, "axisYLerp", 3f);
+        var health = Const.playerGlobalVariableAgent.PlayerHealthFSM.FsmVariables;
+        Box(Vector3.zero, new Vector3(4, 1, 4));
+        RunFor(0.5f);
+        AiCameraFlowScene2.Near(new Vector3(0, 2, -3), cam.transform.position);
+
+        int k = 0;
+        foreach (var flag in new[] { "IsFall", "IsDead" })
+        {
+            var at = cam.transform.position;
+            health.GetFsmBool(flag).Value = true;
+            player.position = new Vector3(0, -2, 10) * ++k;
+            RunFor(0.5f);
+            health.GetFsmBool(flag).Value = false;
+            RunFor(0.5f);
+            Assert.True(at == cam.transform.position, flag + ": it waits while he is in the air");
+            Box(player.position, new Vector3(4, 1, 4));
+            RunFor(3f);
+            AiCameraFlowScene2.Near(player.position + new Vector3(0, 2, -3), cam.transform.position);
+        }
+        Assert.Empty(Engine.Exceptions);
+    }
 }
