@@ -165,6 +165,11 @@ public class JumpDirectionMethod : PlayerJumpMethod {
             Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_PLAYERSTATE, 11);
             mHasEnd = true;
         }
+        if (PlayerConst.climbableObjectMessage.hasRegister && Const.playerGlobalVariableAgent.ClimbCirrusState.CheckJumpToClimbCirrus())
+        {
+            Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_PLAYERSTATE, (int)PlayerState.ClimbCirrusState);
+            mHasEnd = true;
+        }
     }
 	
 	public override void onAnimatorMove()
