@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static PlayerScene;
 
-/// The player's ground jobs past the first set: balance beam, push, vault, edge drop, wind, find way and reset.
+/// The player's ground jobs past the first set: balance beam, push, vault, edge drop, wind and god mode.
 public class GroundMovementTests2 : FrameTest
 {
     static void NoExceptions() => Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
