@@ -154,9 +154,7 @@ namespace UnityEngine
         // Asked on an inactive object, Unity still answers from that object and its active children: the game's menus
         // fetch a new interface's CreateButtons this way before activating the interface.
         public Component GetComponentInChildren(Type type, bool includeInactive)
-            => GetComponentsInChildren(type, includeInactive).FirstOrDefault() ?? (includeInactive || activeInHierarchy ? null : InInactiveRoot(this, type));
-        static Component InInactiveRoot(GameObject go, Type type)
-            => go.GetComponent(type) ?? go.transform.Cast<Transform>().Where(c => c.gameObject.activeSelf).Select(c => InInactiveRoot(c.gameObject, type)).FirstOrDefault(c => c != null);
+            => GetComponentsInChildren(type, includeInactive).FirstOrDefault();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
