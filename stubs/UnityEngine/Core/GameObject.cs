@@ -244,7 +244,6 @@ namespace UnityEngine
             => SceneManager.AllRoots().SelectMany(r => r.Subtree()).Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
 
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
     [Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
     public enum Space { World, Self }

@@ -19,7 +19,6 @@ namespace UnityEngine.SceneManagement
     }
 
     public enum LoadSceneMode { Single, Additive }
-    public enum UnloadSceneOptions { None, UnloadAllEmbeddedSceneObjects }
 
     public struct Scene : IEquatable<Scene>
     {

@@ -42,21 +42,6 @@ namespace UnityEngine
         public static string[] GetOSInstalledFontNames() => new string[0];
     }
 
-    public sealed class TextMesh : Component
-    {
-        public string text { get; set; } = "";
-        public Font font { get; set; }
-        public int fontSize { get; set; }
-        public float characterSize { get; set; } = 1;
-        public float lineSpacing { get; set; } = 1;
-        public float offsetZ { get; set; }
-        public FontStyle fontStyle { get; set; }
-        public TextAnchor anchor { get; set; }
-        public TextAlignment alignment { get; set; }
-        public float tabSize { get; set; } = 4;
-        public bool richText { get; set; } = true;
-        public Color color { get; set; } = Color.white;
-    }
     public enum TextAlignment { Left, Center, Right }
 
     public class GUIStyleState
@@ -206,7 +191,6 @@ namespace UnityEngine
             public ScrollViewScope(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical) : this(position, scrollPosition, viewRect) { }
             public void Dispose() { }
         }
-        public class GroupScope : IDisposable { public GroupScope(Rect position) { } public void Dispose() { } }
     }
 
     public class GUILayout

@@ -16,7 +16,6 @@ namespace UnityEngine
         public delegate void CameraCallback(Camera cam);
         public static CameraCallback onPreCull, onPreRender, onPostRender;
         public enum MonoOrStereoscopicEye { Left, Right, Mono }
-        public enum StereoscopicEye { Left, Right }
 
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
         public static Camera current => null;

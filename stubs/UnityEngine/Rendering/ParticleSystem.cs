@@ -14,18 +14,6 @@ namespace UnityEngine
     public enum ParticleSystemRenderMode { Billboard, Stretch, HorizontalBillboard, VerticalBillboard, Mesh, None }
     public enum ParticleSystemStopAction { None, Disable, Destroy, Callback }
 
-    public sealed class ParticleSystemRenderer : Renderer
-    {
-        public ParticleSystemRenderMode renderMode { get; set; }
-        public float lengthScale { get; set; } = 2;
-        public float velocityScale { get; set; }
-        public float cameraVelocityScale { get; set; }
-        public float maxParticleSize { get; set; } = 0.5f;
-        public float minParticleSize { get; set; }
-        public Mesh mesh { get; set; }
-        public Material trailMaterial { get; set; }
-        public Vector3 pivot { get; set; }
-    }
 
     public sealed class ParticleSystem : Component
     {

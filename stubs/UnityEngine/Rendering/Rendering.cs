@@ -473,21 +473,6 @@ namespace UnityEngine
         [Obsolete] public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
     }
 
-    public sealed class TrailRenderer : Renderer
-    {
-        public float time { get; set; } = 5;
-        public float startWidth { get; set; } = 1;
-        public float endWidth { get; set; } = 1;
-        public float widthMultiplier { get; set; } = 1;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public Gradient colorGradient { get; set; } = new Gradient();
-        public float minVertexDistance { get; set; } = 0.1f;
-        public bool autodestruct { get; set; }
-        public bool emitting { get; set; } = true;
-        public int positionCount => 0;
-        public void Clear() { }
-    }
 
     public static class Graphics
     {
@@ -542,64 +527,8 @@ namespace UnityEngine
 
     public sealed class Flare : Object { }
     public sealed class Skybox : Behaviour { public Material material { get; set; } }
-    public sealed class Projector : Behaviour
-    {
-        public Material material { get; set; }
-        public float nearClipPlane { get; set; } = 0.1f;
-        public float farClipPlane { get; set; } = 100;
-        public float fieldOfView { get; set; } = 60;
-        public float aspectRatio { get; set; } = 1;
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 10;
-        public int ignoreLayers { get; set; }
-    }
     public struct LOD { public float screenRelativeTransitionHeight; public float fadeTransitionWidth; public Renderer[] renderers; public LOD(float h, Renderer[] renderers) { screenRelativeTransitionHeight = h; fadeTransitionWidth = 0; this.renderers = renderers; } }
-    public sealed class LODGroup : Component
-    {
-        LOD[] lods = new LOD[0];
-        public bool enabled { get; set; } = true;
-        public int lodCount => lods.Length;
-        public Vector3 localReferencePoint { get; set; }
-        public float size { get; set; } = 1;
-        public bool animateCrossFading { get; set; }
-        public LOD[] GetLODs() => (LOD[])lods.Clone();
-        public void SetLODs(LOD[] value) => lods = value ?? new LOD[0];
-        public void RecalculateBounds() { }
-        public void ForceLOD(int index) { }
-    }
-    public sealed class ReflectionProbe : Behaviour
-    {
-        public float intensity { get; set; } = 1;
-        public Vector3 size { get; set; } = Vector3.one * 10;
-        public Vector3 center { get; set; }
-        public Texture customBakedTexture { get; set; }
-        public int RenderProbe(RenderTexture targetTexture = null) => 0;
-    }
-    public static class RenderSettings
-    {
-        public static bool fog { get; set; }
-        public static Color fogColor { get; set; } = Color.gray;
-        public static float fogDensity { get; set; } = 0.01f;
-        public static float fogStartDistance { get; set; }
-        public static float fogEndDistance { get; set; } = 300;
-        public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
-        public static Color ambientLight { get; set; } = Color.gray;
-        public static Color ambientSkyColor { get; set; } = Color.gray;
-        public static Color ambientEquatorColor { get; set; } = Color.gray;
-        public static Color ambientGroundColor { get; set; } = Color.gray;
-        public static float ambientIntensity { get; set; } = 1;
-        public static AmbientMode ambientMode { get; set; }
-        public static Material skybox { get; set; }
-        public static Light sun { get; set; }
-        public static float reflectionIntensity { get; set; } = 1;
-        public static DefaultReflectionMode defaultReflectionMode { get; set; }
-    }
     public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
     public sealed class LightmapData { public Texture2D lightmapColor { get; set; } public Texture2D lightmapDir { get; set; } }
     public enum LightmapsMode { NonDirectional, CombinedDirectional }
-    public static class LightmapSettings
-    {
-        public static LightmapData[] lightmaps { get; set; } = new LightmapData[0];
-        public static LightmapsMode lightmapsMode { get; set; }
-    }
 }

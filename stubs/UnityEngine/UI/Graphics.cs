@@ -177,11 +177,6 @@ namespace UnityEngine.UI
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-        public enum OriginHorizontal { Left, Right }
-        public enum OriginVertical { Bottom, Top }
-        public enum Origin90 { BottomLeft, TopLeft, TopRight, BottomRight }
-        public enum Origin180 { Bottom, Left, Top, Right }
-        public enum Origin360 { Bottom, Right, Top, Left }
 
         [SerializeField] Sprite m_Sprite;
         float fill = 1;
@@ -236,12 +231,6 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => transform as RectTransform;
         public virtual bool MaskEnabled() => IsActive() && graphic != null;
     }
-    public class RectMask2D : UIBehaviour
-    {
-        public Rect canvasRect => (transform as RectTransform)?.rect ?? new Rect();
-        public RectTransform rectTransform => transform as RectTransform;
-        public Vector4 padding { get; set; }
-    }
 
     public class Shadow : UIBehaviour
     {
@@ -249,7 +238,6 @@ namespace UnityEngine.UI
         public Vector2 effectDistance { get; set; } = new Vector2(1, -1);
         public bool useGraphicAlpha { get; set; } = true;
     }
-    public class Outline : Shadow { }
 
     public class GraphicRaycaster : BaseRaycaster
     {
@@ -277,11 +265,6 @@ namespace UnityEngine.UI
         public float dynamicPixelsPerUnit { get; set; } = 1;
     }
 
-    public static class LayoutRebuilder
-    {
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
-        public static void MarkLayoutForRebuild(RectTransform rect) { }
-    }
     public abstract class LayoutGroup : UIBehaviour, ILayoutElement, ILayoutGroup
     {
         public RectOffset padding { get; set; } = new RectOffset();
@@ -310,37 +293,4 @@ namespace UnityEngine.UI
     }
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class GridLayoutGroup : LayoutGroup
-    {
-        public enum Corner { UpperLeft, UpperRight, LowerLeft, LowerRight }
-        public enum Axis { Horizontal, Vertical }
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
-        public Corner startCorner { get; set; }
-        public Axis startAxis { get; set; }
-        public Vector2 cellSize { get; set; } = new Vector2(100, 100);
-        public Vector2 spacing { get; set; }
-        public Constraint constraint { get; set; }
-        public int constraintCount { get; set; } = 2;
-    }
-    public class ContentSizeFitter : UIBehaviour, ILayoutSelfController
-    {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
-        public FitMode horizontalFit { get; set; }
-        public FitMode verticalFit { get; set; }
-        public virtual void SetLayoutHorizontal() { }
-        public virtual void SetLayoutVertical() { }
-    }
-    public class LayoutElement : UIBehaviour, ILayoutElement, ILayoutIgnorer
-    {
-        public virtual bool ignoreLayout { get; set; }
-        public virtual float minWidth { get; set; } = -1;
-        public virtual float preferredWidth { get; set; } = -1;
-        public virtual float flexibleWidth { get; set; } = -1;
-        public virtual float minHeight { get; set; } = -1;
-        public virtual float preferredHeight { get; set; } = -1;
-        public virtual float flexibleHeight { get; set; } = -1;
-        public virtual int layoutPriority { get; set; } = 1;
-        public virtual void CalculateLayoutInputHorizontal() { }
-        public virtual void CalculateLayoutInputVertical() { }
-    }
 }
