@@ -42,7 +42,6 @@ namespace UnityEngine
         public static string[] GetOSInstalledFontNames() => new string[0];
     }
 
-    public enum TextAlignment { Left, Center, Right }
 
     public class GUIStyleState
     {

@@ -10,8 +10,6 @@ namespace UnityEngine.Rendering
     public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
     public enum LightProbeUsage { Off, BlendProbes, UseProxyVolume, CustomProvided = 4 }
     public enum ReflectionProbeUsage { Off, BlendProbes, BlendProbesAndSkybox, Simple }
-    public enum AmbientMode { Skybox, Trilight, Flat = 3, Custom }
-    public enum DefaultReflectionMode { Skybox, Custom }
 }
 
 namespace UnityEngine
@@ -527,8 +525,4 @@ namespace UnityEngine
 
     public sealed class Flare : Object { }
     public sealed class Skybox : Behaviour { public Material material { get; set; } }
-    public struct LOD { public float screenRelativeTransitionHeight; public float fadeTransitionWidth; public Renderer[] renderers; public LOD(float h, Renderer[] renderers) { screenRelativeTransitionHeight = h; fadeTransitionWidth = 0; this.renderers = renderers; } }
-    public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
-    public sealed class LightmapData { public Texture2D lightmapColor { get; set; } public Texture2D lightmapDir { get; set; } }
-    public enum LightmapsMode { NonDirectional, CombinedDirectional }
 }

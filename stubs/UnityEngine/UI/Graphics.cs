@@ -71,8 +71,6 @@ namespace UnityEngine.UI
     }
     public interface ILayoutController { void SetLayoutHorizontal(); void SetLayoutVertical(); }
     public interface ILayoutGroup : ILayoutController { }
-    public interface ILayoutSelfController : ILayoutController { }
-    public interface ILayoutIgnorer { bool ignoreLayout { get; } }
 
     [RequireComponent(typeof(CanvasRenderer))]
     public abstract class Graphic : UIBehaviour, ICanvasElement
@@ -232,12 +230,6 @@ namespace UnityEngine.UI
         public virtual bool MaskEnabled() => IsActive() && graphic != null;
     }
 
-    public class Shadow : UIBehaviour
-    {
-        public Color effectColor { get; set; } = new Color(0, 0, 0, 0.5f);
-        public Vector2 effectDistance { get; set; } = new Vector2(1, -1);
-        public bool useGraphicAlpha { get; set; } = true;
-    }
 
     public class GraphicRaycaster : BaseRaycaster
     {
