@@ -189,12 +189,6 @@ namespace UnityEngine
         public float GetIKHintPositionWeight(AvatarIKHint hint) => R.weightsIK.TryGetValue(20 + (int)hint, out var v) ? v : 0f;
         public void SetLookAtPosition(Vector3 lookAtPosition) => R.lookAt = lookAtPosition;
         public void SetLookAtWeight(float weight, float bodyWeight = 0f, float headWeight = 1f, float eyesWeight = 0f, float clampWeight = 0.5f) => R.weightsIK[30] = weight;
-        public Transform GetBoneTransform(HumanBodyBones humanBoneId)
-        {
-            string bone = humanBoneId.ToString();
-            return transform.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == bone)
-                ?? transform.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name.Replace(" ", "").EndsWith(bone, StringComparison.OrdinalIgnoreCase));
-        }
 
         // ---- MatchTarget: moves the transform toward the target as the state runs to targetNormalizedTime ----
         class Match { public Layer layer; public AnimatorState state; public Vector3 pos, fromPos, posWeight; public Quaternion rot, fromRot; public float rotWeight, start, end; }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's audio (AudioSource, AudioClip, AudioListener, AudioMixer and its groups/snapshots): they hold
+// Stand-in for Unity's audio (AudioSource, AudioClip, AudioMixer and its groups/snapshots): they hold
 // their values and playing state; no sound is made.
 using System;
 using System.Collections.Generic;
@@ -75,13 +75,6 @@ namespace UnityEngine
         internal override void OnActivated() { bool first = !awoken; base.OnActivated(); if (first && playOnAwake && clip != null && enabled) Play(); }
     }
 
-    public sealed class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1;
-        public static bool pause { get; set; }
-        public static void GetOutputData(float[] samples, int channel) => Array.Clear(samples, 0, samples.Length);
-        public static void GetSpectrumData(float[] samples, int channel, FFTWindow window) => Array.Clear(samples, 0, samples.Length);
-    }
 
 }
 

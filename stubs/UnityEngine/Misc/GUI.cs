@@ -1,4 +1,4 @@
-// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent, GUISkin, GUIUtility, Event): values
+// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent, GUISkin, Event): values
 // are held, nothing is drawn, and buttons are never pressed.
 using System;
 
@@ -233,19 +233,6 @@ namespace UnityEngine
         public static GUILayoutOption ExpandHeight(bool expand) => new GUILayoutOption();
     }
 
-    public class GUIUtility
-    {
-        public static int hotControl { get; set; }
-        public static int keyboardControl { get; set; }
-        public static string systemCopyBuffer { get; set; } = "";
-        public static int GetControlID(FocusType focus) => 0;
-        public static int GetControlID(int hint, FocusType focus) => 0;
-        public static void ExitGUI() { }
-        public static Vector2 GUIToScreenPoint(Vector2 guiPoint) => guiPoint;
-        public static Vector2 ScreenToGUIPoint(Vector2 screenPoint) => screenPoint;
-        public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint) { }
-        public static void RotateAroundPivot(float angle, Vector2 pivotPoint) { }
-    }
     public enum FocusType { Passive = 2, Keyboard = 1, Native = 0 }
 
     // OnGUI's current event; the stand-in calls no OnGUI, so it stays null unless the host sets one.

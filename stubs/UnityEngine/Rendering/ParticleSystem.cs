@@ -93,15 +93,6 @@ namespace UnityEngine
             public float GetCurrentSize(ParticleSystem system) => startSize;
         }
 
-        public struct EmitParams
-        {
-            public Vector3 position { get; set; }
-            public Vector3 velocity { get; set; }
-            public float startLifetime { get; set; }
-            public float startSize { get; set; }
-            public Color32 startColor { get; set; }
-            public bool applyShapeToPosition { get; set; }
-        }
 
         // The values behind the modules: module structs read and write here.
         internal sealed class Values
@@ -274,7 +265,6 @@ namespace UnityEngine
             foreach (var p in Systems(withChildren)) { if (restart) p.time = 0; p.time += t; p.paused = true; p.playing = true; }
         }
         public void Emit(int count) => this.count = Math.Min(values.maxParticles, this.count + Math.Max(0, count));
-        public void Emit(EmitParams emitParams, int count) => Emit(count);
         public int GetParticles(Particle[] particles) => Math.Min(count, particles?.Length ?? 0);
         public int GetParticles(Particle[] particles, int size) => Math.Min(Math.Min(count, size), particles?.Length ?? 0);
         public void SetParticles(Particle[] particles, int size) => count = Math.Max(0, size);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.RectTransform and RectTransformUtility: anchors, pivot, size and the rect computed from
+// Stand-in for UnityEngine.RectTransform: anchors, pivot, size and the rect computed from
 // them and the parent's rect as Unity does; anchoredPosition reads and writes the local position.
 using System;
 
@@ -109,50 +109,4 @@ namespace UnityEngine
         public void ForceUpdateRectTransforms() { }
     }
 
-    public static class RectTransformUtility
-    {
-        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
-        {
-            localPoint = Vector2.zero;
-            if (!ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out var world)) return false;
-            var l = rect.InverseTransformPoint(world);
-            localPoint = new Vector2(l.x, l.y);
-            return true;
-        }
-        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
-        {
-            worldPoint = Vector3.zero;
-            var ray = ScreenPointToRay(cam, screenPoint);
-            var plane = new Plane(rect.rotation * Vector3.back, rect.position);
-            if (!plane.Raycast(ray, out float d)) return false;
-            worldPoint = ray.GetPoint(d);
-            return true;
-        }
-        public static Ray ScreenPointToRay(Camera cam, Vector2 screenPos)
-            => cam != null ? cam.ScreenPointToRay(screenPos) : new Ray(new Vector3(screenPos.x, screenPos.y, -100), Vector3.forward);
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
-            => cam == null ? new Vector2(worldPoint.x, worldPoint.y) : (Vector2)cam.WorldToScreenPoint(worldPoint);
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => RectangleContainsScreenPoint(rect, screenPoint, null);
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-            => ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out var p) && rect.rect.Contains(p);
-        public static Vector2 PixelAdjustPoint(Vector2 point, Transform elementTransform, Canvas canvas) => point;
-        public static Rect PixelAdjustRect(RectTransform rectTransform, Canvas canvas) => rectTransform.rect;
-        public static Bounds CalculateRelativeRectTransformBounds(Transform root, Transform child)
-        {
-            var corners = new Vector3[4];
-            var b = new Bounds();
-            bool first = true;
-            foreach (var rt in child.GetComponentsInChildren<RectTransform>())
-            {
-                rt.GetWorldCorners(corners);
-                foreach (var c in corners)
-                {
-                    var p = root.InverseTransformPoint(c);
-                    if (first) { b = new Bounds(p, Vector3.zero); first = false; } else b.Encapsulate(p);
-                }
-            }
-            return b;
-        }
-        public static Bounds CalculateRelativeRectTransformBounds(Transform trans) => CalculateRelativeRectTransformBounds(trans, trans);
-    }
 }
