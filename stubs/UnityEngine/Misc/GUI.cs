@@ -233,7 +233,6 @@ namespace UnityEngine
         public static GUILayoutOption ExpandHeight(bool expand) => new GUILayoutOption();
     }
 
-    public enum FocusType { Passive = 2, Keyboard = 1, Native = 0 }
 
     // OnGUI's current event; the stand-in calls no OnGUI, so it stays null unless the host sets one.
     public sealed class Event
