@@ -1,4 +1,4 @@
-// Stand-in for Unity's audio (AudioSource, AudioClip, AudioMixer and its groups/snapshots): they hold
+// Stand-in for Unity's audio (AudioSource, AudioClip, AudioMixer and its groups): they hold
 // their values and playing state; no sound is made.
 using System;
 using System.Collections.Generic;
@@ -95,17 +95,10 @@ namespace UnityEngine.Audio
         public AudioMixerGroup AddGroup(string path) { var g = new AudioMixerGroup { name = path.Split('/').Last(), audioMixer = this, path = path }; groups.Add(g); return g; }
         public AudioMixerGroup[] FindMatchingGroups(string subPath)
             => groups.Where(g => string.IsNullOrEmpty(subPath) || g.path.Split('/').Any(p => p.StartsWith(subPath, StringComparison.OrdinalIgnoreCase)) || g.path.StartsWith(subPath, StringComparison.OrdinalIgnoreCase)).ToArray();
-        public AudioMixerSnapshot FindSnapshot(string name) => new AudioMixerSnapshot { name = name, audioMixer = this };
-        public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach) { }
     }
     public class AudioMixerGroup : Object
     {
         internal string path = "";
         public AudioMixer audioMixer { get; internal set; }
-    }
-    public class AudioMixerSnapshot : Object
-    {
-        public AudioMixer audioMixer { get; internal set; }
-        public void TransitionTo(float timeToReach) { }
     }
 }

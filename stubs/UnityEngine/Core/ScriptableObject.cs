@@ -41,22 +41,11 @@ namespace UnityEngine
             var o = Engine.LoadResource(path);
             return systemTypeInstance.IsInstanceOfType(o) ? o : null;
         }
-        public static ResourceRequest LoadAsync(string path)
-        {
-            var r = new ResourceRequest { asset = Load(path) };
-            r.Finish();
-            return r;
-        }
         public static T[] LoadAll<T>(string path) where T : Object => new[] { Load<T>(path) }.Where(o => o != null).ToArray();
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => FindObjectsOfTypeAll(typeof(T)).Cast<T>().ToArray();
         public static Object[] FindObjectsOfTypeAll(Type type)
             => Engine.SceneObjects(true).Concat(Engine.AllResources()).Where(type.IsInstanceOfType).Distinct().ToArray();
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
         public static void UnloadAsset(Object assetToUnload) { }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent, GUISkin, Event): values
+// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent, Event): values
 // are held, nothing is drawn, and buttons are never pressed.
 using System;
 
@@ -108,25 +108,6 @@ namespace UnityEngine
         public GUIContent(GUIContent src) { text = src.text; image = src.image; tooltip = src.tooltip; }
     }
 
-    public sealed class GUISkin : ScriptableObject
-    {
-        public Font font { get; set; }
-        public GUIStyle box { get; set; } = new GUIStyle();
-        public GUIStyle label { get; set; } = new GUIStyle();
-        public GUIStyle button { get; set; } = new GUIStyle();
-        public GUIStyle textField { get; set; } = new GUIStyle();
-        public GUIStyle textArea { get; set; } = new GUIStyle();
-        public GUIStyle toggle { get; set; } = new GUIStyle();
-        public GUIStyle window { get; set; } = new GUIStyle();
-        public GUIStyle horizontalSlider { get; set; } = new GUIStyle();
-        public GUIStyle horizontalSliderThumb { get; set; } = new GUIStyle();
-        public GUIStyle verticalSlider { get; set; } = new GUIStyle();
-        public GUIStyle verticalSliderThumb { get; set; } = new GUIStyle();
-        public GUIStyle scrollView { get; set; } = new GUIStyle();
-        public GUIStyle[] customStyles { get; set; } = new GUIStyle[0];
-        public GUIStyle GetStyle(string styleName) => new GUIStyle { name = styleName };
-        public GUIStyle FindStyle(string styleName) => GetStyle(styleName);
-    }
 
     public sealed class GUILayoutOption { }
 
@@ -139,7 +120,6 @@ namespace UnityEngine
         public static bool changed { get; set; }
         public static int depth { get; set; }
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
-        public static GUISkin skin { get; set; }
         public static string tooltip { get; set; } = "";
         public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }

@@ -169,25 +169,6 @@ namespace UnityEngine
     }
     [Flags] public enum MaterialGlobalIlluminationFlags { None = 0, RealtimeEmissive = 1, BakedEmissive = 2, EmissiveIsBlack = 4, AnyEmissive = 3 }
 
-    public sealed class MaterialPropertyBlock
-    {
-        readonly Dictionary<int, object> props = new Dictionary<int, object>();
-        public bool isEmpty => props.Count == 0;
-        public void Clear() => props.Clear();
-        public void SetFloat(string name, float value) => props[Shader.PropertyToID(name)] = value;
-        public void SetFloat(int id, float value) => props[id] = value;
-        public float GetFloat(string name) => props.TryGetValue(Shader.PropertyToID(name), out var v) && v is float f ? f : 0;
-        public float GetFloat(int id) => props.TryGetValue(id, out var v) && v is float f ? f : 0;
-        public void SetColor(string name, Color value) => props[Shader.PropertyToID(name)] = value;
-        public void SetColor(int id, Color value) => props[id] = value;
-        public Color GetColor(string name) => props.TryGetValue(Shader.PropertyToID(name), out var v) && v is Color c ? c : default;
-        public void SetVector(string name, Vector4 value) => props[Shader.PropertyToID(name)] = value;
-        public void SetVector(int id, Vector4 value) => props[id] = value;
-        public Vector4 GetVector(string name) => props.TryGetValue(Shader.PropertyToID(name), out var v) && v is Vector4 c ? c : default;
-        public void SetTexture(string name, Texture value) => props[Shader.PropertyToID(name)] = value;
-        public void SetTexture(int id, Texture value) => props[id] = value;
-        public void SetInt(string name, int value) => SetFloat(name, value);
-    }
 
     public class Texture : Object
     {
@@ -321,10 +302,6 @@ namespace UnityEngine
         public int rendererPriority { get; set; }
         public uint renderingLayerMask { get; set; } = 1;
         [Obsolete] public bool motionVectors { get; set; } = true;
-        MaterialPropertyBlock block;
-        public void SetPropertyBlock(MaterialPropertyBlock properties) => block = properties;
-        public void GetPropertyBlock(MaterialPropertyBlock dest) { }
-        public bool HasPropertyBlock() => block != null;
         public Matrix4x4 localToWorldMatrix => transform.localToWorldMatrix;
         public Matrix4x4 worldToLocalMatrix => transform.worldToLocalMatrix;
     }
@@ -440,7 +417,6 @@ namespace UnityEngine
         public LightRenderMode renderMode { get; set; }
         public Texture cookie { get; set; }
         public float cookieSize { get; set; } = 10;
-        public Flare flare { get; set; }
         public float colorTemperature { get; set; } = 6570;
     }
 
@@ -523,6 +499,4 @@ namespace UnityEngine
         public static void DrawGUITexture(Rect screenRect, Texture texture) { }
     }
 
-    public sealed class Flare : Object { }
-    public sealed class Skybox : Behaviour { public Material material { get; set; } }
 }
