@@ -1,4 +1,4 @@
-// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent, GUISkin, GUIUtility, Event): values
+// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent, Event): values
 // are held, nothing is drawn, and buttons are never pressed.
 using System;
 
@@ -42,22 +42,6 @@ namespace UnityEngine
         public static string[] GetOSInstalledFontNames() => new string[0];
     }
 
-    public sealed class TextMesh : Component
-    {
-        public string text { get; set; } = "";
-        public Font font { get; set; }
-        public int fontSize { get; set; }
-        public float characterSize { get; set; } = 1;
-        public float lineSpacing { get; set; } = 1;
-        public float offsetZ { get; set; }
-        public FontStyle fontStyle { get; set; }
-        public TextAnchor anchor { get; set; }
-        public TextAlignment alignment { get; set; }
-        public float tabSize { get; set; } = 4;
-        public bool richText { get; set; } = true;
-        public Color color { get; set; } = Color.white;
-    }
-    public enum TextAlignment { Left, Center, Right }
 
     public class GUIStyleState
     {
@@ -124,25 +108,6 @@ namespace UnityEngine
         public GUIContent(GUIContent src) { text = src.text; image = src.image; tooltip = src.tooltip; }
     }
 
-    public sealed class GUISkin : ScriptableObject
-    {
-        public Font font { get; set; }
-        public GUIStyle box { get; set; } = new GUIStyle();
-        public GUIStyle label { get; set; } = new GUIStyle();
-        public GUIStyle button { get; set; } = new GUIStyle();
-        public GUIStyle textField { get; set; } = new GUIStyle();
-        public GUIStyle textArea { get; set; } = new GUIStyle();
-        public GUIStyle toggle { get; set; } = new GUIStyle();
-        public GUIStyle window { get; set; } = new GUIStyle();
-        public GUIStyle horizontalSlider { get; set; } = new GUIStyle();
-        public GUIStyle horizontalSliderThumb { get; set; } = new GUIStyle();
-        public GUIStyle verticalSlider { get; set; } = new GUIStyle();
-        public GUIStyle verticalSliderThumb { get; set; } = new GUIStyle();
-        public GUIStyle scrollView { get; set; } = new GUIStyle();
-        public GUIStyle[] customStyles { get; set; } = new GUIStyle[0];
-        public GUIStyle GetStyle(string styleName) => new GUIStyle { name = styleName };
-        public GUIStyle FindStyle(string styleName) => GetStyle(styleName);
-    }
 
     public sealed class GUILayoutOption { }
 
@@ -155,7 +120,6 @@ namespace UnityEngine
         public static bool changed { get; set; }
         public static int depth { get; set; }
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
-        public static GUISkin skin { get; set; }
         public static string tooltip { get; set; } = "";
         public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
@@ -206,7 +170,6 @@ namespace UnityEngine
             public ScrollViewScope(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical) : this(position, scrollPosition, viewRect) { }
             public void Dispose() { }
         }
-        public class GroupScope : IDisposable { public GroupScope(Rect position) { } public void Dispose() { } }
     }
 
     public class GUILayout
@@ -250,20 +213,6 @@ namespace UnityEngine
         public static GUILayoutOption ExpandHeight(bool expand) => new GUILayoutOption();
     }
 
-    public class GUIUtility
-    {
-        public static int hotControl { get; set; }
-        public static int keyboardControl { get; set; }
-        public static string systemCopyBuffer { get; set; } = "";
-        public static int GetControlID(FocusType focus) => 0;
-        public static int GetControlID(int hint, FocusType focus) => 0;
-        public static void ExitGUI() { }
-        public static Vector2 GUIToScreenPoint(Vector2 guiPoint) => guiPoint;
-        public static Vector2 ScreenToGUIPoint(Vector2 screenPoint) => screenPoint;
-        public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint) { }
-        public static void RotateAroundPivot(float angle, Vector2 pivotPoint) { }
-    }
-    public enum FocusType { Passive = 2, Keyboard = 1, Native = 0 }
 
     // OnGUI's current event; the stand-in calls no OnGUI, so it stays null unless the host sets one.
     public sealed class Event
