@@ -121,8 +121,6 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        internal Action activate;
-        internal bool activated;
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public int priority { get; set; }

@@ -90,7 +90,7 @@ namespace UnityEngine
             var sourceGo = original as GameObject ?? (original as Component)?.gameObject;
             if (sourceGo == null)
             {
-                var copy = (Object)CopyFields(original, new Dictionary<object, object>());
+                var copy = (Object)CopyShallow(original);
                 copy.name = original.name + "(Clone)";
                 copy.destroyed = false;
                 return copy;
@@ -195,6 +195,5 @@ namespace UnityEngine
             return v;
         }
 
-        internal static object CopyFields(object o, Dictionary<object, object> map) => CopyShallow(o);
     }
 }
