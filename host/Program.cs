@@ -1,6 +1,7 @@
 // The start: does the Unity player's part (UnityPlayer.Boot), then steps frames until the game quits or
 // -frames N runs out. The other arguments reach Environment.GetCommandLineArgs() as the game reads them.
-// Each line on standard input runs through the dev console between frames, one line a frame.
+// Each line on standard input runs through the dev console between frames, one line a frame, once the game has
+// created its console (-debug).
 using System;
 using System.Collections.Concurrent;
 using UnityEngine;
@@ -22,7 +23,7 @@ static class Program
             new System.Threading.Thread(() => { string line; while ((line = Console.In.ReadLine()) != null) typed.Enqueue(line); }) { IsBackground = true }.Start();
         for (int n = 0; (frames < 0 || n < frames) && !Engine.QuitRequested; n++)
         {
-            if (typed.TryDequeue(out var line)) DevConsole.Console.Run(line);
+            if (typed.TryDequeue(out var line)) UnityPlayer.Type(line);
             Engine.Step();
         }
         Console.WriteLine($"Stopped after {Time.frameCount} frames ({Time.time:F1} s of game time).");

@@ -26,6 +26,12 @@ public static class UnityPlayer
         RunInitializers(game, RuntimeInitializeLoadType.AfterSceneLoad);
     }
 
+    /// A line typed into the dev console: it runs only when the game has created its console.
+    public static void Type(string line)
+    {
+        if (UnityEngine.Object.FindObjectOfType<DevConsole.Console>() != null) DevConsole.Console.Run(line);
+    }
+
     static void RunInitializers(Assembly game, RuntimeInitializeLoadType when)
     {
         var methods = game.GetTypes()

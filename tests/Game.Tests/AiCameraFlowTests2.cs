@@ -393,6 +393,7 @@ public class AiCameraFlowTests2 : FrameTest
             new GameObject("SoundBank");
             new GameObject("MenuRoot");
         });
+        Steamworks.SteamAPI.StandInRunAsLocalUser("Tester");
         UnityPlayer.Boot();
         // The input utility the input manager reads the mouse through (the host's Director holds none).
         using (Engine.BuildingAssets()) EIU.EasyInputUtility.instance = new GameObject("EasyInputUtility").AddComponent<EIU.EasyInputUtility>();

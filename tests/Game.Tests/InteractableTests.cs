@@ -593,6 +593,7 @@ public class InteractableTests : FrameTest
     [Fact]
     public void SwitchPillarGrabsTheCoreAndReturnsIt()
     {
+        Steamworks.SteamAPI.StandInRunAsLocalUser("Tester");
         BootToHints();
         var source = Go("SourcePillar", new Vector3(0, 0, 10)).AddComponent<Pillar>();
         var sourceCore = Go("core", new Vector3(0, 3, 10), source.transform);

@@ -12,8 +12,31 @@ public class StartTests : FrameTest
     }
 
     [Fact]
+    public void WithoutSteamTheStartQuitsAtTheCheckAndLoadsNothingAfterTheDirector()
+    {
+        // The game kills its own process as it quits (SceneDirector.OnApplicationQuit), so the start runs apart.
+        var start = new System.Diagnostics.ProcessStartInfo("dotnet", "Host.dll -frames 600")
+        {
+            WorkingDirectory = System.AppContext.BaseDirectory,
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+        };
+        start.Environment["UNITY_PERSISTENT_DATA_PATH"] = dataDir;
+        using var host = System.Diagnostics.Process.Start(start);
+        host.StandardInput.Close();
+        var output = host.StandardOutput.ReadToEnd();
+        host.WaitForExit();
+
+        Assert.Contains("Steam not initialized. Quiting...", output);
+        Assert.Contains("Version 1.0.0", output);
+        Assert.DoesNotContain("Load start", output);
+        Assert.DoesNotContain("OnSceneLoaded SkyWalkerMainMenu", output);
+        Assert.NotEqual(0, host.ExitCode);
+    }
+
+    [Fact]
     public void TheStartFadesTheSplashAndPlaysTheFirstScene()
     {
+        Steamworks.SteamAPI.StandInRunAsLocalUser("Tester");
         UnityPlayer.Boot();
         var bar = GameObject.Find("ProgressBar").GetComponent<Slider>();
         var splashSeen = false;
@@ -28,15 +51,31 @@ public class StartTests : FrameTest
     }
 
     [Fact]
-    public void TypedConsoleLinesRunTheGamesCommands()
+    public void TypedConsoleLinesRunTheGamesCommandsWithDebug()
     {
+        Steamworks.SteamAPI.StandInRunAsLocalUser("Tester");
+        Const.setRuntimeFlags(Const.RuntimeFlags.Debug, true); // -debug
         UnityPlayer.Boot();
         Engine.Step();
         var gameUI = GameObject.Find("GameUI");
 
-        Assert.True(DevConsole.Console.Run("objFind GameUI"));
-        Assert.True(DevConsole.Console.Run("objEnable 0"));
+        UnityPlayer.Type("objFind GameUI");
+        UnityPlayer.Type("objEnable 0");
 
         Assert.False(gameUI.activeSelf);
+    }
+
+    [Fact]
+    public void WithoutDebugATypedCommandChangesNothing()
+    {
+        Steamworks.SteamAPI.StandInRunAsLocalUser("Tester");
+        UnityPlayer.Boot();
+        Engine.Step();
+
+        UnityPlayer.Type("objFind GameUI");
+        UnityPlayer.Type("objEnable 0");
+
+        Assert.True(GameObject.Find("GameUI").activeSelf);
+        Assert.Empty(DevConsole.Console.Lines);
     }
 }
