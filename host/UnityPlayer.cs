@@ -122,12 +122,47 @@ public static class UnityPlayer
         Child(subtitles, "Text", typeof(RectTransform), typeof(TextMeshProUGUI));
         var pauseMenu = Child(gameCanvas, "PauseMenu", typeof(RectTransform));
         pauseMenu.SetActive(false);
+        // The generated pause menu (CreatePauseMenu on "Menu"), the fade board that GameOver shows, the dialogs that
+        // block pausing while shown (off), and a blank glyph set for each input device that the hints read.
         var ui = gameUI.AddComponent<GameUI>();
+        ui.useNewPauseMenu = true;
         ui.menuObj = Child(gameCanvas, "Menu", typeof(RectTransform));
+        ui.menuObj.SetActive(false);
+        var pause = ui.menuObj.AddComponent<CreatePauseMenu>();
+        pause.menuPrefab = MenuAssets.PauseMenuPrefab();
+        pause.gameOverUIPrefab = MenuAssets.GameOverPrefab();
         ui.pickUpDialog = Child(gameCanvas, "PickUpDialog", typeof(RectTransform));
+        ui.pickUpDialog.SetActive(false);
         ui.gameOverUI = Child(gameCanvas, "GameOverUI", typeof(RectTransform));
+        ui.gameOverUI.SetActive(false);
+        ui.fadeBoard = Child(gameCanvas, "FadeBoard", typeof(RectTransform), typeof(Image));
+        ui.fadeBoard.SetActive(false);
+        ui.fadeBoard.AddComponent<ColorFade>().color = Color.black;
         ui.firstFloor = Child(ui.menuObj, "FirstFloor", typeof(RectTransform));
         ui.inputAssets = ScriptableObject.CreateInstance<InputAssetDefinition>();
+        ui.inputAssets.inputAssets = Enum.GetNames(typeof(HardInputManager.InputDevice))
+            .Select(device => new InputAsset { inputDeviceName = device, spriteAsset = ScriptableObject.CreateInstance<TMP_SpriteAsset>() }).ToList();
+
+        // What the menus look up: the UI's event system, the menu sounds (Wwise events by name, clips by name), the
+        // button that takes the selection first, and the collections' definitions.
+        new GameObject("EventSystemUI", typeof(UnityEngine.EventSystems.EventSystem), typeof(UnityEngine.EventSystems.StandaloneInputModule));
+        var ak = new GameObject("UIAkEventsController").AddComponent<UIAkEventsController>();
+        foreach (var sound in new[] { ak.ConfirmDialogStr, ak.HintStr, ak.OptionAcceptStr, ak.OptionCancelStr, ak.OptionMoveStr, ak.PickUpDialogStr,
+                                      ak.OptionVolumeMasterStr, ak.OptionVolumeMusicStr, ak.OptionVolumeSFXStr })
+            Child(ak.gameObject, sound).AddComponent<AkEvent>().eventName = sound;
+        var audio = new GameObject("EasyAudioUtility");
+        audio.SetActive(false);
+        audio.AddComponent<EasyAudioUtility>().helper = new[] { new EasyAudioUtility_Helper { name = "Hover", volume = 1, pitch = 1 }, new EasyAudioUtility_Helper { name = "Click", volume = 1, pitch = 1 } };
+        audio.SetActive(true);
+        Child(canvas, "HiddenSelectionButton", typeof(RectTransform), typeof(Image), typeof(Button));
+        var collections = new GameObject("Collections");
+        collections.SetActive(false);
+        var definitions = collections.AddComponent<Collections>();
+        definitions.treasureBoxDefinition = ScriptableObject.CreateInstance<TreasureBoxDefinition>();
+        definitions.animationDefinition = ScriptableObject.CreateInstance<AnimationsDefinition>();
+        definitions.cardsDefinition = ScriptableObject.CreateInstance<CardsDefinition>();
+        definitions.fileButtonBgsDefinition = ScriptableObject.CreateInstance<FileButtonBgsDefinition>();
+        collections.SetActive(true);
 
         new GameObject("HardInputManager", typeof(HardInputManager));
 

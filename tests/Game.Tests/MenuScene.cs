@@ -7,6 +7,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static MenuAssets;
 
 /// The Director scene and the menu prefabs as the menu tests need them: the objects the menu code finds by name
 /// or type, with the fields the inspector would have set.
@@ -36,26 +37,11 @@ static class MenuScene
 
     static void SetStatic(Type t, string field, object value) => t.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
 
-    public static GameObject UI(string name, Transform parent, params Type[] components)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        if (parent != null) go.transform.SetParent(parent, false);
-        foreach (var t in components) go.AddComponent(t);
-        return go;
-    }
-
     static GameObject Plain(string name, Transform parent = null)
     {
         var go = new GameObject(name);
         if (parent != null) go.transform.SetParent(parent, false);
         return go;
-    }
-
-    public static T Asset<T>(Action<T> set = null) where T : ScriptableObject
-    {
-        var a = ScriptableObject.CreateInstance<T>();
-        set?.Invoke(a);
-        return a;
     }
 
     // ---------------------------------------------------------------- the Director scene
@@ -147,22 +133,6 @@ static class MenuScene
         return d;
     }
 
-    static GameObject SelectionFrame(Transform parent)
-    {
-        var frame = UI("SelectionFrame", parent);
-        var both = UI("两个菱形", frame.transform);
-        foreach (var side in new[] { "Left菱形", "Right菱形" })
-        {
-            var diamond = UI(side, both.transform, typeof(Image));
-            UI("Image小菱形", diamond.transform, typeof(Image));
-        }
-        var boardText = UI("说明板", both.transform.Find("Right菱形"));
-        UI("说明字", UI("子菜单说明：", boardText.transform).transform, typeof(Text), typeof(I18NUI));
-        boardText.SetActive(false);
-        frame.SetActive(false);
-        return frame;
-    }
-
     static GameUI BuildGameUI(Director d, GameObject menuPrefab, bool newPauseMenu)
     {
         var root = Plain("GameUI");
@@ -200,40 +170,7 @@ static class MenuScene
         return ui;
     }
 
-    static GameObject GameOverPrefab()
-    {
-        using (Engine.BuildingAssets()) return UI("GameOver", null);
-    }
-
     // ---------------------------------------------------------------- menu prefabs (assets)
-
-    /// A generated button as the menus' prefabs hold it: the game's button class on a Button with an EventTrigger,
-    /// and the children the menu code finds by name.
-    public static GameObject ButtonPrefab(string name, Type buttonClass)
-    {
-        using (Engine.BuildingAssets())
-        {
-            var go = UI(name, null, typeof(Button), typeof(EventTrigger), buttonClass);
-            UI("ButtonBg", go.transform, typeof(Image));
-            UI("ButtonName", go.transform, typeof(Text), typeof(I18NUI)).GetComponent<Text>().color = Color.black;
-            UI("DescriptiveText", go.transform, typeof(Text));
-            return go;
-        }
-    }
-
-    /// A slider row: the game's slider class (e.g. MasterVolumeSlider) with the Slider on a child.
-    public static GameObject SliderPrefab(string name, Type sliderClass)
-    {
-        using (Engine.BuildingAssets())
-        {
-            var go = UI(name, null, typeof(EventTrigger), sliderClass);
-            UI("ButtonBg", go.transform, typeof(Image));
-            UI("ButtonName", go.transform, typeof(Text), typeof(I18NUI)).GetComponent<Text>().color = Color.black;
-            UI("DescriptiveText", go.transform, typeof(Text));
-            UI("Slider", go.transform, typeof(Slider)).GetComponent<Slider>().maxValue = 10;
-            return go;
-        }
-    }
 
     /// A graphics row: the game's row class with the "valueText" label its code looks up.
     public static GameObject GraphicsRowPrefab(string name, Type rowClass)
@@ -243,56 +180,13 @@ static class MenuScene
         return go;
     }
 
-    /// A sub-interface prefab: inactive until OpenInterface has handed its CreateButtons the definition. Its
-    /// "CanNotPause" object keeps the pause key from closing the whole pause menu while it is open.
-    public static GameObject InterfacePrefab(string name, bool withHintText = false)
-    {
-        using (Engine.BuildingAssets())
-        {
-            var root = UI(name, null);
-            root.SetActive(false);
-            UI("CanNotPause", root.transform);
-            if (withHintText) UI("HintText", root.transform, typeof(Text), typeof(I18NUI));
-            UI("Buttons", root.transform, typeof(CreateButtons), typeof(VerticalLayoutGroup)).GetComponent<RectTransform>().sizeDelta = new Vector2(300, 200);
-            return root;
-        }
-    }
-
-    public static ButtonsDefinition.ButtonInfo Info(string name, GameObject prefab, GameObject opens = null, ButtonsDefinition defOfOpened = null, string description = "", string hint = null)
-        => new ButtonsDefinition.ButtonInfo { buttonName = name, buttonPrefab = prefab, newInterfacePrefab = opens, buttonsDefinition = defOfOpened, descriptiveText = description, hintText = hint };
-
-    public static ButtonsDefinition Definition(params ButtonsDefinition.ButtonInfo[] buttons)
-        => Asset<ButtonsDefinition>(b => { b.buttons = new ButtonsDefinition.ButtonInfoList(); foreach (var i in buttons) b.buttons.Add(i); });
-
-    /// The confirm dialog: its text, a confirm button (onClick ← MenuManager.action) and a return button.
-    public static GameObject HintInterface(out ButtonsDefinition definition)
-    {
-        definition = Definition(Info("是", ButtonPrefab("HintInterfaceconfirmButton", typeof(ButtonsParentClass))),
-                                Info("否", ButtonPrefab("ReturnButton", typeof(ReturnInterface))));
-        return InterfacePrefab("HintInterface", withHintText: true);
-    }
-
-    /// The menu canvas prefab the pause holder instantiates: MenuManager and the option controllers on the root,
-    /// the shared background, the ClickBoard with the selection frame, and the first page built from firstPage.
+    /// The menu canvas prefab the pause holder instantiates (the host's layout, MenuAssets), with the graphics and
+    /// keyboard option controllers on its root.
     public static GameObject MenuCanvasPrefab(ButtonsDefinition firstPage)
     {
+        var root = MenuAssets.MenuCanvasPrefab(firstPage, typeof(OptionsController_Graphics), typeof(EIU_ControlsMenu));
         using (Engine.BuildingAssets())
         {
-            var root = UI("MenuCanvas", null, typeof(MenuManager), typeof(VolumeAndSensitivitySetting), typeof(OptionsController_Graphics), typeof(EIU_ControlsMenu));
-            root.SetActive(false);
-            var bg = UI("Bg", root.transform);
-            foreach (var n in new[] { "BgImage_up", "BgImage_down", "Line_left", "Line_right" }) UI(n, bg.transform, typeof(Image));
-            var page = UI("首页", root.transform, typeof(CreateButtons), typeof(VerticalLayoutGroup));
-            page.GetComponent<RectTransform>().sizeDelta = new Vector2(400, 400);
-            page.GetComponent<CreateButtons>().buttonsDefinition = firstPage;
-            var board = UI("ClickBoard", root.transform, typeof(SetCurrentButtonSelect)).GetComponent<SetCurrentButtonSelect>();
-            board.selectionFrame = SelectionFrame(board.transform);
-            var team = UI("ProductionTeam", root.transform);
-            team.SetActive(false);
-            var manager = root.GetComponent<MenuManager>();
-            manager.createButtons = page.GetComponent<CreateButtons>();
-            manager.productionTeamUI = team;
-
             var gfx = root.GetComponent<OptionsController_Graphics>();
             gfx.Arrow = UI("Arrow", root.transform);
             gfx.Arrow.SetActive(false);

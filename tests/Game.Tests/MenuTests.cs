@@ -8,6 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
+using static MenuAssets;
 using static MenuScene;
 
 /// The generated menus (issue 14): built from ButtonsDefinitions in the Director scene's pause holder or in a main

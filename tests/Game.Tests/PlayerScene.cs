@@ -101,6 +101,14 @@ public static class PlayerScene
         return rig;
     }
 
+    /// Builds the player at `at` in the scene being built (a chapter's scene).
+    public static PlayerRig BuildHere(Vector3 at = default)
+    {
+        var rig = new PlayerRig();
+        BuildPlayer(rig, at, null);
+        return rig;
+    }
+
     /// Loads the Director scene with the input objects (once per test); the player and the ground are built into it.
     public static void Director()
     {
