@@ -21,25 +21,38 @@ public class AnimCheckClimb : StateMachineBehaviour
 	//进入时调用
 	public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
-		// The current climbable object must be a ClimbableEdge, or this cast throws.
+		// A cliff (ClimbCliffState) has the edge's move, turn and top-out limits, and no jump flags.
+		if (PlayerConst.rCurrentClimbableObject is ClimbableCliff cliff)
+		{
+			cliff.checkLimit(Const.player.transform.position, Const.playerGlobalVariableAgent.ClimbCliffState.CliffHMax);
+			setMoveLimits(animator, cliff.canMoveLeft, cliff.canMoveRight, cliff.canTurnLeft, cliff.canTurnRight, cliff.moveLeftWeight, cliff.moveRightWeight, cliff.canBeOnTop, cliff.inOrOut);
+			return;
+		}
+		// Otherwise the current climbable object must be a ClimbableEdge, or this cast throws.
 		ClimbableEdge climbableEdge = (ClimbableEdge)PlayerConst.rCurrentClimbableObject;
 		// The limits are recalculated at the player's position using the edge state's horizontal
 		// range before any flag is read, so all flags reflect the same moment.
 		climbableEdge.checkLimit(Const.player.transform.position, Const.playerGlobalVariableAgent.ClimbEdgeState.ClimbHMax);
 		// Every move, turn, jump and top-out option is copied into animator parameters so the
 		// transitions can be gated on them.
-		animator.SetBool(HASH_CANMOVELEFT, climbableEdge.canMoveLeft);
-		animator.SetBool(HASH_CANMOVERIGHT, climbableEdge.canMoveRight);
-		animator.SetBool(HASH_CANTURNLEFT, climbableEdge.canTurnLeft);
-		animator.SetBool(HASH_CANTURNRIGHT, climbableEdge.canTurnRight);
-		animator.SetFloat(HASH_MOVELEFTWEIGHT, climbableEdge.moveLeftWeight);
-		animator.SetFloat(HASH_MOVERIGHTWEIGHT, climbableEdge.moveRightWeight);
+		setMoveLimits(animator, climbableEdge.canMoveLeft, climbableEdge.canMoveRight, climbableEdge.canTurnLeft, climbableEdge.canTurnRight, climbableEdge.moveLeftWeight, climbableEdge.moveRightWeight, climbableEdge.canBeOnTop, climbableEdge.inOrOut);
 		animator.SetBool(HASH_CANJUMPLEFT, climbableEdge.canJumpLeft);
 		animator.SetBool(HASH_CANJUMPRIGHT, climbableEdge.canJumpRight);
 		animator.SetBool(HASH_CANJUMPUP, climbableEdge.canJumpUp);
 		animator.SetBool(HASH_CANJUMPDOWN, climbableEdge.canJumpDown);
 		animator.SetBool(HASH_CANJUMPBACK, climbableEdge.canJumpBack);
-		animator.SetBool(HASH_CANBETOP, climbableEdge.canBeOnTop);
-		animator.SetBool(HASH_INOROUT, climbableEdge.inOrOut);
+	}
+
+	//移动、转向、翻越的限制写入动画参数(ClimbEdge与悬崖共用)
+	private void setMoveLimits(Animator animator, bool canMoveLeft, bool canMoveRight, bool canTurnLeft, bool canTurnRight, float moveLeftWeight, float moveRightWeight, bool canBeOnTop, bool inOrOut)
+	{
+		animator.SetBool(HASH_CANMOVELEFT, canMoveLeft);
+		animator.SetBool(HASH_CANMOVERIGHT, canMoveRight);
+		animator.SetBool(HASH_CANTURNLEFT, canTurnLeft);
+		animator.SetBool(HASH_CANTURNRIGHT, canTurnRight);
+		animator.SetFloat(HASH_MOVELEFTWEIGHT, moveLeftWeight);
+		animator.SetFloat(HASH_MOVERIGHTWEIGHT, moveRightWeight);
+		animator.SetBool(HASH_CANBETOP, canBeOnTop);
+		animator.SetBool(HASH_INOROUT, inOrOut);
 	}
 }

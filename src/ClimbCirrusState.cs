@@ -50,6 +50,10 @@ public class ClimbCirrusState : NamedAnimatorSMB
 	private readonly int HASH_CANBEONTOP = Animator.StringToHash("CanBeOnTop");
 	private readonly int HASH_BACKAWARDKEY = Animator.StringToHash("backwardKey");
 	private readonly int HASH_JUMP = Animator.StringToHash("Jump");
+	private readonly int HASH_CANMOVELEFT = Animator.StringToHash("canMoveLeft");
+	private readonly int HASH_CANMOVERIGHT = Animator.StringToHash("canMoveRight");
+	private readonly int HASH_CANMOVEUP = Animator.StringToHash("canMoveUp");
+	private readonly int HASH_CANMOVEDOWN = Animator.StringToHash("canMoveDown");
 
 	private DetectorPhysics detClimb;	//开启跳跃攀爬环装物的检测器
 
@@ -90,15 +94,15 @@ public class ClimbCirrusState : NamedAnimatorSMB
 			stateInfo.IsTag(TAG_CIRRUSLOOKDOWN) || 
 			stateInfo.IsTag(TAG_CIRRUSLOOKBACK))
 		{
-			Const.playerGlobalVariableAgent.PlayerTransforming(new Vector4(0f, 0f, 0f, 0f));
+			Const.playerGlobalVariableAgent.PlayerTransforming2(new Vector4(0f, 0f, 0f, 0f));
 		}
 		else if (stateInfo.IsName(NAME_CIRRUSMOVE))
 		{
-			Const.playerGlobalVariableAgent.PlayerTransforming(new Vector4(1f, 1f, 0f, 0f));
+			Const.playerGlobalVariableAgent.PlayerTransforming2(new Vector4(1f, 1f, 0f, 0f));
 		}
 		else
 		{
-			Const.playerGlobalVariableAgent.PlayerTransforming(null);
+			Const.playerGlobalVariableAgent.PlayerTransforming2(null);
 		}
 		Const.playerGlobalVariableAgent.TransSubClear();
 	}
@@ -178,8 +182,50 @@ public class ClimbCirrusState : NamedAnimatorSMB
 	//进入攀爬状态
     private void doClimbing(Animator animator, AnimatorStateInfo stateInfo)
     {
-		animator.SetFloat(HASH_HSPEED, Const.playerGlobalVariableAgent.InputLeftStickX);
-		animator.SetFloat(HASH_VSPEED, Const.playerGlobalVariableAgent.InputLeftStickY);
+		if (mHasEnd) return;
+		float inputLeftStickX = Const.playerGlobalVariableAgent.InputLeftStickX;
+		float inputLeftStickY = Const.playerGlobalVariableAgent.InputLeftStickY;
+		animator.SetFloat(HASH_HSPEED, inputLeftStickX);
+		animator.SetFloat(HASH_VSPEED, inputLeftStickY);
+		// The move states play only within the limits checkLimit reports.
+		animator.SetBool(HASH_CANMOVELEFT, mCurClimbCirrus.canMoveLeft);
+		animator.SetBool(HASH_CANMOVERIGHT, mCurClimbCirrus.canMoveRight);
+		animator.SetBool(HASH_CANMOVEUP, mCurClimbCirrus.canMoveUp);
+		animator.SetBool(HASH_CANMOVEDOWN, mCurClimbCirrus.canMoveDown);
+		if (!Const.playerGlobalVariableAgent.InputAButtonDown) return;
+		// A jumps off the way the stick points once the player cannot move on that way: to the
+		// chained target where checkLimit offers a jump, else a free jump.
+		if (inputLeftStickX < -0.5f && !mCurClimbCirrus.canMoveLeft)
+			jumpOff(animator, JumpToDirection.Left, JumpFromDirection.Right, JumpState.JumpType.Left, JumpState.JumpType.LeftFree, mCurClimbCirrus.canJumpLeft, -mCurClimbCirrus.RightDirection);
+		else if (inputLeftStickX > 0.5f && !mCurClimbCirrus.canMoveRight)
+			jumpOff(animator, JumpToDirection.Right, JumpFromDirection.Left, JumpState.JumpType.Right, JumpState.JumpType.RightFree, mCurClimbCirrus.canJumpRight, mCurClimbCirrus.RightDirection);
+		else if (inputLeftStickY > 0.5f && !mCurClimbCirrus.canMoveUp)
+			jumpOff(animator, JumpToDirection.Up, JumpFromDirection.Down, JumpState.JumpType.Up, JumpState.JumpType.UpFree, mCurClimbCirrus.canJumpUp, mCurClimbCirrus.mForwardDirection);
+		else if (inputLeftStickY < -0.5f && !mCurClimbCirrus.canMoveDown)
+			jumpOff(animator, JumpToDirection.Down, JumpFromDirection.Up, JumpState.JumpType.Down, JumpState.JumpType.DownFree, mCurClimbCirrus.canJumpDown, mCurClimbCirrus.mForwardDirection);
+	}
+
+	//跳离环装物：有链接目标时定向跳跃，否则自由跳跃
+	private void jumpOff(Animator animator, JumpToDirection toDirection, JumpFromDirection fromDirection, JumpState.JumpType jumpType, JumpState.JumpType freeJumpType, bool canJump, Vector3 freeDirection)
+	{
+		ClimbableObject target = canJump ? mCurClimbCirrus.getCatchClimbObject(toDirection, Const.player.transform.position) : null;
+		if (target != null)
+		{
+			PlayerConst.rCurrentClimbableObject = target;
+			PlayerConst.climbableObjectMessage.regsiter(target.getType(), target, fromDirection);
+			JumpState.JumpMessage.useWithCannotInterrupt(jumpType, target.getCatchPoint(fromDirection, Const.player.transform.position), Quaternion.LookRotation(target.mForwardDirection, Vector3.up));
+		}
+		else
+		{
+			PlayerConst.rCurrentClimbableObject = mCurClimbCirrus;
+			PlayerConst.rTargetDirection = freeDirection;
+			JumpState.JumpMessage.useWithCanInterrupt(freeJumpType, targetOrientation: Quaternion.LookRotation(freeDirection, Vector3.up));
+			mCurJumpDownClimbCirrus = mCurClimbCirrus;
+			JumpState.JumpMessage.OnPostJumpEnd = clearCurJumpDownClimbaleEdge;
+		}
+		Const.playerGlobalVariableAgent.RYL_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[24]);
+		transferJumpState(animator);
+		mHasEnd = true;
 	}
 
 	//检查跳跃情况

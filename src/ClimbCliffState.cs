@@ -92,19 +92,19 @@ public class ClimbCliffState : NamedAnimatorSMB
         mLastTime = Time.time;
         if (stateInfo.IsTag("Cliff_Move"))
         {
-            Const.playerGlobalVariableAgent.PlayerTransforming(new Vector4(1f, 0f, 0f, 0f));
+            Const.playerGlobalVariableAgent.PlayerTransforming2(new Vector4(1f, 0f, 0f, 0f));
         }
         else if (stateInfo.IsTag("Cliff_Turn"))
         {
-            Const.playerGlobalVariableAgent.PlayerTransforming(new Vector4(1f, 0f, 1f, 1f));
+            Const.playerGlobalVariableAgent.PlayerTransforming2(new Vector4(1f, 0f, 1f, 1f));
         }
         else if (stateInfo.IsTag("Cliff_OnTop"))
         {
-            Const.playerGlobalVariableAgent.PlayerTransforming(new Vector4(0f, 1f, 1f, 0f));
+            Const.playerGlobalVariableAgent.PlayerTransforming2(new Vector4(0f, 1f, 1f, 0f));
         } 
         else
         {
-            Const.playerGlobalVariableAgent.PlayerTransforming(new Vector4(0f, 0f, 0f, 0f));
+            Const.playerGlobalVariableAgent.PlayerTransforming2(new Vector4(0f, 0f, 0f, 0f));
         }
     }
     //状态机进入

@@ -248,7 +248,8 @@ public class ClimbEdgeState : AnimatorUtils.NamedAnimatorSMB
     /// <summary>
     /// The first overlapping edge that can catch the player and faces within ClimbTolerateAngle is
     /// grabbed. An edge that catches but faces too far away still calls SetClimbEdge, and the
-    /// search continues, so a later match overwrites it.
+    /// search continues, so a later match overwrites it. A cliff that can catch the player is handed
+    /// to ClimbCliffState instead, and the search returns false.
     /// </summary>
     private bool CheckJumpToClimbEdgeFromGround()
     {
@@ -256,6 +257,14 @@ public class ClimbEdgeState : AnimatorUtils.NamedAnimatorSMB
         Collider[] colliders = ClimbEdgeChecker.GetOverlapColliders(LayerMask.GetMask(NAME_CLIMBGRAB));
         for (int i = 0, colliders_length = colliders.Length; i < colliders_length; i++)
         {
+            ClimbableCliff cliff = colliders[i].GetComponent<ClimbableCliff>();
+            if (cliff != null && cliff.checkCanCatch(Const.player.transform.position))
+            {
+                // A cliff is climbed by ClimbCliffState, which the animator enters at PlayerState 9.
+                Const.playerGlobalVariableAgent.ClimbCliffState.setClimbEdge(JumpFromDirection.Down, cliff);
+                Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_PLAYERSTATE, (int)PlayerState.ClimbCliffState);
+                return false;
+            }
             climbableObject = colliders[i].GetComponent<ClimbableEdge>();
             if (climbableObject == null) continue;
             if (mCurJumpDownClimbEdge != null)

@@ -262,7 +262,8 @@ public class PlayerBeHitDetect : MonoBehaviour
 
     /// <summary>
     /// Entry point for the boss-awakening sequence and the giant's attacks. The direction argument
-    /// is used only as the knockback velocity in the heavy-hit branches.
+    /// is the knockback velocity in the heavy-hit branches, and on a fatal hit the direction
+    /// DieState turns the player toward (PlayerConst.rComeForward).
     /// </summary>
     public void BeEnemyHitCateGoryJudge(string category, Vector3 direction)
     {
@@ -335,6 +336,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -378,6 +380,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -407,6 +410,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -437,6 +441,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -465,6 +470,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -492,6 +498,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -528,6 +535,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -561,6 +569,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -624,6 +633,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
                     Const.playerGlobalVariableAgent.RYL_HandleEvent(Const.playerGlobalVariableAgent.AkEventGather[34]);
                 }
@@ -664,6 +674,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -696,6 +707,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -737,6 +749,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.player.transform.parent = null;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_SEPARATE);
@@ -785,6 +798,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.player.transform.parent = null;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_SEPARATE);
@@ -823,6 +837,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.player.transform.parent = null;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_SEPARATE);
@@ -860,6 +875,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -891,6 +907,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -922,6 +939,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -953,6 +971,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -984,6 +1003,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -1014,6 +1034,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -1069,6 +1090,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -1103,6 +1125,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -1133,6 +1156,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -1170,6 +1194,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -1200,6 +1225,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -1239,6 +1265,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -1270,6 +1297,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -1320,6 +1348,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -1348,6 +1377,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -1378,6 +1408,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -1408,6 +1439,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -1438,6 +1470,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -1472,6 +1505,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -1511,6 +1545,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -1536,6 +1571,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -1563,6 +1599,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -1594,6 +1631,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;
@@ -1631,6 +1669,7 @@ public class PlayerBeHitDetect : MonoBehaviour
                 if (HitDetect.FsmVariables.GetFsmFloat(NAME_CURBLOOD).Value <= 0)
                 {
                     //死掉了
+                    PlayerConst.rComeForward = direction;
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_DIESTATE, 5);
                     Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_BEATEN);
                     HitDetect.FsmVariables.GetFsmBool(NAME_ISDEAD).Value = true;

@@ -6,9 +6,9 @@ using static ClimbScene;
 
 public class ClimbingTests : FrameTest
 {
-    static void NoExceptions() => Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
+    internal static void NoExceptions() => Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
 
-    static void Press(string button, float seconds = 0.1f)
+    internal static void Press(string button, float seconds = 0.1f)
     {
         Button(button, true);
         RunFor(seconds);
@@ -46,9 +46,15 @@ public class ClimbingTests : FrameTest
         Stick(0, 0);
         RunFor(0.5f);
         Assert.True(rig.Root.transform.position.x > 0.4f);
+        ClimbsOntoTheWall(rig, "ClimbReachTop");
+    }
+
+    /// The stick up from the hang plays `topState`, which leaves him standing on the 2.6 m wall.
+    internal static void ClimbsOntoTheWall(PlayerRig rig, string topState)
+    {
         Stick(0, 1);
         RunFor(0.2f);
-        Assert.True(rig.InState("ClimbReachTop"), rig.Current);
+        Assert.True(rig.InState(topState), rig.Current);
         Stick(0, 0);
         RunFor(1.5f);
         NoExceptions();

@@ -374,7 +374,7 @@ public class CombatHitTests : FrameTest
 
 public class CombatDamageTests : FrameTest
 {
-    static PlayerBeHitDetect Hurt(PlayerRig rig)
+    internal static PlayerBeHitDetect Hurt(PlayerRig rig)
     {
         var go = Child(rig.Agent, "BeHit");
         var d = go.AddComponent<PlayerBeHitDetect>();

@@ -1,0 +1,85 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static PlayerScene;
+using static ClimbScene;
+using static ClimbScene2;
+using static ClimbingTests;
+
+public class ClimbingTests4 : FrameTest
+{
+    /// The ground jump's edge search also catches a cliff (PlayerState 9); its limits (AnimCheckClimb) let the stick
+    /// shimmy him along it and the top-out lift him onto the wall, both by the clips' root motion.
+    [Fact]
+    public void AJumpUnderACliffCatchesItTheStickShimmiesAndClimbsOntoTheTop()
+    {
+        Floor();
+        Ground(new Vector3(0, 2.6f, 0.9f), new Vector3(4f, 2.6f, 1f), name: "Wall");
+        var cliff = Cliff(new Vector3(0, 2.6f, 0.4f), 4f);
+        var rig = Player2();
+        Press("AButton");
+        RunFor(1f);
+        Assert.Equal(9, rig.PlayerState);
+        Assert.True(rig.InState("Cliff_Idle"), rig.Current);
+        Assert.Same(cliff, PlayerConst.rCurrentClimbableObject);
+        Assert.True(Vector3.Distance(new Vector3(0, 0.6f, 0.1f), rig.Root.transform.position) < 0.01f, rig.Root.transform.position.ToString());
+        Stick(1, 0);
+        RunFor(0.5f);
+        Stick(0, 0);
+        RunFor(0.5f);
+        Assert.True(rig.Root.transform.position.x > 0.4f, rig.Root.transform.position.ToString());
+        ClimbsOntoTheWall(rig, "Cliff_OnTop");
+    }
+
+    /// On a cirrus wall the stick moves him until checkLimit stops him at its right end; there A with the stick right
+    /// jumps to the edge chained on that side, or, with none, jumps free and lands beside the wall.
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void OnACirrusWallTheStickMovesWithinItsLimitsAndAJumpsOffThatWay(bool chained)
+    {
+        Floor();
+        var cirrus = Cirrus(new Vector3(0, 0.5f, 0.3f));
+        var edge = chained ? Edge(new Vector3(2.6f, 2.6f, 0.4f), 0.6f) : null;
+        if (chained) cirrus.rightChains = new ClimbableObject[] { edge };
+        var rig = Player2(more: r => r.Detectors.GetComponentsInChildren<DetectorPhysics>().First(d => d.name == "ClimbForward").queryTriggerInteraction = QueryTriggerInteraction.Collide);
+        Press("AButton");
+        RunFor(1f);
+        Assert.Equal(10, rig.PlayerState);
+        Stick(1, 0);
+        RunFor(2f);
+        Assert.True(rig.InState("Cirrus_Idle"), rig.Current);
+        Assert.InRange(rig.Root.transform.position.x, 1.1f, 1.2f);
+        Press("AButton");
+        Stick(0, 0);
+        Assert.Equal(chained ? JumpState.JumpType.Right : JumpState.JumpType.RightFree, rig.Pgva.JumpState.CurJumpType);
+        RunFor(3f);
+        NoExceptions();
+        var p = rig.Root.transform.position;
+        if (chained)
+        {
+            Assert.True(rig.InState("ClimbIdle"), rig.Current);
+            Assert.Same(edge, PlayerConst.rCurrentClimbableObject);
+            return;
+        }
+        Assert.True(rig.InState("Idle"), rig.Current);
+        Assert.Equal(0f, p.y, 1);
+        Assert.True(p.x > 3f, p.ToString());
+    }
+
+    /// A fatal hit along +x on a player facing +z turns him, as he dies, to face along the hit.
+    [Fact]
+    public void AFatalHitFromTheSideTurnsTheDyingPlayerAlongIt()
+    {
+        Floor();
+        PlayerBeHitDetect hit = null;
+        var rig = CombatScene.Build(default, r => hit = CombatDamageTests.Hurt(r));
+        RunFor(1.6f);
+        rig.Health.FsmVariables.GetFsmFloat("curBlood").Value = 5;
+        hit.BeEnemyHitCateGoryJudge(hit.farMissile, Vector3.right);
+        RunFor(1.5f);
+        NoExceptions();
+        Assert.True(rig.InState("Die"), rig.Current);
+        Assert.True(Vector3.Angle(Vector3.right, rig.Root.transform.forward) < 1f, rig.Root.transform.forward.ToString());
+    }
+}
