@@ -139,6 +139,18 @@ namespace HutongGames.PlayMaker
         public FsmOwnerDefault(GameObject go) { OwnerOption = OwnerDefaultOption.SpecifyGameObject; GameObject.Value = go; }
     }
 
+    /// A variable of any type that an action reads or fills, as Call Method's parameters and its result.
+    [Serializable]
+    public class FsmVar
+    {
+        public NamedVariable NamedVar;
+        public FsmVar() { }
+        public FsmVar(NamedVariable variable) { NamedVar = variable; }
+        public bool IsNone => NamedVar == null || NamedVar.IsNone;
+        public object GetValue() => NamedVar?.RawValue;
+        public void SetValue(object value) { if (!IsNone) NamedVar.RawValue = value; }
+    }
+
     /// The variables of one FSM (or the globals), found by name and type.
     [Serializable]
     public class FsmVariables
