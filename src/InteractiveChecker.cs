@@ -428,6 +428,17 @@ public class InteractiveChecker : MonoBehaviour
                                         }
                                     }
                                     break;
+                                case InteractiveType.SwitchPillar:
+                                    // Aiming holds the player's control until the pillar's Y
+                                    // gives it back.
+                                    if (!Const.playerGlobalVariableAgent.GetDisableControl()
+                                        && interactiveObject.isReceivingInput()
+                                        && Const.playerGlobalVariableAgent.InputBButtonDown)
+                                    {
+                                        Const.PlayerDisableControl();
+                                        interactiveObject.act(this);
+                                    }
+                                    break;
                                 case InteractiveType.CaseBox:
                                     // Pushing starts only when the push check passes, the player
                                     // faces a movable side of the box, the box is not already

@@ -199,6 +199,21 @@ public class SwitchPillar : Pillar, IInteractiveObject, IInteractiveHint
             lastDirection = vc;
         }
 
+        // While aiming, the hint's X (read as the checker reads its X hints, on B) returns the
+        // held core under the return hint and grabs the target otherwise; Y stops aiming and
+        // gives control back.
+        if (aiming && HardInputManager.instance.getKeyDown("YButton"))
+        {
+            stopAim();
+            Const.PlayerEnableControl();
+        }
+        else if (aiming && HardInputManager.instance.getKeyDown("BButton"))
+        {
+            bool started = GameUI.instance.activeHint == HintDataProvider.instance.getHint(HintDataDefinition.SwitchPillarReturn) ? returnObjectCascade() : grabObject();
+            if (started)
+                return;
+        }
+
         // grabbed holding
         if (src != null)
         {

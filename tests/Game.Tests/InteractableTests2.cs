@@ -11,7 +11,7 @@ public class InteractableTests2 : FrameTest
 {
     static void NoExceptions() => Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
 
-    static void Press(string button)
+    internal static void Press(string button)
     {
         Button(button, true);
         Engine.Step(2);
