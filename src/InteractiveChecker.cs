@@ -401,15 +401,15 @@ public class InteractiveChecker : MonoBehaviour
                                         Const.playerGlobalVariableAgent.setPhysicsEnabled(false);
                                         Const.playerGlobalVariableAgent.setGroundIKEnable(false);
 
+                                        interactiveObject.act(this);
+
+                                        PlayerConst.InteractiveObject = interactiveObject;
+                                        // A fan switch's animation follows its current status:
+                                        // Normal plays the counter-clockwise clip and Altered
+                                        // plays the clockwise one. Other types leave
+                                        // InteractiveState unchanged before the trigger fires.
                                         if (nearObject.GetComponent<TwoWaySwitch>().type == TwoWaySwitch.Type.BigFanSwitch)
                                         {
-                                            interactiveObject.act(this);
-
-                                            PlayerConst.InteractiveObject = interactiveObject;
-                                            // The animation follows the switch's current status:
-                                            // Normal plays the counter-clockwise clip and Altered
-                                            // plays the clockwise one. Any other status leaves
-                                            // InteractiveState unchanged before the trigger fires.
                                             if (nearObject.GetComponent<TwoWaySwitch>().status == TwoWaySwitch.Status.Normal)
                                             {
                                                 Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_INTERACTIVESTATE, (int)InteractiveState.BigFanCounterClockwise_2);
@@ -418,14 +418,13 @@ public class InteractiveChecker : MonoBehaviour
                                             {
                                                 Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_INTERACTIVESTATE, (int)InteractiveState.BigFanClockwise_2);
                                             }
-                                            Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_INTERACTIVE);
-
-                                            PlayerConst.rTargetRotation = Quaternion.LookRotation(interactiveObject.getPlayerPos().forward, Vector3.up);
-                                            PlayerConst.rTargetPosition = interactiveObject.getPlayerPos().position;
-
-                                            interactiveAnimation.InteractiveAnimationInit(PlayerConst.rTargetPosition, PlayerConst.rTargetRotation, InteractiveType.TwoWaySwitch,nearObject);
-
                                         }
+                                        Const.playerGlobalVariableAgent.PlayerAnimator.SetTrigger(HASH_INTERACTIVE);
+
+                                        PlayerConst.rTargetRotation = Quaternion.LookRotation(interactiveObject.getPlayerPos().forward, Vector3.up);
+                                        PlayerConst.rTargetPosition = interactiveObject.getPlayerPos().position;
+
+                                        interactiveAnimation.InteractiveAnimationInit(PlayerConst.rTargetPosition, PlayerConst.rTargetRotation, InteractiveType.TwoWaySwitch,nearObject);
                                     }
                                     break;
                                 case InteractiveType.SwitchPillar:

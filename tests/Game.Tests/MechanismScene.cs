@@ -19,6 +19,7 @@ static class MechanismScene
         ("BigFanSwitchUp", (int)InteractiveState.BigFanClockwise_2, 1f, new[] { ("InteractiveMove", 0.3f) }),
         ("BigFanSwitchDwon", (int)InteractiveState.BigFanCounterClockwise_2, 1f, new (string, float)[0]),
         ("DodgeOver", (int)InteractiveState.Dodge, 0.8f, new (string, float)[0]),
+        ("BatterySlotOut", 0, 1f, new (string, float)[0]), // a battery slot sets no InteractiveState
     };
 
     public static PlayerRig Player(Vector3 at = default)
