@@ -170,24 +170,13 @@ public class InteractableTests2 : FrameTest
     public void AimingASwitchPillarTurnsItByTheStickAndLocksOntoACore()
     {
         var rig = Player();
-        rig.CameraRig.transform.Find("Main Camera").gameObject.AddComponent<Cinemachine.CinemachineBrain>();
-        new GameObject("InteractiveMusic").AddComponent<InteractiveMusic>().Set("CameraDefault", new AK.Wwise.State())
-            .Set("CameraPlayer", new AK.Wwise.State()).Set("CameraPuzzle", new AK.Wwise.State());
-        var source = new GameObject("SourcePillar").AddComponent<Pillar>();
-        source.transform.position = new Vector3(0, 0, 10);
-        Engine.Step();
-        var battery = Child(source.core, "Battery");
-        battery.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
-        battery.AddComponent<PowerBlock>();
-        var post = new GameObject("SwitchPillar");
-        post.transform.position = new Vector3(3, 0, 0);
-        var pillar = post.AddComponent<SwitchPillar>();
-        var turret = post.AddComponent<TurretControl>();
+        var pillar = Pillars(rig, new Vector3(3, 0, 0), new Vector3(0, 0, 10), out _, out var battery);
+        var turret = pillar.GetComponent<TurretControl>();
         Engine.Step();
 
         pillar.startAim();
         RunFor(0.1f);
-        var line = post.GetComponentInChildren<LineRenderer>(true);
+        var line = pillar.GetComponentInChildren<LineRenderer>(true);
         Assert.Equal("Y退出", Hint(out _));
         Assert.Equal(pillar.core.transform.position + Vector3.forward * 50, line.GetPosition(1));
 
