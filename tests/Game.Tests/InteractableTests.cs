@@ -577,16 +577,12 @@ public class InteractableTests : FrameTest
         Assert.Equal(2, a.transform.Cast<Transform>().Count(t => t.name == "PathObject"));
     }
 
-    /// The root scene as the program starts it, with GameUI's hint area running and the input glyph asset that the
-    /// hints read.
+    /// The root scene as the program starts it, with GameUI's hint area running (the director enables it).
     static GameUI BootToHints()
     {
         UnityPlayer.Boot();
         for (int i = 0; i < 600 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == UnityPlayer.FirstScene; i++) Engine.Step();
         Engine.Step(30);
-        GameUI.instance.inputAssets.inputAssets = new List<InputAsset> { new InputAsset { inputDeviceName = "KBMouse" } };
-        GameUI.instance.enabled = true;
-        Engine.Step();
         return GameUI.instance;
     }
 
