@@ -83,8 +83,11 @@ public static class UnityPlayer
             Engine.RegisterResource("RecordingHelper", new GameObject("RecordingHelper"));
             Engine.RegisterResource("InteractiveMusic", new GameObject("InteractiveMusic", typeof(InteractiveMusic)));
             Engine.RegisterResource("Timer", new GameObject("Timer", typeof(Timer)));
-            var trigger = new GameObject("Trigger_DataStore", typeof(BoxCollider), typeof(DataStoreSaveToTrigger));
+            // On layer 31, which GetAndSaveDataStores.trigger_DataStoreLayer names as this prefab's; its kinematic body
+            // raises the trigger messages and keeps it where DataStore puts it.
+            var trigger = new GameObject("Trigger_DataStore", typeof(BoxCollider), typeof(Rigidbody), typeof(DataStoreSaveToTrigger)) { layer = 31 };
             trigger.GetComponent<BoxCollider>().isTrigger = true;
+            trigger.GetComponent<Rigidbody>().isKinematic = true;
             Engine.RegisterResource("Prefabs/Trigger_DataStore", trigger);
             var fonts = ScriptableObject.CreateInstance<FontDefinition>();
             fonts.fontForLanguageList = new FontForLanguageList();

@@ -58,9 +58,9 @@ public class GetAndSaveDataStores : MonoBehaviour
 
     void Update()
     {
-        // Runs once, on the first Update, so that the trigger contacts raised around scene start
-        // are already in objs.
-        if (canGetAllDataStores)
+        // Runs once, on the first Update after the trigger contacts raised around scene start are
+        // in objs: the director loads a scene at timeScale 0, so no physics step comes before it plays.
+        if (canGetAllDataStores && objs.Count > 0)
         {
             canGetAllDataStores = false;
             GetAllDataStores();

@@ -7,6 +7,7 @@ using UnityEngine.UI;
 using Rewired;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System;
 using EIU;
 using CollectionUI;
@@ -1197,7 +1198,7 @@ public class MainMenuController : MonoBehaviour
 		if(Directory.Exists(savePath)){
 			DirectoryInfo directory=new DirectoryInfo(savePath);
 			// Searches every subfolder, so a save file in a nested folder also fills a slot.
-			FileInfo[] files=directory.GetFiles("*",SearchOption.AllDirectories);
+			FileInfo[] files=directory.GetFiles("*",SearchOption.AllDirectories).OrderBy(f=>f.Name,StringComparer.OrdinalIgnoreCase).ToArray();
 			// Index of the next slot to fill. It only counts files other than the single scene.sav
 			// file.
 			int a=0;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
@@ -217,7 +218,7 @@ public class MenuManager : MonoBehaviour
         string savePath = Application.persistentDataPath;
         if(Directory.Exists(savePath)){
             DirectoryInfo mDirectoryInfo = new DirectoryInfo(savePath);
-			FileInfo[] files_0 = mDirectoryInfo.GetFiles("*", SearchOption.AllDirectories);		// 存档文件
+			FileInfo[] files_0 = mDirectoryInfo.GetFiles("*", SearchOption.AllDirectories).OrderBy(f => f.Name, StringComparer.OrdinalIgnoreCase).ToArray();		// 存档文件
 			// Walking the array backwards gives later files first, so index 0 is read as the
 			// latest save.
 			for(int j = files_0.Length - 1; j >= 0; j--) {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using System;
 using System.IO;
+using System.Linq;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine.EventSystems;
@@ -1028,12 +1029,12 @@ public class PauseMenuController : MonoBehaviour
         {
             // 获得路径上的所有sav文件
             DirectoryInfo dir = new DirectoryInfo(savesDirectory);
-            FileInfo[] files = dir.GetFiles("*", SearchOption.AllDirectories);
+            FileInfo[] files = dir.GetFiles("*", SearchOption.AllDirectories).OrderBy(f => f.Name, StringComparer.OrdinalIgnoreCase).ToArray();
 
             // 对存档按钮赋值
             int buttonCounter = 0;
-            // Walks the directory listing from its last entry to its first. Buttons are filled in
-            // that order, so the order of the listing decides which saves get shown.
+            // Walks the files from the last name to the first, so the newest saves fill the buttons
+            // first.
             for (int i = files.Length - 1; i >= 0; i--)
             {
                 if (files[i].Name.StartsWith(sceneStr))

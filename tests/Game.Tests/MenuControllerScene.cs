@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using EIU;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -61,10 +62,6 @@ static class MenuControllerScene
             var loader = Add<BuildSettingsLoader>("BuildSettingsLoader");
             loader.buildSettings = settings;
             loader.versionAsset = new TextAsset("1.0.0");
-            var collections = Add<Collections>("Const");
-            collections.fileButtonBgsDefinition = ScriptableObject.CreateInstance<FileButtonBgsDefinition>();
-            collections.fileButtonBgsDefinition.bgs = new List<FileButtonBgInfos>();
-
             Add<Camera>("DirectorCamera");
             var canvas = Go("DirectorCanvas", null, typeof(Canvas), typeof(CanvasScaler));
             Add<Image>("Mask", canvas.transform);
@@ -80,21 +77,61 @@ static class MenuControllerScene
             foreach (var (axis, key) in new[] { ("Cancel", KeyCode.Escape), ("Submit", KeyCode.Return), ("AButton", KeyCode.Space) })
                 input.Axes.Add(new EIU_AxisBase { axisName = axis, positiveKey = key });
             Add<HardInputManager>("HardInputManager");
-
-            var sounds = Add<UIAkEventsController>("UIAkEventsController");
-            foreach (var s in UISounds) Add<AkEvent>(s, sounds.transform).eventName = s;
-            var audio = Go("EasyAudioUtility");
-            audio.AddComponent<EasyAudioUtility>().helper = new[] { Sound("Click"), Sound("Hover"), Sound("BG") };
-
-            Add<EventSystem>("EventSystemUI");
-            Add<Button>("HiddenSelectionButton");
+            MenuObjects();
             more?.Invoke();
         });
         Engine.LoadFirstScene("Director");
         Engine.Step();
     }
 
+    /// What the menus use beside their canvas: the game's definitions, the UI sounds and the event system.
+    public static void MenuObjects()
+    {
+        var collections = Add<Collections>("Const");
+        collections.fileButtonBgsDefinition = ScriptableObject.CreateInstance<FileButtonBgsDefinition>();
+        collections.fileButtonBgsDefinition.bgs = new List<FileButtonBgInfos>();
+        var sounds = Add<UIAkEventsController>("UIAkEventsController");
+        foreach (var s in UISounds) Add<AkEvent>(s, sounds.transform).eventName = s;
+        var audio = Go("EasyAudioUtility");
+        audio.AddComponent<EasyAudioUtility>().helper = new[] { Sound("Click"), Sound("Hover"), Sound("BG") };
+        Add<EventSystem>("EventSystemUI");
+        Add<Button>("HiddenSelectionButton");
+    }
+
     static EasyAudioUtility_Helper Sound(string name) => new EasyAudioUtility_Helper { name = name, volume = 1, pitch = 1 };
+
+    static readonly string[] MainPanels = { "MainOptionsPanel", "StartGameOptionsPanel", "ExtraContents", "ProductionTeamWindow", "Reconfig", "RebindDialog", "CoverageReminding", "_PromptWindow" };
+    static readonly string[] OptionPanels = { "soundOptions", "ControlsPanel", "GfxPanel", "_LanguageOptions", "_EasyOrHard", "ChaptersWindow", "ArchivesWindow", "_CartoonsWindow", "_CardsWindow", "_AnimationsWindow" };
+
+    /// The old main menu's canvas: MainMenuController with its panels, buttons, continue button and three save slots.
+    public static MainMenuController MainMenuCanvas()
+    {
+        var root = Go("MainMenuCanvas");
+        root.AddComponent<Animator>();
+        var menu = root.AddComponent<MainMenuController>();
+        menu.firstFloor_Buttons = Go("FirstFloor", root.transform);
+        foreach (var name in new[] { "startButton", "settingButton", "extraButton", "quitButton" })
+            typeof(MainMenuController).GetField(name).SetValue(menu, Add<MenuButton>(name == "quitButton" ? "Quit" : name, menu.firstFloor_Buttons.transform).gameObject);
+        menu.allOptionsPanel = Go("allOptionsPanel", root.transform);
+        menu.allOptions = Go("allOptions", root.transform);
+        foreach (var n in MainPanels) typeof(MainMenuController).GetField(n).SetValue(menu, Go(n, menu.allOptionsPanel.transform));
+        foreach (var n in OptionPanels) typeof(MainMenuController).GetField(n).SetValue(menu, Go(n, menu.allOptions.transform));
+        foreach (var n in MainPanels.Concat(OptionPanels)) ((GameObject)typeof(MainMenuController).GetField(n).GetValue(menu)).SetActive(false);
+        Add<Slider>("Music", menu.soundOptions.transform);
+        menu.storyModeButton = Add<MenuButton>("StoryModeButton", menu._EasyOrHard.transform);
+        menu.YesButton = Add<MenuButton>("Yes", menu._PromptWindow.transform).gameObject;
+        menu.NoButton = Add<MenuButton>("No", menu._PromptWindow.transform).gameObject;
+        Label("Text", menu.NoButton.transform).gameObject.AddComponent<I18NUI>();
+        menu.Content_MoveChapterButton = Add<MoveChapterButton>("Content", menu.ChaptersWindow.transform);
+        menu.uIAnimations = root.AddComponent<UIAnimations>().Fill(Go("UIAnimations", root.transform).transform);
+        menu.animationUIVideoPlayer = root.AddComponent<AnimationUIVideoPlayer>();
+        menu.optionsController_Graphics = Add<OptionsController_Graphics>("Graphics", root.transform).Fill();
+        menu.Fill(root.transform, "eIU_ControlsMenu", "setImage", "moveScrollbar", "_ChaptersController");
+        foreach (var b in new[] { menu.continueButton, menu.archiveButton }) b.transform.SetParent(menu.StartGameOptionsPanel.transform);
+        Label("fileName", menu.continueButton.transform);
+        for (int i = 0; i < 3; i++) SaveSlot(menu.archivesVertical.transform, "Slot" + i);
+        return menu;
+    }
 
     /// A save file written through the game's own HandleData, as a checkpoint would write it.
     public static string WriteSave(string file, string scene, int savePoint, Vector3 position = default)

@@ -109,40 +109,10 @@ public class MenuControllerTests : FrameTest
 
     // ---------- main menu ----------
 
-    static readonly string[] MainPanels = { "MainOptionsPanel", "StartGameOptionsPanel", "ExtraContents", "ProductionTeamWindow", "Reconfig", "RebindDialog", "CoverageReminding", "_PromptWindow" };
-    static readonly string[] OptionPanels = { "soundOptions", "ControlsPanel", "GfxPanel", "_LanguageOptions", "_EasyOrHard", "ChaptersWindow", "ArchivesWindow", "_CartoonsWindow", "_CardsWindow", "_AnimationsWindow" };
-
     static MainMenuController MainMenu(BuildSettings settings, System.Action<MainMenuController> more = null)
     {
         MainMenuController menu = null;
-        StartDirector(settings, () =>
-        {
-            var root = Go("MainMenuCanvas");
-            root.AddComponent<Animator>();
-            menu = root.AddComponent<MainMenuController>();
-            menu.firstFloor_Buttons = Go("FirstFloor", root.transform);
-            foreach (var name in new[] { "startButton", "settingButton", "extraButton", "quitButton" })
-                typeof(MainMenuController).GetField(name).SetValue(menu, Button(name == "quitButton" ? "Quit" : name, menu.firstFloor_Buttons.transform).gameObject);
-            menu.allOptionsPanel = Go("allOptionsPanel", root.transform);
-            menu.allOptions = Go("allOptions", root.transform);
-            foreach (var n in MainPanels) typeof(MainMenuController).GetField(n).SetValue(menu, Go(n, menu.allOptionsPanel.transform));
-            foreach (var n in OptionPanels) typeof(MainMenuController).GetField(n).SetValue(menu, Go(n, menu.allOptions.transform));
-            foreach (var n in MainPanels.Concat(OptionPanels)) ((GameObject)typeof(MainMenuController).GetField(n).GetValue(menu)).SetActive(false);
-            Add<Slider>("Music", menu.soundOptions.transform);
-            menu.storyModeButton = Button("StoryModeButton", menu._EasyOrHard.transform);
-            menu.YesButton = Button("Yes", menu._PromptWindow.transform).gameObject;
-            menu.NoButton = Button("No", menu._PromptWindow.transform).gameObject;
-            Label("Text", menu.NoButton.transform).gameObject.AddComponent<I18NUI>();
-            menu.Content_MoveChapterButton = Add<MoveChapterButton>("Content", menu.ChaptersWindow.transform);
-            menu.uIAnimations = root.AddComponent<UIAnimations>().Fill(Go("UIAnimations", root.transform).transform);
-            menu.animationUIVideoPlayer = root.AddComponent<AnimationUIVideoPlayer>();
-            menu.optionsController_Graphics = Add<OptionsController_Graphics>("Graphics", root.transform).Fill();
-            menu.Fill(root.transform, "eIU_ControlsMenu", "setImage", "moveScrollbar", "_ChaptersController");
-            foreach (var b in new[] { menu.continueButton, menu.archiveButton }) b.transform.SetParent(menu.StartGameOptionsPanel.transform);
-            Label("fileName", menu.continueButton.transform);
-            for (int i = 0; i < 3; i++) SaveSlot(menu.archivesVertical.transform, "Slot" + i);
-            more?.Invoke(menu);
-        });
+        StartDirector(settings, () => { menu = MainMenuCanvas(); more?.Invoke(menu); });
         return menu;
     }
 
