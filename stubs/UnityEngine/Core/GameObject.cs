@@ -45,7 +45,9 @@ namespace UnityEngine
             if (!isAsset)
                 foreach (var go in Subtree())
                     foreach (var c in go.components) Engine.Register(c);
-            if (activeInHierarchy) Activate(this);
+            // A clone made while a scene is built wakes with the scene's other objects.
+            if (!isAsset && Engine.deferActivation > 0) Engine.deferred.Add(this);
+            else if (activeInHierarchy) Activate(this);
         }
 
         internal IEnumerable<GameObject> Subtree()
