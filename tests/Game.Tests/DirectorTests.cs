@@ -13,7 +13,7 @@ public class DirectorTests : FrameTest
     static void Press(KeyCode key) => MenuScene.Press(key);
     static Transform Canvas => GameObject.Find("MenuCanvas")?.transform;
 
-    /// Boots the start and plays a chapter: a scene with its organizer, the ground and the player, whose camera holds
+    /// Boots the start (past the Steam check that the test has passed) and plays a chapter: a scene with its organizer, the ground and the player, whose camera holds
     /// the menus' click effect.
     static GameUI BootIntoChapter()
     {
@@ -24,7 +24,6 @@ public class DirectorTests : FrameTest
             var cam = PlayerScene.BuildHere().CameraRig.transform.Find("Main Camera");
             PlayerScene.Child(cam.gameObject, "Quad").SetActive(false);
         });
-        Steamworks.SteamAPI.StandInRunAsLocalUser("Tester");
         UnityPlayer.Boot();
         for (int i = 0; i < 1200 && !Playing("SkyWalkerMainMenu"); i++) Engine.Step();
         Const.director.loadScene("Chapter1");
@@ -45,6 +44,7 @@ public class DirectorTests : FrameTest
     [Fact]
     public void EscapePausesIntoTheGeneratedMenuAndEscapeOrContinueResumes()
     {
+        Steamworks.SteamAPI.StandInRunAsLocalUser("Tester");
         var ui = BootIntoChapter();
         Press(KeyCode.Escape);
         Assert.Equal(0, Time.timeScale);
@@ -65,6 +65,7 @@ public class DirectorTests : FrameTest
     [Fact]
     public void TheOptionsPageChangesAndSavesTheVolumeAndTheMainMenuEntryLeavesTheChapter()
     {
+        Steamworks.SteamAPI.StandInRunAsLocalUser("Tester");
         BootIntoChapter();
         Press(KeyCode.Escape);
         Choose("首页/选项");
@@ -87,6 +88,7 @@ public class DirectorTests : FrameTest
     [Fact]
     public void GameOverFadesTheBoardInThenOpensTheGameOverMenu()
     {
+        Steamworks.SteamAPI.StandInRunAsLocalUser("Tester");
         var ui = BootIntoChapter();
         GameUI.GameOver();
         Engine.Step(90);                                     // 0.3 s delay, then half of a 2 s fade
@@ -103,6 +105,7 @@ public class DirectorTests : FrameTest
     [Fact]
     public void AHintShowsItsLinesWithTheCurrentDevicesGlyphs()
     {
+        Steamworks.SteamAPI.StandInRunAsLocalUser("Tester");
         var ui = BootIntoChapter();
         ui.showHint(ui, HintDataDefinition.SwitchPillarGet);
         var lines = GameObject.Find("HintArea").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
