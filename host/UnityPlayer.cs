@@ -2,6 +2,7 @@
 // the objects its start code looks up, a blank placeholder for every other scene (one SceneOrganizer, which the
 // director's loading protocol needs), and the game's [RuntimeInitializeOnLoadMethod] calls around the first load.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -153,19 +154,18 @@ public static class UnityPlayer
         foreach (var sound in new[] { ak.ConfirmDialogStr, ak.HintStr, ak.OptionAcceptStr, ak.OptionCancelStr, ak.OptionMoveStr, ak.PickUpDialogStr,
                                       ak.OptionVolumeMasterStr, ak.OptionVolumeMusicStr, ak.OptionVolumeSFXStr })
             Child(ak.gameObject, sound).AddComponent<AkEvent>().eventName = sound;
-        var audio = new GameObject("EasyAudioUtility");
-        audio.SetActive(false);
-        audio.AddComponent<EasyAudioUtility>().helper = new[] { new EasyAudioUtility_Helper { name = "Hover", volume = 1, pitch = 1 }, new EasyAudioUtility_Helper { name = "Click", volume = 1, pitch = 1 } };
-        audio.SetActive(true);
+        new GameObject("EasyAudioUtility").AddComponent<EasyAudioUtility>().helper = new[]
+            { new EasyAudioUtility_Helper { name = "Hover", volume = 1, pitch = 1 }, new EasyAudioUtility_Helper { name = "Click", volume = 1, pitch = 1 } };
         Child(canvas, "HiddenSelectionButton", typeof(RectTransform), typeof(Image), typeof(Button));
-        var collections = new GameObject("Collections");
-        collections.SetActive(false);
-        var definitions = collections.AddComponent<Collections>();
-        definitions.treasureBoxDefinition = ScriptableObject.CreateInstance<TreasureBoxDefinition>();
-        definitions.animationDefinition = ScriptableObject.CreateInstance<AnimationsDefinition>();
-        definitions.cardsDefinition = ScriptableObject.CreateInstance<CardsDefinition>();
-        definitions.fileButtonBgsDefinition = ScriptableObject.CreateInstance<FileButtonBgsDefinition>();
-        collections.SetActive(true);
+        var collections = new GameObject("Collections").AddComponent<Collections>();
+        collections.treasureBoxDefinition = ScriptableObject.CreateInstance<TreasureBoxDefinition>();
+        collections.treasureBoxDefinition.cartoons = new List<CartoonInfos>();
+        collections.animationDefinition = ScriptableObject.CreateInstance<AnimationsDefinition>();
+        collections.animationDefinition.animations = new List<AnimationsInfos>();
+        collections.cardsDefinition = ScriptableObject.CreateInstance<CardsDefinition>();
+        collections.cardsDefinition.cards = new CardInfosList();
+        collections.fileButtonBgsDefinition = ScriptableObject.CreateInstance<FileButtonBgsDefinition>();
+        collections.fileButtonBgsDefinition.bgs = new List<FileButtonBgInfos>();
 
         new GameObject("HardInputManager", typeof(HardInputManager));
 
