@@ -2,9 +2,9 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static DirectorTests2;
 
 /// The Director scene as the host builds it, booted behind the Steam check: pausing, game over, hints and the
 /// generated pause menu, driven by keys as a player presses them.
@@ -24,15 +24,11 @@ public class DirectorTests : FrameTest
             var cam = PlayerScene.BuildHere().CameraRig.transform.Find("Main Camera");
             PlayerScene.Child(cam.gameObject, "Quad").SetActive(false);
         });
-        UnityPlayer.Boot();
-        for (int i = 0; i < 1200 && !Playing("SkyWalkerMainMenu"); i++) Engine.Step();
+        DirectorTests2.Boot();
         Const.director.loadScene("Chapter1");
-        for (int i = 0; i < 600 && !Playing("Chapter1"); i++) Engine.Step();
-        Assert.True(Playing("Chapter1"));
+        StepUntil(() => Playing("Chapter1"));
         return GameUI.instance;
     }
-
-    static bool Playing(string scene) => SceneManager.GetActiveScene().name == scene && Time.timeScale == 1 && GameUI.instance.enabled;
 
     static void Choose(string path)
     {
@@ -80,8 +76,7 @@ public class DirectorTests : FrameTest
         Choose("首页/主菜单");
         Assert.Equal("Return to the main menu?", Canvas.Find("HintInterface(Clone)/HintText").GetComponent<Text>().text);
         Press(KeyCode.Return);                               // 是
-        for (int i = 0; i < 600 && !Playing("SkyWalkerMainMenu"); i++) Engine.Step();
-        Assert.True(Playing("SkyWalkerMainMenu"));
+        StepUntil(() => Playing("SkyWalkerMainMenu"));
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -8,15 +8,16 @@ using Xunit;
 /// Area saves, save lists and continue through the booted Director, behind the Steam check that each test passes itself.
 public class DirectorTests2 : FrameTest
 {
-    static void StepUntil(System.Func<bool> done)
+    internal static void StepUntil(System.Func<bool> done)
     {
         for (int i = 0; i < 3000 && !done(); i++) Engine.Step();
         Assert.True(done());
     }
 
-    static bool Playing(string scene) => SceneManager.GetActiveScene().name == scene && Time.timeScale == 1;
+    internal static bool Playing(string scene) => SceneManager.GetActiveScene().name == scene && Time.timeScale == 1;
 
-    static void Boot()
+    /// Boots the start (past the Steam check that the test has passed) and steps until the first scene plays.
+    internal static void Boot()
     {
         UnityPlayer.Boot();
         StepUntil(() => Playing("SkyWalkerMainMenu"));
