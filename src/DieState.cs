@@ -72,6 +72,8 @@ public class DieState : StateMachineBehaviour {
     private void DieModeChoose(Animator animator)
     {
         startTime = Time.time;
+        // Only the hit's horizontal direction is a heading: a knock's lift would tilt the dying player.
+        PlayerConst.rComeForward = Vector3.ProjectOnPlane(PlayerConst.rComeForward, Vector3.up);
         angleDelta = Vector3.Angle(Const.player.transform.forward, PlayerConst.rComeForward);
         // A hit coming from within 90 degrees of the facing direction turns the player toward the
         // hit direction and uses death clip 1. Otherwise the player faces away from it and uses

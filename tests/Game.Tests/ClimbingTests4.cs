@@ -42,10 +42,7 @@ public class ClimbingTests4 : FrameTest
         var cirrus = Cirrus(new Vector3(0, 0.5f, 0.3f));
         var edge = chained ? Edge(new Vector3(2.6f, 2.6f, 0.4f), 0.6f) : null;
         if (chained) cirrus.rightChains = new ClimbableObject[] { edge };
-        var rig = Player2(more: r => r.Detectors.GetComponentsInChildren<DetectorPhysics>().First(d => d.name == "ClimbForward").queryTriggerInteraction = QueryTriggerInteraction.Collide);
-        Press("AButton");
-        RunFor(1f);
-        Assert.Equal(10, rig.PlayerState);
+        var rig = HangOnCirrus();
         Stick(1, 0);
         RunFor(2f);
         Assert.True(rig.InState("Cirrus_Idle"), rig.Current);
@@ -67,19 +64,32 @@ public class ClimbingTests4 : FrameTest
         Assert.True(p.x > 3f, p.ToString());
     }
 
-    /// A fatal hit along +x on a player facing +z turns him, as he dies, to face along the hit.
+    /// The player jumps from the ground onto the cirrus wall in front of him (its "Climb" detector collides with
+    /// triggers, as its inspector would set) and hangs there.
+    internal static PlayerRig HangOnCirrus()
+    {
+        var rig = Player2(more: r => r.Detectors.GetComponentsInChildren<DetectorPhysics>().First(d => d.name == "ClimbForward").queryTriggerInteraction = QueryTriggerInteraction.Collide);
+        Press("AButton");
+        RunFor(1f);
+        Assert.Equal(10, rig.PlayerState);
+        return rig;
+    }
+
+    /// A fatal hit along +x on a player facing +z turns him, as he dies, to face along the hit; the knock's lift
+    /// leaves him upright.
     [Fact]
-    public void AFatalHitFromTheSideTurnsTheDyingPlayerAlongIt()
+    public void AFatalHitFromTheSideTurnsTheDyingPlayerUprightAlongIt()
     {
         Floor();
         PlayerBeHitDetect hit = null;
         var rig = CombatScene.Build(default, r => hit = CombatDamageTests.Hurt(r));
         RunFor(1.6f);
         rig.Health.FsmVariables.GetFsmFloat("curBlood").Value = 5;
-        hit.BeEnemyHitCateGoryJudge(hit.farMissile, Vector3.right);
+        hit.BeEnemyHitCateGoryJudge(hit.farMissile, new Vector3(1.5f, 1f, 0));
         RunFor(1.5f);
         NoExceptions();
         Assert.True(rig.InState("Die"), rig.Current);
         Assert.True(Vector3.Angle(Vector3.right, rig.Root.transform.forward) < 1f, rig.Root.transform.forward.ToString());
+        Assert.True(Vector3.Angle(Vector3.up, rig.Root.transform.up) < 1f, rig.Root.transform.up.ToString());
     }
 }
