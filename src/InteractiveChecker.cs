@@ -401,15 +401,15 @@ public class InteractiveChecker : MonoBehaviour
                                         Const.playerGlobalVariableAgent.setPhysicsEnabled(false);
                                         Const.playerGlobalVariableAgent.setGroundIKEnable(false);
 
-                                        interactiveObject.act(this);
-
                                         PlayerConst.InteractiveObject = interactiveObject;
-                                        // A fan switch's animation follows its current status:
-                                        // Normal plays the counter-clockwise clip and Altered
-                                        // plays the clockwise one. Other types leave
-                                        // InteractiveState unchanged before the trigger fires.
+                                        // A fan switch flips now and its animation follows the new
+                                        // status: Normal plays the counter-clockwise clip and Altered
+                                        // plays the clockwise one. Other types leave status and
+                                        // InteractiveState unchanged; they flip when their clip ends.
                                         if (nearObject.GetComponent<TwoWaySwitch>().type == TwoWaySwitch.Type.BigFanSwitch)
                                         {
+                                            interactiveObject.act(this);
+
                                             if (nearObject.GetComponent<TwoWaySwitch>().status == TwoWaySwitch.Status.Normal)
                                             {
                                                 Const.playerGlobalVariableAgent.PlayerAnimator.SetInteger(HASH_INTERACTIVESTATE, (int)InteractiveState.BigFanCounterClockwise_2);

@@ -19,7 +19,9 @@ static class MechanismScene
         ("BigFanSwitchUp", (int)InteractiveState.BigFanClockwise_2, 1f, new[] { ("InteractiveMove", 0.3f) }),
         ("BigFanSwitchDwon", (int)InteractiveState.BigFanCounterClockwise_2, 1f, new (string, float)[0]),
         ("DodgeOver", (int)InteractiveState.Dodge, 0.8f, new (string, float)[0]),
-        ("BatterySlotOut", 0, 1f, new (string, float)[0]), // a battery slot sets no InteractiveState
+        // A battery slot sets no InteractiveState: the slot's FSM sets the player's "Battery" bool to its status.
+        ("BatterySlotIn", 0, 1f, new[] { ("AnimationEnd", 0.9f) }),
+        ("BatterySlotOut", 0, 1f, new[] { ("AnimationEnd", 0.9f) }),
     };
 
     public static PlayerRig Player(Vector3 at = default)
@@ -31,6 +33,7 @@ static class MechanismScene
             var c = rig.Controller;
             c.AddParameter("Interactive", AnimatorControllerParameterType.Trigger);
             c.AddParameter("Compound", AnimatorControllerParameterType.Trigger);
+            c.AddParameter("Battery", AnimatorControllerParameterType.Bool);
             foreach (var (name, id, length, events) in Interactions)
             {
                 var s = rig.AddState(rig.Base, name, "Interactive", length, 0f, false, typeof(InterActiveEndControl));
@@ -39,6 +42,7 @@ static class MechanismScene
                 t.duration = 0.25f;
                 t.canTransitionToSelf = false;
                 PlayerRig.Conditions(t, new object[] { "Interactive", "InteractiveState", id });
+                if (name.StartsWith("BatterySlot")) PlayerRig.Conditions(t, new object[] { name == "BatterySlotIn" ? "!Battery" : "Battery" });
                 var back = s.AddTransition(rig.State("Idle"));
                 back.hasExitTime = true;
                 back.duration = 0.1f;
@@ -109,6 +113,15 @@ static class MechanismScene
         press.transform.SetParent(go.transform, false);
         press.transform.localPosition = new Vector3(0.1f, 0.2f, -0.05f);
         return go;
+    }
+
+    /// PlayMaker's Set Animator Bool, as a mechanism's FSM holds it.
+    public sealed class SetAnimatorBool : HutongGames.PlayMaker.FsmStateAction
+    {
+        public Animator Animator;
+        public string Parameter;
+        public bool Value;
+        public override void OnEnter() => Animator.SetBool(Parameter, Value);
     }
 
     /// A switch pillar with its turret control at `at`, and a source pillar at `sourceAt` whose core holds a battery (a
