@@ -106,6 +106,8 @@ public static class UnityPlayer
         var loader = new GameObject("BuildSettingsLoader").AddComponent<BuildSettingsLoader>();
         loader.buildSettings = LoadBuildSettings();
         loader.versionAsset = new TextAsset(File.ReadAllText(Path.Combine(settingsDir, "Version.txt")).Trim());
+        // Steam's stats and achievements: the callbacks once the loader's SteamManager is up, then polled every frame.
+        new GameObject("SteamStats", typeof(DataInteractionAndCreateCallbackImplement));
 
         new GameObject("SceneDirector", typeof(SceneDirector));
         new GameObject("DirectorCamera", typeof(Camera));
@@ -160,14 +162,18 @@ public static class UnityPlayer
         var collections = new GameObject("Collections").AddComponent<Collections>();
         collections.treasureBoxDefinition = ScriptableObject.CreateInstance<TreasureBoxDefinition>();
         collections.treasureBoxDefinition.cartoons = new List<CartoonInfos>();
+        collections.treasureBoxDefinition.BloodCells = new List<BloodCellInfos>();
         collections.animationDefinition = ScriptableObject.CreateInstance<AnimationsDefinition>();
         collections.animationDefinition.animations = new List<AnimationsInfos>();
         collections.cardsDefinition = ScriptableObject.CreateInstance<CardsDefinition>();
         collections.cardsDefinition.cards = new CardInfosList();
         collections.fileButtonBgsDefinition = ScriptableObject.CreateInstance<FileButtonBgsDefinition>();
         collections.fileButtonBgsDefinition.bgs = new List<FileButtonBgInfos>();
+        collections.monsterScenes = new string[0];
 
-        new GameObject("HardInputManager", typeof(HardInputManager));
+        // Its cursor textures, shown and hidden, are blank placeholders.
+        var input = new GameObject("HardInputManager").AddComponent<HardInputManager>();
+        (input.cursorTexture, input.cursorTextureHidden) = (new Texture2D(1, 1), new Texture2D(1, 1));
 
         // The keyboard bindings, and the copy of them that Restore puts back.
         var bindings = File.ReadAllText(Path.Combine(settingsDir, "InputAxes.json"));

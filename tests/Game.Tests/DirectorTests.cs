@@ -15,7 +15,7 @@ public class DirectorTests : FrameTest
 
     /// Boots the start (past the Steam check that the test has passed) and plays a chapter: a scene with its organizer, the ground and the player, whose camera holds
     /// the menus' click effect.
-    static GameUI BootIntoChapter()
+    internal static GameUI BootIntoChapter()
     {
         Engine.RegisterScene("Chapter1", () =>
         {

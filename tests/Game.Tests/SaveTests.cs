@@ -119,6 +119,7 @@ public class SaveTests : FrameTest
         Assert.False(LeverFsm().FsmVariables.GetFsmBool("isOn").Value);
         Assert.Equal(new Vector3(1, 0, 0), GameObject.Find("Lever").transform.position);
         Assert.True(GameObject.Find("Checkpoint").GetComponent<SaveGame>().AlreadySaved);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]

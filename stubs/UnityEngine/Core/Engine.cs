@@ -153,8 +153,7 @@ namespace UnityEngine
                 {
                     if (!includeInactive && !go.activeInHierarchy) continue;
                     yield return go;
-                    foreach (var c in go.components)
-                        if (includeInactive || !(c is Behaviour b) || b.enabled) yield return c;
+                    foreach (var c in go.components) yield return c;
                 }
             foreach (var so in ScriptableObject.live) yield return so;
         }
