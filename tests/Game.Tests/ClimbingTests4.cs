@@ -49,19 +49,27 @@ public class ClimbingTests4 : FrameTest
         Assert.InRange(rig.Root.transform.position.x, 1.1f, 1.2f);
         Press("AButton");
         Stick(0, 0);
-        Assert.Equal(chained ? JumpState.JumpType.Right : JumpState.JumpType.RightFree, rig.Pgva.JumpState.CurJumpType);
+        var p = JumpsOff(rig, edge, JumpState.JumpType.Right, JumpState.JumpType.RightFree);
+        if (!chained) Assert.True(p.x > 3f, p.ToString());
+    }
+
+    /// After A on a cirrus wall: the jump is the chained type where there is a target, else the free one; 3 s on he
+    /// hangs on that target, or stands on the ground. Returns where he is.
+    internal static Vector3 JumpsOff(PlayerRig rig, ClimbableObject target, JumpState.JumpType chained, JumpState.JumpType free)
+    {
+        Assert.Equal(target != null ? chained : free, rig.Pgva.JumpState.CurJumpType);
         RunFor(3f);
         NoExceptions();
         var p = rig.Root.transform.position;
-        if (chained)
+        if (target != null)
         {
             Assert.True(rig.InState("ClimbIdle"), rig.Current);
-            Assert.Same(edge, PlayerConst.rCurrentClimbableObject);
-            return;
+            Assert.Same(target, PlayerConst.rCurrentClimbableObject);
+            return p;
         }
         Assert.True(rig.InState("Idle"), rig.Current);
         Assert.Equal(0f, p.y, 1);
-        Assert.True(p.x > 3f, p.ToString());
+        return p;
     }
 
     /// The player jumps from the ground onto the cirrus wall in front of him (its "Climb" detector collides with

@@ -23,19 +23,12 @@ public class ClimbingTests5 : FrameTest
         Press("LeftBumperButton");
         Assert.True(rig.Animator.GetBool("backwardKey"));
         Press("AButton");
-        Assert.Equal(chained ? JumpState.JumpType.Backward : JumpState.JumpType.BackwardFree, rig.Pgva.JumpState.CurJumpType);
-        RunFor(3f);
-        NoExceptions();
-        var p = rig.Root.transform.position;
+        var p = JumpsOff(rig, edge, JumpState.JumpType.Backward, JumpState.JumpType.BackwardFree);
         if (chained)
         {
-            Assert.True(rig.InState("ClimbIdle"), rig.Current);
-            Assert.Same(edge, PlayerConst.rCurrentClimbableObject);
             Assert.True(Vector3.Distance(new Vector3(p.x, 0.6f, -1.3f), p) < 0.01f, p.ToString());
             return;
         }
-        Assert.True(rig.InState("Idle"), rig.Current);
-        Assert.Equal(0f, p.y, 1);
         Assert.True(p.z < -1f, p.ToString());
         Assert.True(Vector3.Angle(Vector3.back, rig.Root.transform.forward) < 1f, rig.Root.transform.forward.ToString());
     }
