@@ -25,9 +25,9 @@ public class BatchRename : MonoBehaviour {
                 for (int i = 0; i < files.Length; i++) {
 
                     string newPath = filePath + "/" + firstHalfName + tempIndex + ".txt"; //newName
-                    // The file is read from the top folder by name only, so files found in
-                    // subfolders are read from the wrong path.
-                    HandleData.instance.ReadFileToData(filePath + "/" + files[i].Name);
+                    // ReadFileToData puts persistentDataPath in front, so the file is given relative
+                    // to it and is read from where it was found, subfolders included.
+                    HandleData.instance.ReadFileToData(Path.GetRelativePath(Application.persistentDataPath, files[i].FullName));
 
                     // Each rewritten save is tagged with the scene currently in Data, not the
                     // scene it was read from.
