@@ -57,8 +57,9 @@ namespace BehaviorDesigner.Runtime.Tasks.PlayMaker
                 // When true, the FSM array is copied into the shared list; when false, the list is
                 // copied into the FSM array.
                 if (toBehaviorDesigner.Value) {
+                    sharedVariable.Value.Clear();
                     for (int i = 0; i < variable.Length; ++i) {
-                        // Entries are appended after what the list already holds; an entry that is
+                        // The list is emptied first so it mirrors the FSM array; an entry that is
                         // not a GameObject is added as null.
                         sharedVariable.Value.Add(variable.objectReferences[i] as GameObject);
                     }
