@@ -181,6 +181,11 @@ public class BossHealthBar : MonoBehaviour
         reset();
     }
 
+    void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= onSceneLoaded;
+    }
+
     void onRealTextChange(I18NUI comp, string realText)
     {
 
