@@ -73,7 +73,7 @@ public class BoxChecker : PhysicsChecker
 		// rotated box.
 		Vector3 d = Quaternion.Inverse(attachedTransform.rotation) * p;
 		Vector3 localPosition = attachedTransform.position + d;
-		bounds.center = BoxCenter;
+		bounds.center = attachedTransform.position + Quaternion.Inverse(attachedTransform.rotation) * (BoxCenter - attachedTransform.position);
 		return bounds.Contains(localPosition);
 	}
 
