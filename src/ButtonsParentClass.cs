@@ -6,7 +6,7 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Base for menu buttons: hover or keyboard focus selects the button, and selection toggles the
+/// Base for menu buttons: hover or keyboard focus selects the button, and selection sets the
 /// background scale, the label colour and the shared selection frame.
 /// </summary>
 public class ButtonsParentClass : MonoBehaviour
@@ -14,8 +14,8 @@ public class ButtonsParentClass : MonoBehaviour
     private static string canvasStr = "Main Camera"; // canvas名字
     private static string effectObjNameStr = "Quad"; // 生成选择框名字
     /// <summary>
-    /// Selected size is 95% wide and 90% high; BgScaleChange toggles between these two values, so
-    /// any other scale is treated as unselected.
+    /// Selected size is 95% wide and 90% high; BgScaleChange sets one of these two values according
+    /// to isSelected.
     /// </summary>
     [HideInInspector] public Vector3 originalScaleSize = new Vector3(1f, 1f, 1f); // 按钮缩放原始大小
     [HideInInspector] public Vector3 narrowedScaleSize = new Vector3(0.95f, 0.9f, 0.9f); // 按钮缩放后大小
@@ -199,7 +199,7 @@ public class ButtonsParentClass : MonoBehaviour
             return;
         }
 
-        if (mTran.localScale == originalScaleSize)
+        if (isSelected)
         {
             mTran.localScale = narrowedScaleSize;
         }
@@ -223,7 +223,7 @@ public class ButtonsParentClass : MonoBehaviour
 
         mButtonNameText = ButtonNameTran.GetComponent<Text>();
 
-        if (mButtonNameText.color == Color.black)
+        if (isSelected)
         {
             mButtonNameText.color = Color.white;
         }
