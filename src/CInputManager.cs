@@ -226,7 +226,9 @@ public class CInputManager : MonoBehaviour {
 
     public void PrintMaps() {
         for (int i = 0; i < _joysticks.Length; i++) {
-            _joysticks[i].GetMap().PrintMap();
+            if (_joysticks[i] != null) {
+                _joysticks[i].GetMap().PrintMap();
+            }
         }
     }
 
