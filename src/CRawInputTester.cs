@@ -58,11 +58,12 @@ public class CRawInputTester : MonoBehaviour {
         labelRect1.width = Screen.width - 125;
         labelRect1.height = Screen.height - 45 - LINE_HEIGHT;
         float scrollHeight = labelRect1.height;
-        // Columns needed to fit the 20 button rows of 20 px (400) at the current height; a 300 px
-        // view needs ceil(400/300) = 2 columns, 300 px wide.
-        float buttonsWidth = Mathf.Ceil(400/scrollHeight) * LINE_WIDTH;
-        // Same for 28 axis rows of 20 px (560): a 300 px view needs 2 columns.
-        float axesWidth = Mathf.Ceil(560/scrollHeight) * LINE_WIDTH;
+        // Rows that fit in a column before the wrap below; a 300 px view fits 13 rows.
+        float rowsPerColumn = Mathf.Max(1, Mathf.Ceil((scrollHeight - LINE_HEIGHT - 25) / LINE_HEIGHT));
+        // Columns taken by the 20 button rows, including the column the axes skip to.
+        float buttonsWidth = (Mathf.Floor(20 / rowsPerColumn) + 1) * LINE_WIDTH;
+        // Columns taken by the 28 axis rows.
+        float axesWidth = Mathf.Ceil(28 / rowsPerColumn) * LINE_WIDTH;
 
         using (var scrollScope = new GUI.ScrollViewScope(labelRect1, _scrollPos, new Rect(0, 0, buttonsWidth + axesWidth, labelRect1.height - 25))) {
             _scrollPos = scrollScope.scrollPosition;
