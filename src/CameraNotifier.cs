@@ -14,11 +14,11 @@ public class CameraNotifier : MonoBehaviour
 
 
     /// <summary>
-    /// Constructor-based singleton. A newer instance destroys the previous component.
+    /// Awake-based singleton. A newer instance destroys the previous component.
     /// </summary>
-    public CameraNotifier()
+    void Awake()
     {
-        if (instance != null)
+        if (instance != null && instance != this)
         {
             Destroy(instance);
         }
