@@ -179,6 +179,32 @@ public class CartoonsController : MonoBehaviour
                     title.color = Color.green;
                     contentHP.GetComponent<I18NUI>().setText(BloodCellInfosArray[i].content.Replace("\r", string.Empty));
 
+                    if (Data.instance == null)
+                    {
+                        Data.instance = new Data();
+                    }
+
+                    if (AllDataStores.instance == null)
+                    {
+                        AllDataStores.instance = new AllDataStores();
+                    }
+
+                    if (HandleData.instance == null)
+                    {
+                        HandleData.instance = new HandleData();
+                    }
+
+                    if (CollectionData.instance == null)
+                    {
+                        CollectionData.instance = new CollectionData();
+                    }
+
+                    if (HandleData.instance.canReadFileToData)
+                    {
+                        HandleData.instance.ReadFileToCollectionData();
+                        HandleData.instance.canReadFileToData = false;
+                    }
+
                     // A piece already collected only shows its text and does not add health again.
                     if (CollectionData.instance.bloodCells.ContainsKey(BloodCellInfosArray[i].title))
                     {
