@@ -98,9 +98,12 @@ public class ClearAllSpecifySword : MonoBehaviour
         // A copy is needed because Prim removes entries, and the removals must not touch
         // FastenSwordGather.
         List<GameObject> SwordGather = new List<GameObject>(Const.playerGlobalVariableAgent.FastenSwordGather.ToArray());///不能直接赋引用，里面有remove函数
-        // This expects at least one sword left, since the first becomes the tree root.
-        LineGather.Add(SwordGather[0]);
-        SwordGather.Remove(SwordGather[0]);
+        // The first remaining sword, if any, becomes the tree root.
+        if (SwordGather.Count > 0)
+        {
+            LineGather.Add(SwordGather[0]);
+            SwordGather.Remove(SwordGather[0]);
+        }
         PlayerConst.LinePointArray.Clear();
         Prim(0, SwordGather, LineGather);
         // LinePointArray is padded with null to 29 entries. For example, 4 swords give 3 links
