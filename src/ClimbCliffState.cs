@@ -190,7 +190,7 @@ public class ClimbCliffState : NamedAnimatorSMB
         {
             animator.SetTrigger("toBeOnTop");
         }
-        else if (stateInfo.IsTag("Cliff_Idle") && inputLeftStickY < -0.9f)
+        else if (!inputAButtonDown && stateInfo.IsName("Cliff_Idle") && inputLeftStickY < -0.9f)
         {
             animator.SetTrigger("toBeDownTop");
         }
