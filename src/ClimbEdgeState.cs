@@ -81,8 +81,8 @@ public class ClimbEdgeState : AnimatorUtils.NamedAnimatorSMB
     #region Method
 
     /// <summary>
-    /// Runs only for layer 0. The check on realtimeSinceStartup makes several calls at the same
-    /// timestamp count once, so input and movement are not applied twice.
+    /// Runs only for layer 0. The check on unscaledTime makes several calls in the same frame
+    /// count once, so input and movement are not applied twice.
     /// </summary>
     public override void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
@@ -90,11 +90,11 @@ public class ClimbEdgeState : AnimatorUtils.NamedAnimatorSMB
         {
             return;
         }
-        if(Time.realtimeSinceStartup == mLastTime)
+        if(Time.unscaledTime == mLastTime)
         {
             return;
         }
-        mLastTime = Time.realtimeSinceStartup;
+        mLastTime = Time.unscaledTime;
         if (animator.GetCurrentAnimatorStateInfo(0).IsTag(TAG_CLIMBMOVE))
         {
             Const.playerGlobalVariableAgent.PlayerTransforming2(MoveVector4);
