@@ -354,10 +354,10 @@ public class ClimbableCirrus : ClimbableObject
         // The clamp is done in scaled local units so that it matches the world-sized offsets, and
         // line 567 undoes the scaling before converting back to world space.
         resultPos = new Vector3(resultPos.x * transform.lossyScale.x, resultPos.y * transform.lossyScale.y, resultPos.z * transform.lossyScale.z);
-        Vector3 limitPos_left = mCollider.center * mCollider.size.x * transform.lossyScale.x - (width / 2 - mCirrusPoseOffsetData.toLeft) * RightDirection;
-        Vector3 limitPos_right = mCollider.center * mCollider.size.x * transform.lossyScale.x + (width / 2 - mCirrusPoseOffsetData.toRight) * RightDirection;
-        Vector3 limitPos_down = mCollider.center * mCollider.size.y * transform.lossyScale.y - (heigth / 2 - mCirrusPoseOffsetData.toFeet) * UpDirection;
-        Vector3 limitPos_up = mCollider.center * mCollider.size.y * transform.lossyScale.y + (heigth / 2 - mCirrusPoseOffsetData.toHands) * UpDirection;
+        Vector3 limitPos_left = Vector3.Scale(mCollider.center, transform.lossyScale) - (width / 2 - mCirrusPoseOffsetData.toLeft) * RightDirection;
+        Vector3 limitPos_right = Vector3.Scale(mCollider.center, transform.lossyScale) + (width / 2 - mCirrusPoseOffsetData.toRight) * RightDirection;
+        Vector3 limitPos_down = Vector3.Scale(mCollider.center, transform.lossyScale) - (heigth / 2 - mCirrusPoseOffsetData.toFeet) * UpDirection;
+        Vector3 limitPos_up = Vector3.Scale(mCollider.center, transform.lossyScale) + (heigth / 2 - mCirrusPoseOffsetData.toHands) * UpDirection;
 
         //横向限制
         if (resultPos.x >= limitPos_left.x && resultPos.x <= limitPos_right.x)
