@@ -481,8 +481,8 @@ public class ClimbableEdge : ClimbableObject
         Vector3 localPointPos = mCollider.transform.InverseTransformPoint(playerPos);
         // Local coordinates are scaled to world size so they compare with width in metres.
         localPointPos = new Vector3(localPointPos.x * transform.lossyScale.x, localPointPos.y * transform.lossyScale.y, localPointPos.z * transform.lossyScale.z);
-        Vector3 toLeftEdge = mCollider.center * mCollider.size.x * transform.lossyScale.x - (width / 2 - mClimbPoseOffsetData.toLeft) * mCollider.transform.InverseTransformDirection(mRightDirection);
-        Vector3 toRightEdge = mCollider.center * mCollider.size.x * transform.lossyScale.x  + (width / 2 - mClimbPoseOffsetData.toRight) * mCollider.transform.InverseTransformDirection(mRightDirection);
+        Vector3 toLeftEdge = mCollider.center * transform.lossyScale.x - (width / 2 - mClimbPoseOffsetData.toLeft) * mCollider.transform.InverseTransformDirection(mRightDirection);
+        Vector3 toRightEdge = mCollider.center * transform.lossyScale.x  + (width / 2 - mClimbPoseOffsetData.toRight) * mCollider.transform.InverseTransformDirection(mRightDirection);
 
         //检查是否超越左侧边界
         if (localPointPos.x < toLeftEdge.x)
