@@ -28,10 +28,10 @@ public class Colorizer : MonoBehaviour
         var renderers = effect.GetComponentsInChildren<Renderer>();
         foreach (var renderer in renderers)
         {
-            Material m = renderer.material;
+            Material m;
             // material edits a per-renderer copy; sharedMaterial edits the asset that every user
             // of it shares.
-            if (UseInstanceWhenNotEditorMode)
+            if (UseInstanceWhenNotEditorMode && Application.isPlaying)
             {
                 m = renderer.material;
             }
