@@ -46,8 +46,8 @@ public class DolphinManualVelocityUpdater : DolphinVelocityUpdater {
 			// snapping; an input straight behind cancels it to zero.
 			Vector3 normalizeDirction = (DolphinWaterAction.FSM.transform.forward+direction).normalized;
 			// Speed scales with squared input length: half-stick on one axis gives 0.25 of max;
-			// both axes full gives 2 times max.
-			DolphinWaterAction.FSM.Role.LinearVelocity = normalizeDirction * DolphinWaterAction.maxLinearSpeed * sqrMagnitude;
+			// it is capped at max when both axes are pushed.
+			DolphinWaterAction.FSM.Role.LinearVelocity = normalizeDirction * DolphinWaterAction.maxLinearSpeed * Mathf.Min (sqrMagnitude, 1f);
 		}
 		
 	
