@@ -38,6 +38,9 @@ public class FollowWorldPosition : MonoBehaviour
             return;
         }
 
+        if (targetGO == null)
+            return;
+
         // When the target is inactive this object is turned off and moved under the target, so it
         // comes back with the target.
         if (!targetGO.activeInHierarchy && autoDestroy)
