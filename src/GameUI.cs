@@ -317,7 +317,7 @@ public class GameUI : MonoBehaviour
 			if (subtitleTMPU.text != nearestRegister.GetComponent<TextMeshPro>().text || forceRefresh)
 			{
 				subtitleTMPU.text = nearestRegister.GetComponent<TextMeshPro>().text;
-				subtitleTMPU.spriteAsset = instance.inputAssets.getAsset(HardInputManager.instance.currentInputDevice);
+				subtitleTMPU.spriteAsset = instance.inputAssets.getAsset(inputDevice);
 				subtitleTMPU.font = nearestRegister.GetComponent<TextMeshPro>().font;
 
 				foreach (VerticalLayoutGroup componentsInChild in subtitleArea.GetComponentsInChildren<VerticalLayoutGroup>())
@@ -394,7 +394,7 @@ public class GameUI : MonoBehaviour
 
 		// A device change forces a subtitle refresh so the glyph sprites switch even when the text
 		// is unchanged.
-		if (inputDevice != HardInputManager.instance.currentInputDevice)
+		if (HardInputManager.instance != null && inputDevice != HardInputManager.instance.currentInputDevice)
 		{
 			inputDevice = HardInputManager.instance.currentInputDevice;
 			I18NUI.SetInputDevice(inputDevice);
