@@ -41,9 +41,24 @@ public class HandleData
         // JsonUtility.
         Data.instance.path = scenePath;
 
+        if (Data.instance.dataToSaveOfTheScene.Count == 0 && !string.IsNullOrEmpty(Data.instance.dataToSaveOfTheSceneStr))
+        {
+            Data.instance.dataToSaveOfTheScene = JsonUtility.FromJson<Serialization<string, string>>(Data.instance.dataToSaveOfTheSceneStr).ToDictionary();
+        }
+        if (Data.instance.dataToSaveOfTheScene.ContainsKey(sceneName))
+        {
+            foreach (var pair in JsonUtility.FromJson<Serialization<string, DescribePath>>(Data.instance.dataToSaveOfTheScene[sceneName]).ToDictionary())
+            {
+                if (!Data.instance.guidDic.ContainsKey(pair.Key))
+                {
+                    Data.instance.guidDic.Add(pair.Key, pair.Value);
+                }
+            }
+        }
+
         string str = JsonUtility.ToJson(new Serialization<string, DescribePath>(Data.instance.guidDic));
-        // guidDic is cleared once captured, so each save holds only objects stored since the
-        // previous save.
+        // guidDic is cleared once captured; objects saved earlier for this scene are merged in
+        // before capture.
         Data.instance.guidDic.Clear();
 
         // One entry per scene name; saving the same scene again replaces its earlier entry.
@@ -57,7 +72,7 @@ public class HandleData
         }
         //读档所用
         Data.instance.dataToSaveOfTheSceneStr = JsonUtility.ToJson(new Serialization<string, string>(Data.instance.dataToSaveOfTheScene));
-        // Cleared after flattening into the string; a later read rebuilds it from
+        // Cleared after flattening into the string; a later read or save rebuilds it from
         // dataToSaveOfTheSceneStr.
         Data.instance.dataToSaveOfTheScene.Clear();
 
