@@ -22,7 +22,7 @@ public class InitHomePage : MonoBehaviour
         {
             if(item != sons[0] && item.name != "首页ButtonsVertical"){
                 item.gameObject.SetActive(false);
-                Destroy(item);
+                Destroy(item.gameObject);
             }
         }
     }
