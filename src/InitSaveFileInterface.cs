@@ -113,8 +113,8 @@ public class InitSaveFileInterface : MonoBehaviour
                 }else{
                     tempStr2 = Data.instance.currentScene;
                 }
-                // The bound Count - 1 means the last entry of bgs is never matched.
-                for (int j = 0; j < mFileButtonBgsDefinition.bgs.Count - 1; j++) {
+                // Every entry of bgs is checked in order; the first match is used.
+                for (int j = 0; j < mFileButtonBgsDefinition.bgs.Count; j++) {
                     if(mFileButtonBgsDefinition.bgs[j].sceneName == tempStr2){
                         Image tempImg = archiveButtons[i].transform.Find(sceneBgStr).GetComponent<Image>();
                         if(mFileButtonBgsDefinition.bgs[j].sprite != null){
