@@ -109,8 +109,18 @@ public class LadderControllerSystem : MonoBehaviour
     /// </summary>
     private void ClearPiece()
     {
-        // Only pieces made by this instance are removed; the list is not serialized, so pieces
-        // from an earlier session stay.
+        // The list is not serialized, so after a reload the pieces made earlier are found again
+        // among the children by the name Instantiate gave them.
+        if (pieceList.Count == 0)
+        {
+            foreach (Transform child in transform)
+            {
+                if (child.name == piecePrefab.name + "(Clone)")
+                {
+                    pieceList.Add(child.gameObject);
+                }
+            }
+        }
         count = pieceList.Count;
         for (int j = 0; j < count; ++j)
         {
