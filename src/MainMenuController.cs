@@ -575,6 +575,7 @@ public class MainMenuController : MonoBehaviour
 
 	public void open_KeyboardMousePic(){
 		_Joystick.SetActive(false);
+		_KeyboardMousePic.SetActive(true);
 	}
 
 	public void open_JoystickPic(){
@@ -1217,7 +1218,7 @@ public class MainMenuController : MonoBehaviour
 					if(files[i].Name==scenesavStr){//修改上次存档的名字
 						//改名字
 						newFilePath=Application.persistentDataPath+"/scene-"+HandleData.instance.DateStr()+".sav";
-						HandleData.instance.ReadFileToData(files[i].Name);
+						HandleData.instance.ReadFileToData(Path.GetRelativePath(Application.persistentDataPath, files[i].FullName));
 						HandleData.instance.sceneName=Data.instance.currentScene;
 						// For FloatingCastle, the save point number is the index in
 						// CollectionData.positions whose value equals the resurrection x position.
@@ -1231,7 +1232,7 @@ public class MainMenuController : MonoBehaviour
 						HandleData.instance.SaveDataAsFile();
 						// This delete must come after SaveDataAsFile. Otherwise the recursive call
 						// would find scene.sav again and never stop.
-						File.Delete(savePath+"/"+scenesavStr);
+						File.Delete(files[i].FullName);
 						ResetSaveButtons();
 						return;
 					}else{
