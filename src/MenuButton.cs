@@ -21,11 +21,16 @@ public class MenuButton : Button, ICancelHandler
         {
             var target = onClick.GetPersistentTarget(i);
             // Each saved click target is re-bound to take this button as its argument, whatever
-            // argument was set in the inspector.
+            // argument was set in the inspector; targets without parameters are called without one.
             MethodInfo method = UnityEventBase.GetValidMethodInfo(target, onClick.GetPersistentMethodName(i), new System.Type[]{typeof(MenuButton)});
+            if (method == null)
+            {
+                method = UnityEventBase.GetValidMethodInfo(target, onClick.GetPersistentMethodName(i), new System.Type[0]);
+                if (method == null) continue;
+            }
             UnityAction call = () =>
             {
-                method.Invoke(target, new object[]{this});
+                method.Invoke(target, method.GetParameters().Length == 0 ? null : new object[]{this});
             };
             cachedEvent.AddListener(call);
         }
