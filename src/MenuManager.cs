@@ -165,7 +165,8 @@ public class MenuManager : MonoBehaviour
     /// <param name="languageSerialNumber">语言索引</param>
     public void IntiLanguage(int languageSerialNumber){
 
-        mandyLogoMeshRenderer = GameObject.Find("-----------房间-----------------/LOGO不可思议之梦蝶").GetComponent<MeshRenderer>();
+        GameObject mandyLogoObj = GameObject.Find("-----------房间-----------------/LOGO不可思议之梦蝶");
+        mandyLogoMeshRenderer = mandyLogoObj != null ? mandyLogoObj.GetComponent<MeshRenderer>() : null;
         // 在初始化游戏后，使用系统语言
         if(languageSerialNumber == 0) {
             // All three Chinese variants map to the same Chinese entry; unlisted languages take
