@@ -237,9 +237,6 @@ public class MoveChapterButton : MonoBehaviour
             ht1.Add("time", time);
             ht1.Add("position", new Vector3(buttons[currentButton].transform.position.x - (length1 - currentButton * intervalLength), buttons[currentButton].transform.position.y, buttons[currentButton].transform.position.z));
             ht1.Add("scale", narrow);
-            ht1.Add("oncomplete", "AnimationEnd_02");
-            ht1.Add("oncompleteparams", true);
-            ht1.Add("oncompletetarget", gameObject);
             iTween.MoveTo(buttons[currentButton].gameObject, ht1);//小按钮
             iTween.ScaleTo(buttons[currentButton].gameObject, ht1);
             MenuButton button = buttons[currentButton].GetComponent<MenuButton>();
@@ -248,8 +245,11 @@ public class MoveChapterButton : MonoBehaviour
             ht2.Add("easeType", moveType);
             ht2.Add("time", time);
             // The incoming tween waits `time`, so it starts when the outgoing one ends.
-            // AnimationEnd_02 fires at that moment, while the incoming button is still moving.
+            // AnimationEnd_02 fires when the incoming tween ends, after the button has stopped.
             ht2.Add("delay", time);
+            ht2.Add("oncomplete", "AnimationEnd_02");
+            ht2.Add("oncompleteparams", true);
+            ht2.Add("oncompletetarget", gameObject);
             ht2.Add("position", new Vector3(buttons[currentButton + i].transform.position.x - (length2 + currentButton * intervalLength), buttons[currentButton + 1].transform.position.y, buttons[currentButton + 1].transform.position.z));
             ht2.Add("scale", enlarge);
             iTween.MoveTo(buttons[currentButton + i].gameObject, ht2);//大按钮
@@ -276,9 +276,6 @@ public class MoveChapterButton : MonoBehaviour
             ht1.Add("time", time);
             ht1.Add("position", new Vector3(buttons[currentButton].transform.position.x + (length2 + (currentButton - 1) * intervalLength), buttons[currentButton].transform.position.y, buttons[currentButton].transform.position.z));
             ht1.Add("scale", narrow);
-            ht1.Add("oncomplete", "AnimationEnd_02");
-            ht1.Add("oncompleteparams", false);
-            ht1.Add("oncompletetarget", gameObject);
             iTween.MoveTo(buttons[currentButton].gameObject, ht1);//小按钮
             iTween.ScaleTo(buttons[currentButton].gameObject, ht1);
             MenuButton button = buttons[currentButton].GetComponent<MenuButton>();
@@ -287,6 +284,9 @@ public class MoveChapterButton : MonoBehaviour
             ht2.Add("easeType", moveType);
             ht2.Add("time", time);
             ht2.Add("delay", time);
+            ht2.Add("oncomplete", "AnimationEnd_02");
+            ht2.Add("oncompleteparams", false);
+            ht2.Add("oncompletetarget", gameObject);
             ht2.Add("position", new Vector3(buttons[currentButton - i].transform.position.x + (length1 - (currentButton - 1) * intervalLength), buttons[currentButton - 1].transform.position.y, buttons[currentButton - 1].transform.position.z));
             ht2.Add("scale", enlarge);
             iTween.MoveTo(buttons[currentButton - i].gameObject, ht2);//大按钮
