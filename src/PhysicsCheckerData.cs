@@ -55,7 +55,7 @@ public class PhysicsCheckerData : MonoBehaviour
     #region Public Properties
     public float Radius { get { return radius; } }
 	public Vector3 LocalCenter { get { return localCenter; } }
-	public Vector3 Center { get { return attachTransform.TransformPoint(LocalCenter); } }
+	public Vector3 Center { get { return AttachTransform.TransformPoint(LocalCenter); } }
 	public Vector3 Size
 	{get
         {
