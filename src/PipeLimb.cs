@@ -116,9 +116,10 @@ public class PipeLimb
         if (Physics.Raycast(raycastBegin, horizontalUp.normalized, out hit, horizontalUp.magnitude, (int)layerMask))
         {
             Vector3 raycastOffset = bone.position - mLastBonePosition;
-            // The return value is ignored, so hit holds whatever this cast between last and
-            // current bone positions produced, even when it misses.
-            Physics.Raycast(mLastBonePosition, raycastOffset.normalized, out hit, raycastOffset.magnitude, (int)layerMask);
+            // When this cast between last and current bone positions hits, its result replaces
+            // the axis hit; otherwise the axis hit is kept.
+            if (Physics.Raycast(mLastBonePosition, raycastOffset.normalized, out RaycastHit moveHit, raycastOffset.magnitude, (int)layerMask))
+                hit = moveHit;
             return true;
         }
 
@@ -135,7 +136,8 @@ public class PipeLimb
             Vector3 endPoint = raycastHit.Length == 1 ? raycastHit[0].point : raycastHit2[0].point;
             Vector3 lastEndPosition = mLastBonePosition + mLastBoneDir * boneLength;
             Vector3 lastEndRaycastOffset = endPosition - lastEndPosition;
-            Physics.Raycast(lastEndPosition, lastEndRaycastOffset.normalized, out hit, lastEndRaycastOffset.magnitude, (int)layerMask);
+            if (!Physics.Raycast(lastEndPosition, lastEndRaycastOffset.normalized, out hit, lastEndRaycastOffset.magnitude, (int)layerMask))
+                hit = raycastHit.Length == 1 ? raycastHit[0] : raycastHit2[0];
             Debug.DrawLine(endPosition, endPoint, Color.green);
             // Shifts the tip hit back by one bone length, so the caller gets a bone position
             // rather than a tip position.
