@@ -524,6 +524,7 @@ public class DoubleHitEnd : StateMachineBehaviour
 			return;
 		}
 		Const.playerGlobalVariableAgent.PlayerSwordSmoothTrail.Emit = false;
+		Const.playerGlobalVariableAgent.ThumpAttackObject.SetActive (false);
 	}
 	public override void OnStateMove (Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
