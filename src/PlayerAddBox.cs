@@ -30,8 +30,13 @@ using System.Collections.Generic;
                 if (value.BoxCollider != null)
                 {
                     // GameObject.Find returns null when ParentName matches no active object, and
-                    // then .transform throws.
-                    var restParent=GameObject.Find(value.ParentName).transform.Find(value.BoxCollider.name);
+                    // then the entry is skipped.
+                    var parentObject = GameObject.Find(value.ParentName);
+                    if (parentObject == null)
+                    {
+                        continue;
+                    }
+                    var restParent=parentObject.transform.Find(value.BoxCollider.name);
                     if (restParent != null)
                     {
                         DestroyImmediate(restParent.gameObject);
