@@ -115,8 +115,8 @@ public class PlayerBeaten : StateMachineBehaviour
     }
     override public void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        // Re-asserts PlayerState 1 each frame after transitions end, except for DieState 3.
-        if (animator.GetInteger(HASH_DIESTATE) != 3 && !animator.IsInTransition(0))
+        // Re-asserts PlayerState 1 each frame after transitions end, except for DieState 3 and 5.
+        if (animator.GetInteger(HASH_DIESTATE) != 3 && animator.GetInteger(HASH_DIESTATE) != 5 && !animator.IsInTransition(0))
         {
             animator.SetInteger(HASH_PLAYERSTATE, 1);
         }
