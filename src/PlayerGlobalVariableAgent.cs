@@ -449,7 +449,7 @@ public class PlayerGlobalVariableAgent : MonoBehaviour
         }
         // The loop walks backwards so that removing an entry does not skip the next one. Destroyed
         // or inactive swords are pruned after SwordLineUpdate has already run this frame, so that
-        // pass can still see them.
+        // pass can still see the inactive ones; it leaves out destroyed ones itself.
         for (int i = FastenSwordGather.Count - 1; i >= 0; i--)
         {
             if (FastenSwordGather[i] == null || !FastenSwordGather[i].activeInHierarchy)
@@ -1556,6 +1556,7 @@ public class PlayerGlobalVariableAgent : MonoBehaviour
     {
         List<GameObject> LineGather = new List<GameObject>();
         List<GameObject> SwordGather = new List<GameObject>(FastenSwordGather.ToArray());
+        SwordGather.RemoveAll(s => s == null);
         int Count = 0;
         for (int i = 0; i < SwordGather.Count; i++)
         {
@@ -1571,8 +1572,8 @@ public class PlayerGlobalVariableAgent : MonoBehaviour
         // slots from the previous rebuild stay as they were.
         if (Count != 0)
         {
-            // Prim's algorithm is seeded with the first sword in the list, even if that entry is
-            // null. Each pass adds one edge, so n swords give n-1 edges. For example, 5 swords
+            // Prim's algorithm is seeded with the first sword in the list that has not been
+            // destroyed. Each pass adds one edge, so n swords give n-1 edges. For example, 5 swords
             // give 4 slots, and the refill below pads the list back to 29.
             LineGather.Add(SwordGather[0]);
             SwordGather.Remove(SwordGather[0]);
