@@ -114,7 +114,7 @@ public class QueryObject
         Type componentType = GetType(componentName);
         if (componentType != null)
         {
-            if (string.IsNullOrEmpty(path_1))
+            if (string.IsNullOrEmpty(path_1) && !useContainChildrenName)
             {
                 Scene scene = SceneManager.GetActiveScene();
                 GameObject[] gameObjects = scene.GetRootGameObjects();
@@ -240,11 +240,11 @@ public class QueryObject
             stb.Append("Assembly Name:" + assembly.GetName() + " " + assembly.FullName);
             stb.AppendLine();
 
-            // GetTypes can throw if any type in an assembly fails to load, which would stop the
-            // scan.
-            foreach (var t in assembly.GetTypes())
+            // GetTypes can throw if any type in an assembly fails to load; the types that did load
+            // are still scanned.
+            foreach (var t in SafeGetTypes(assembly))
             {
-                if (t.IsSubclassOf(targetType))
+                if (t != null && t.IsSubclassOf(targetType))
                 {
                     if (!allTypes.ContainsKey(t.Name))
                     {
@@ -262,5 +262,17 @@ public class QueryObject
         // Logs every assembly and registered type, so the exact names ObjFind accepts can be
         // looked up.
         Debug.Log(stb.ToString());
+    }
+
+    static Type[] SafeGetTypes(Assembly assembly)
+    {
+        try
+        {
+            return assembly.GetTypes();
+        }
+        catch (ReflectionTypeLoadException e)
+        {
+            return e.Types;
+        }
     }
 }
