@@ -21,7 +21,7 @@ public class SceneOrganizer : MonoBehaviour {
         {
             // The organizer's own object is never disabled, or its Update would stop and
             // activation would never end.
-            if (go != gameObject)
+            if (go != null && go != gameObject)
             {
                 go.SetActive(false);
             }
