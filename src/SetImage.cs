@@ -101,6 +101,7 @@ public class SetImage : MonoBehaviour {
 	public void RotationAndScaleAnimation(Vector3 mRotation,Vector3 mScale,Vector3 mPosition,bool isEnd)
 	{
 		Hashtable args = new Hashtable();
+		args.Add("rotation", mRotation);
 		args.Add("scale", mScale);
 		args.Add("position", mPosition);
 		args.Add("islocal",true);
