@@ -34,6 +34,13 @@ public class SilencerDetect : MonoBehaviour {
     {
         for (int i = 0; i < EnemyGroup.Count; i++)
         {
+            if (EnemyGroup[i] == null || !EnemyGroup[i].activeInHierarchy)
+            {
+                EnemyGroup.RemoveAt(i);
+                i--;
+                continue;
+            }
+
             // Event data is global to PlayMaker, so it is set again right before each send.
             HutongGames.PlayMaker.Fsm.EventData.StringData = "被定";
             HutongGames.PlayMaker.Fsm.EventData.FloatData = countdownPercentage.Value;
