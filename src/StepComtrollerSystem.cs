@@ -148,9 +148,9 @@ public class StepComtrollerSystem : MonoBehaviour {
             {
                 for (int i = 1; i < halfCount + 1; i++)
                 {
-                    // Even rows place steps length/2 apart starting at length/2 from center, while
+                    // Even rows place steps length apart starting at length/2 from center, while
                     // each step is length wide.
-                    Vector3 posRight =  transform.position+transform.right * (length / 2) * i;
+                    Vector3 posRight =  transform.position+transform.right * length * (i - 0.5f);
                     GameObject goRight = Instantiate(step, posRight, transform.rotation * Quaternion.Euler(180, 180, 0), transform);
                     goRight.transform.localScale = new Vector3(length, height, width);
                     goRight.AddComponent<BoxCollider>();
@@ -158,7 +158,7 @@ public class StepComtrollerSystem : MonoBehaviour {
                 }
                 for (int i = 1; i < halfCount + 1; i++)
                 {
-                    Vector3 posLeft = transform.position-transform.right * (length / 2) * i ;
+                    Vector3 posLeft = transform.position-transform.right * length * (i - 0.5f) ;
                     GameObject goLeft = Instantiate(step, posLeft, transform.rotation * Quaternion.Euler(180, 180, 0), transform);
                     goLeft.transform.localScale = new Vector3(length, height, width);
                     goLeft.AddComponent<BoxCollider>();
@@ -206,9 +206,8 @@ public class StepComtrollerSystem : MonoBehaviour {
             lineNum = (int)tempCount + 1;
             float tempHeight = height / 2 + ( lineNum- 1) * (height - interval);
             Debug.Log(transform.position);
-            // Snaps to the height of the top row's center in world Y; this assumes the ground is
-            // at world Y 0, since the hit point is not used.
-            transform.position = new Vector3(transform.position.x, tempHeight, transform.position.z);
+            // Snaps to the height of the top row's center above the ground hit point.
+            transform.position = new Vector3(transform.position.x, hitPosition.y + tempHeight, transform.position.z);
             Debug.Log(transform.position);
             return lineNum;
         }
@@ -216,7 +215,7 @@ public class StepComtrollerSystem : MonoBehaviour {
         {
             lineNum = (int)tempCount;
             float tempHeight = height / 2 + (lineNum - 1) * (height - interval);
-            transform.position = new Vector3(transform.position.x, tempHeight, transform.position.z);
+            transform.position = new Vector3(transform.position.x, hitPosition.y + tempHeight, transform.position.z);
             return lineNum;
         }
     }
