@@ -40,6 +40,7 @@ public class SwordLineDetect : MonoBehaviour
             // Works on a copy, so the tree building below can empty SwordGather without touching
             // the player's list.
             SwordGather = new List<GameObject>(playVar.FastenSwordGather.ToArray());
+            SwordGather.RemoveAll(s => s == null);
             if (SwordGather.Count == 0)
             {
                 playVar.FastenSwordGather.Add(this.gameObject);
@@ -64,6 +65,7 @@ public class SwordLineDetect : MonoBehaviour
                         {
                             PlayMakerFSM sword = SwordGather[iter].transform.parent.Find(NAME_SWORDDETECT).gameObject.FindFSM(NAME_BOMBSWORD);
                             sword.SendEvent(EVENT_DESTRUCT);
+                            playVar.FastenSwordGather.Remove(SwordGather[iter]);
                             SwordGather.Remove(SwordGather[iter]);
                             break;
                         }
@@ -89,6 +91,7 @@ public class SwordLineDetect : MonoBehaviour
         {
             LineGather = new List<GameObject>();
             SwordGather = new List<GameObject>(Const.playerGlobalVariableAgent.FastenSwordGather.ToArray());
+            SwordGather.RemoveAll(s => s == null);
             if (SwordGather.Count == 0)
             {
                 Const.playerGlobalVariableAgent.FastenSwordGather.Add(this.gameObject);
@@ -98,7 +101,7 @@ public class SwordLineDetect : MonoBehaviour
                 int count = 0;
                 for (int iter = 0; iter < SwordGather.Count; iter++)
                 {
-                    if (SwordGather[iter].GetComponent<SwordLineDetect>().CanBeDelete)
+                    if (SwordGather[iter] != null && SwordGather[iter].GetComponent<SwordLineDetect>().CanBeDelete)
                     {
                         count++;
                     }
@@ -107,10 +110,11 @@ public class SwordLineDetect : MonoBehaviour
                 {
                     for (int iter = 0; iter < SwordGather.Count; iter++)
                     {
-                        if (SwordGather[iter].GetComponent<SwordLineDetect>().CanBeDelete)
+                        if (SwordGather[iter] != null && SwordGather[iter].GetComponent<SwordLineDetect>().CanBeDelete)
                         {
                             PlayMakerFSM sword = SwordGather[iter].transform.parent.Find(NAME_SWORDDETECT).gameObject.FindFSM(NAME_BOMBSWORD);
                             sword.SendEvent(EVENT_DESTRUCT);
+                            Const.playerGlobalVariableAgent.FastenSwordGather.Remove(SwordGather[iter]);
                             SwordGather.Remove(SwordGather[iter]);
                             break;
                         }
@@ -132,7 +136,7 @@ public class SwordLineDetect : MonoBehaviour
 
     void OnDisable()
     {
-        if (Const.playerGlobalVariableAgent == null)
+        if (Const.playerGlobalVariableAgent != null)
         {
             if (!CanBeDelete && Const.playerGlobalVariableAgent.FastenSwordGather.Contains(this.gameObject))
             {
