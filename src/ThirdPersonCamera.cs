@@ -630,7 +630,7 @@ public class ThirdPersonCamera : MonoBehaviour
                     if (camState != CamStates.Free &&
                         (Mathf.Abs(rightY) > rightStickThreshold || Mathf.Abs(rightX) > rightStickThreshold))
                     {
-                        if (aimCrossUI.activeSelf)
+                        if (aimCrossUI && aimCrossUI.activeSelf)
                         {
                             aimCrossUIbg.SetActive(false);
                             aimCrossUI.SetActive(false);
@@ -643,7 +643,7 @@ public class ThirdPersonCamera : MonoBehaviour
                     {
                         switchBehindTimer = switchBehideTimeout;
 
-                        if (aimCrossUI.activeSelf)
+                        if (aimCrossUI && aimCrossUI.activeSelf)
                         {
                             aimCrossUIbg.SetActive(false);
                             aimCrossUI.SetActive(false);
