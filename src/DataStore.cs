@@ -232,7 +232,7 @@ public class DataStore : MonoBehaviour
                     {
                         string str_NewPath = Application.persistentDataPath + "/scene-" + HandleData.instance.DateStr() + ".sav";
                         // File.Move throws if a file with the dated name already exists.
-                        File.Move(path + "/scene.sav", str_NewPath);
+                        File.Move(fileInfos[i].FullName, str_NewPath);
 
                         ReadNew();
                         break;

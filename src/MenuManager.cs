@@ -231,11 +231,11 @@ public class MenuManager : MonoBehaviour
                     // scans once more; the early return stops this loop running on cleared lists.
                     if(files_0[j].Name == scenesavStr){
                         string mscenePath = Application.persistentDataPath + "/scene-" + HandleData.instance.DateStr() + ".sav";
-                        HandleData.instance.ReadFileToData(files_0[j].Name);
+                        HandleData.instance.ReadFileToData(Path.GetRelativePath(Application.persistentDataPath, files_0[j].FullName));
                         HandleData.instance.sceneName = Data.instance.currentScene;
                         HandleData.instance.scenePath = mscenePath;
                         HandleData.instance.SaveDataAsFile();
-                        File.Delete(savePath+"/scene.sav");
+                        File.Delete(files_0[j].FullName);
                         GetSavemFiles();
                         return;
                     }

@@ -1046,7 +1046,7 @@ public class PauseMenuController : MonoBehaviour
                     if (files[i].Name == scenesavStr)
                     {
                         string path = Application.persistentDataPath + "/scene-" + HandleData.instance.DateStr() + ".sav";
-                        HandleData.instance.ReadFileToData(files[i].Name);
+                        HandleData.instance.ReadFileToData(Path.GetRelativePath(Application.persistentDataPath, files[i].FullName));
                         // Finds the save point index whose stored position matches the
                         // resurrection x, after rounding that x to one decimal place. The match is
                         // a string comparison, so 12.25 becomes 12.3 and equals only a position
@@ -1063,7 +1063,7 @@ public class PauseMenuController : MonoBehaviour
                         HandleData.instance.sceneName = Data.instance.currentScene;
                         HandleData.instance.scenePath = path;
                         HandleData.instance.SaveDataAsFile();
-                        File.Delete(savesDirectory + "/scene.sav");
+                        File.Delete(files[i].FullName);
                         // The recursive call ends because the file was deleted above, so the same
                         // branch cannot be taken a second time.
                         ResetSaveButtons();
