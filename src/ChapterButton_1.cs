@@ -28,7 +28,7 @@ public class ChapterButton_1 : OpenInterface
 
         mButtonNameText = ButtonNameTran.GetComponent<Text>();
 
-        if (mButtonNameText.color == Color.black)
+        if (isSelected)
         {
             mButtonNameText.color = Color.white;
         }

@@ -35,6 +35,7 @@ namespace EIU
         private Transform mTran;
         private Transform buttonNameTran;
         private Text mButtonNameText;
+        private bool isSelected;
 
         private Transform parent;
         private CreateButtons createButtons;
@@ -122,8 +123,8 @@ namespace EIU
         }
 
         /// <summary>
-        /// Select and Deselect flip scale and colour back and forth, so a row disabled while
-        /// selected would come back inverted; this resets it to the unselected look.
+        /// A row disabled while selected comes back with the unselected look; the next Deselect
+        /// keeps it.
         /// </summary>
         void OnEnable()
         {
@@ -162,8 +163,7 @@ namespace EIU
         {
             UIAkEventsController.instance.PlayAudio(UIAkEventsController.instance.OptionMoveStr);
 
-            // Both calls toggle, so they stay correct only while every Select is followed by
-            // exactly one Deselect.
+            isSelected = true;
             BgScaleChange();
             TextColorChange();
             SetThisButtonCurrentButton();
@@ -171,6 +171,7 @@ namespace EIU
         }
         public virtual void DeselectEvents(BaseEventData arg0)
         {
+            isSelected = false;
             BgScaleChange();
             TextColorChange();
 
@@ -187,9 +188,7 @@ namespace EIU
             {
                 return;
             }
-            // Comparison is exact, so a scale set elsewhere to any other value counts as narrowed
-            // and is restored to the original.
-            if (mTran.localScale == originalScaleSize)
+            if (isSelected)
             {
                 mTran.localScale = narrowedScaleSize;
             }
@@ -209,7 +208,7 @@ namespace EIU
 
             mButtonNameText = buttonNameTran.GetComponent<Text>();
 
-            if (mButtonNameText.color == Color.black)
+            if (isSelected)
             {
                 mButtonNameText.color = Color.white;
             }
