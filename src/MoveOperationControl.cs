@@ -73,12 +73,12 @@ public class MoveOperationControl : StateMachineBehaviour {
         {
             return;
         }
-        // Guards against running twice in the same real-time instant, for example when the
-        // behaviour is hit more than once per frame.
-        if (Time.realtimeSinceStartup == mLastTime) {
+        // Guards against running twice in the same frame, for example when the behaviour is hit
+        // more than once per frame.
+        if (Time.unscaledTime == mLastTime) {
             return;
         }
-        mLastTime = Time.realtimeSinceStartup;
+        mLastTime = Time.unscaledTime;
         if (Const.playerGlobalVariableAgent.GroundFBBIK.weight == 0) {
 			PlayerConst.rTimeCounting += Time.deltaTime;
 			if (PlayerConst.rTimeCounting >= 1f) {
