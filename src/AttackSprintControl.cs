@@ -64,7 +64,7 @@ public class AttackSprintControl : StateMachineBehaviour
         {
             return;
         }
-
+        Const.playerGlobalVariableAgent.ThumpAttackObject.SetActive(false);
     }
 
 
