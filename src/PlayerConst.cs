@@ -218,7 +218,7 @@ public partial class PlayerConst
         // SwordDetect with the named FSM.
         for (int i = 0; i < Const.playerGlobalVariableAgent.FastenSwordGather.Count; i++)
         {
-            if(Const.playerGlobalVariableAgent.FastenSwordGather[i].GetComponent<SwordLineDetect>().CanBeDelete)
+            if(Const.playerGlobalVariableAgent.FastenSwordGather[i] != null && Const.playerGlobalVariableAgent.FastenSwordGather[i].GetComponent<SwordLineDetect>().CanBeDelete)
             {
                 var fsm = Const.playerGlobalVariableAgent.FastenSwordGather[i].transform.parent.Find(NAME_SWORDDETECT).gameObject.FindFSM(NAME_BOMBSWORD);
                 fsm.SendEvent(EVENT_DESTRUCT);
