@@ -86,6 +86,7 @@ public class ViewPicture : MonoBehaviour {
 
     public void RotationAndScaleAnimation (Vector3 mRotation, Vector3 mScale, Vector3 mPosition, bool isEnd) {
         Hashtable hash = new Hashtable ();
+        hash.Add ("rotation", mRotation);
         hash.Add ("scale", mScale);
         hash.Add ("position", mPosition);
         hash.Add ("islocal", true);
