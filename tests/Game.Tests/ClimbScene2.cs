@@ -61,7 +61,7 @@ public static class ClimbScene2
         Go(rig.State("JumpDown"), m, "PlayerState=10");
     }
 
-    /// The cliff machine's shimmy right and top-out; its states check the cliff's limits (AnimCheckClimb) as the edge's do.
+    /// The cliff machine's shimmy right, top-out and jump; its states check the cliff's limits (AnimCheckClimb) as the edge's do.
     static void CliffMoves(PlayerRig rig)
     {
         rig.Controller.AddParameter("toBeOnTop", AnimatorControllerParameterType.Trigger);
@@ -73,6 +73,7 @@ public static class ClimbScene2
         Go(idle, right, "hSpeed>0.5", "canMoveRight"); After(right, idle);
         Go(idle, top, "toBeOnTop", "CanBeOnTop");
         Go(top, rig.State("Idle"), "PlayerState=1");
+        Go(idle, rig.Machine("JumpState"), "PlayerState=6");
         foreach (var s in new[] { "JumpUp", "JumpDown" }) Go(rig.State(s), m, "PlayerState=9");
     }
 

@@ -31,6 +31,27 @@ public class ClimbingTests4 : FrameTest
         ClimbsOntoTheWall(rig, "Cliff_OnTop");
     }
 
+    /// On a cliff, A with the stick down jumps him down free to the ground below.
+    [Fact]
+    public void OnACliffAWithTheStickDownJumpsDownToTheGround()
+    {
+        Floor();
+        Ground(new Vector3(0, 2.6f, 0.9f), new Vector3(4f, 2.6f, 1f), name: "Wall");
+        Cliff(new Vector3(0, 2.6f, 0.4f), 4f);
+        var rig = Player2();
+        Press("AButton");
+        RunFor(1f);
+        Assert.True(rig.InState("Cliff_Idle"), rig.Current);
+        Stick(0, -1);
+        Press("AButton");
+        Stick(0, 0);
+        Assert.Equal(JumpState.JumpType.DownFree, rig.Pgva.JumpState.CurJumpType);
+        RunFor(2f);
+        NoExceptions();
+        Assert.True(rig.InState("Idle"), rig.Current);
+        Assert.Equal(0f, rig.Root.transform.position.y, 1);
+    }
+
     /// On a cirrus wall the stick moves him until checkLimit stops him at its right end; there A with the stick right
     /// jumps to the edge chained on that side, or, with none, jumps free and lands beside the wall.
     [Theory]
