@@ -76,6 +76,19 @@ public class ClimbingTests : FrameTest
         return rig;
     }
 
+    /// The ledge's box centre is off its object's pivot; the catch point still lies where he jumps.
+    [Fact]
+    public void ALedgeWhoseBoxIsOffItsPivotCatchesThePlayerWhereHeJumps()
+    {
+        Floor();
+        Ground(new Vector3(0, 2.6f, 0.9f), new Vector3(4, 2.6f, 1f), name: "Wall");
+        var edge = Edge(new Vector3(0, 2.6f, 0.4f));
+        edge.transform.position -= Vector3.right;
+        edge.GetComponent<BoxCollider>().center = Vector3.right;
+        var rig = Hang();
+        Assert.Equal(0f, rig.Root.transform.position.x, 2);
+    }
+
     [Fact]
     public void AtTheLedgesEndAJumpRightFliesToTheChainedLedgeAndHangsThere()
     {
