@@ -127,6 +127,26 @@ public class ClimbingTests : FrameTest
         return Ladder(new Vector3(0, 0, 0.5f));
     }
 
+    /// A box climb-up area on a ladder turned 90° is tested where the box is drawn, not at its unturned place.
+    [Fact]
+    public void ATurnedLadderTakesItsClimbUpBoxWhereTheBoxIsDrawn()
+    {
+        var ladder = Ladder(Vector3.zero);
+        var area = ladder.climbUpArea;
+        SetField(area, "attachTransform", ladder.transform);
+        SetField(area, "type", PhysicsCheckerData.CheckerType.Box);
+        SetField(area, "localCenter", new Vector3(0, -1.8f, -0.5f));
+        SetField(area, "size", new Vector3(0.8f, 0.6f, 0.6f));
+        ladder.transform.rotation = Quaternion.Euler(0, 90, 0);
+        Engine.Step();
+        var walker = new GameObject("Walker").transform;
+        walker.rotation = ladder.transform.rotation;
+        walker.position = ladder.transform.TransformPoint(new Vector3(0, -1.8f, -0.5f));
+        Assert.True(ladder.checkIfCanClimbUp(walker));
+        walker.position = ladder.transform.position + new Vector3(0, -1.8f, -0.5f);
+        Assert.False(ladder.checkIfCanClimbUp(walker));
+    }
+
     [Fact]
     public void TheStickTowardALadderClimbsItRungByRungAndGetsOffAtTheTop()
     {
