@@ -123,6 +123,27 @@ public class SaveTests : FrameTest
     }
 
     [Fact]
+    public void ASolvedAreaKeepsItsSavedStateThroughLaterCheckpoints()
+    {
+        Director();
+        PlayToCheckpoint();
+        Restart();
+        // Two later checkpoints, each at its own place, reached before the area is solved again.
+        var checkpoint = GameObject.Find("Checkpoint").GetComponent<SaveGame>();
+        foreach (var z in new[] { 41f, 61f })
+        {
+            checkpoint.resurrectionPoint.position = new Vector3(0, 1, z);
+            checkpoint.Save();
+            WaitForSave();
+        }
+
+        Restart();
+
+        Assert.True(LeverFsm().FsmVariables.GetFsmBool("isOn").Value);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void ContinuingASaveFromTheMenuRestoresDataAndLoadsItsChapter()
     {
         Director();
