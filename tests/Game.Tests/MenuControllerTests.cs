@@ -324,6 +324,20 @@ public class MenuControllerTests : FrameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    [Fact]
+    public void AJumpOverChaptersIgnoresPressesUntilTheNewChapterHasStopped()
+    {
+        var (root, chapters, move) = ChaptersWindow("Chapter1", "Chapter2", "Chapter3", "Chapter4");
+        root.SetActive(true);
+        Engine.Step(3);
+        move.ButtonMoveToNext_02(2);
+        RunFor(0.6f);
+        move.ButtonMoveToNext();  // ignored: the incoming chapter is still sliding
+        RunFor(1.5f);
+        Assert.Equal(2, move.currentButton);
+        Assert.Equal(0f, chapters.buttons[2].GetComponent<RectTransform>().anchoredPosition.x, 1);
+    }
+
     // ---------- collection gallery ----------
 
     static Button Thumbnail(string name, Transform parent)
