@@ -155,13 +155,14 @@ public class CombatPlantTests : FrameTest
     }
 
     [Fact]
-    public void TheTwentyFirstSwordDetonatesTheOldest()
+    public void EachSwordPastTheTwentiethDetonatesTheOldest()
     {
-        Armed();
+        var rig = Armed();
         var pool = Const.getPool(CombatScene.SwordPrefab);
-        var swords = Enumerable.Range(0, 21).Select(i => pool.FastInstantiate(new Vector3(i * 0.3f, 0, 2), Quaternion.identity)).ToArray();
+        var swords = Enumerable.Range(0, 22).Select(i => pool.FastInstantiate(new Vector3(i * 0.3f, 0, 2), Quaternion.identity)).ToArray();
         Assert.Equal("Destruct", swords[0].transform.Find("SwordDetect").gameObject.FindFSM("爆炸光剑").ActiveStateName);
-        Assert.NotEqual("Destruct", swords[1].transform.Find("SwordDetect").gameObject.FindFSM("爆炸光剑").ActiveStateName);
+        Assert.Equal("Destruct", swords[1].transform.Find("SwordDetect").gameObject.FindFSM("爆炸光剑").ActiveStateName);
+        Assert.Equal(20, rig.Pgva.FastenSwordGather.Count);
     }
 }
 
