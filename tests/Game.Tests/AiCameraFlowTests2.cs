@@ -337,6 +337,20 @@ public class AiCameraFlowTests2 : FrameTest
     }
 
     [Fact]
+    public void WithoutACrosshairTheStickStillOrbitsTheCamera()
+    {
+        var cam = ThirdPerson(out var player, out var sticks);
+        GameUI.instance.aimCross = GameUI.instance.aimCrossBG = null;
+        Engine.Step();
+        Stick(sticks, "RightStickXAxis", 1);
+        RunFor(0.5f);
+        Stick(sticks, "RightStickXAxis", 0);
+        Engine.Step();
+        Assert.InRange(Vector3.SignedAngle(Vector3.forward, Facing(cam, player), Vector3.up), 40f, 60f);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void DrawingTheBowHandsTheCrosshairToAnUnblockedTargetAndLockAndBackToFreeSetTheRigAsked()
     {
         var cam = ThirdPerson(out var player, out var sticks);
