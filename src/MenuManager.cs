@@ -165,7 +165,8 @@ public class MenuManager : MonoBehaviour
     /// <param name="languageSerialNumber">语言索引</param>
     public void IntiLanguage(int languageSerialNumber){
 
-        mandyLogoMeshRenderer = GameObject.Find("-----------房间-----------------/LOGO不可思议之梦蝶").GetComponent<MeshRenderer>();
+        GameObject mandyLogoObj = GameObject.Find("-----------房间-----------------/LOGO不可思议之梦蝶");
+        mandyLogoMeshRenderer = mandyLogoObj != null ? mandyLogoObj.GetComponent<MeshRenderer>() : null;
         // 在初始化游戏后，使用系统语言
         if(languageSerialNumber == 0) {
             // All three Chinese variants map to the same Chinese entry; unlisted languages take
@@ -230,11 +231,11 @@ public class MenuManager : MonoBehaviour
                     // scans once more; the early return stops this loop running on cleared lists.
                     if(files_0[j].Name == scenesavStr){
                         string mscenePath = Application.persistentDataPath + "/scene-" + HandleData.instance.DateStr() + ".sav";
-                        HandleData.instance.ReadFileToData(files_0[j].Name);
+                        HandleData.instance.ReadFileToData(Path.GetRelativePath(Application.persistentDataPath, files_0[j].FullName));
                         HandleData.instance.sceneName = Data.instance.currentScene;
                         HandleData.instance.scenePath = mscenePath;
                         HandleData.instance.SaveDataAsFile();
-                        File.Delete(savePath+"/scene.sav");
+                        File.Delete(files_0[j].FullName);
                         GetSavemFiles();
                         return;
                     }

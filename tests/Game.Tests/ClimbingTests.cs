@@ -76,6 +76,19 @@ public class ClimbingTests : FrameTest
         return rig;
     }
 
+    /// The ledge's box centre is off its object's pivot; the catch point still lies where he jumps.
+    [Fact]
+    public void ALedgeWhoseBoxIsOffItsPivotCatchesThePlayerWhereHeJumps()
+    {
+        Floor();
+        Ground(new Vector3(0, 2.6f, 0.9f), new Vector3(4, 2.6f, 1f), name: "Wall");
+        var edge = Edge(new Vector3(0, 2.6f, 0.4f));
+        edge.transform.position -= Vector3.right;
+        edge.GetComponent<BoxCollider>().center = Vector3.right;
+        var rig = Hang();
+        Assert.Equal(0f, rig.Root.transform.position.x, 2);
+    }
+
     [Fact]
     public void AtTheLedgesEndAJumpRightFliesToTheChainedLedgeAndHangsThere()
     {
@@ -112,6 +125,26 @@ public class ClimbingTests : FrameTest
         Floor();
         Ground(new Vector3(0, 4f, 1.55f), new Vector3(3, 4, 2), name: "Platform");
         return Ladder(new Vector3(0, 0, 0.5f));
+    }
+
+    /// A box climb-up area on a ladder turned 90° is tested where the box is drawn, not at its unturned place.
+    [Fact]
+    public void ATurnedLadderTakesItsClimbUpBoxWhereTheBoxIsDrawn()
+    {
+        var ladder = Ladder(Vector3.zero);
+        var area = ladder.climbUpArea;
+        SetField(area, "attachTransform", ladder.transform);
+        SetField(area, "type", PhysicsCheckerData.CheckerType.Box);
+        SetField(area, "localCenter", new Vector3(0, -1.8f, -0.5f));
+        SetField(area, "size", new Vector3(0.8f, 0.6f, 0.6f));
+        ladder.transform.rotation = Quaternion.Euler(0, 90, 0);
+        Engine.Step();
+        var walker = new GameObject("Walker").transform;
+        walker.rotation = ladder.transform.rotation;
+        walker.position = ladder.transform.TransformPoint(new Vector3(0, -1.8f, -0.5f));
+        Assert.True(ladder.checkIfCanClimbUp(walker));
+        walker.position = ladder.transform.position + new Vector3(0, -1.8f, -0.5f);
+        Assert.False(ladder.checkIfCanClimbUp(walker));
     }
 
     [Fact]
