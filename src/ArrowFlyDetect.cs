@@ -22,7 +22,7 @@ public class ArrowFlyDetect : MonoBehaviour
     private readonly string EVENT_ENEMY = "射到敌人";
     private readonly string EVENT_ITEM = "射到道具";
     private readonly string EVENT_SWORD = "射到剑";
-    private readonly string EVENT_OBSELOTO = "射到障碍物";
+    private readonly string EVENT_OBSTACLE = "射到障碍物";
 
     private void Start()
     {
@@ -62,7 +62,7 @@ public class ArrowFlyDetect : MonoBehaviour
         {
             Debug.Log("射到障碍物");
             ArrowFlyFSM.FsmVariables.GetFsmGameObject(NAME_BEHITOBJECT).Value = other.gameObject;
-            ArrowFlyFSM.SendEvent(EVENT_OBSELOTO);
+            ArrowFlyFSM.SendEvent(EVENT_OBSTACLE);
         }
     }
 }

@@ -44,11 +44,11 @@ public class ConfigData
         // LeftControl default on LeftBumperButton to C, once per matching axis.
         if (string.IsNullOrEmpty(versionNumber) && !string.IsNullOrEmpty(AxesDicStr))
         {
-            foreach (EIU.EIU_AxisBase siqj in EIU.EasyInputUtility.instance.Axes)
+            foreach (EIU.EIU_AxisBase axis in EIU.EasyInputUtility.instance.Axes)
             {
-                if (siqj.axisName == "LeftBumperButton" && siqj.positiveKey == KeyCode.LeftControl)
+                if (axis.axisName == "LeftBumperButton" && axis.positiveKey == KeyCode.LeftControl)
                 {
-                    siqj.positiveKey = KeyCode.C;
+                    axis.positiveKey = KeyCode.C;
                     // Saving right after the change means a later load sees C and not LeftControl.
                     SaveEasyInputUtility.instance.SaveAxes();
                 }
