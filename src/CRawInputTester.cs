@@ -61,9 +61,9 @@ public class CRawInputTester : MonoBehaviour {
         // Rows that fit in a column before the wrap below; a 300 px view fits 13 rows.
         float rowsPerColumn = Mathf.Max(1, Mathf.Ceil((scrollHeight - LINE_HEIGHT - 25) / LINE_HEIGHT));
         // Columns taken by the 20 button rows, including the column the axes skip to.
-        float buttonsWidth = (Mathf.Floor(20 / rowsPerColumn) + 1) * LINE_WIDTH;
+        float buttonsWidth = (Mathf.Floor(CJoystick.MAX_BUTTONS / rowsPerColumn) + 1) * LINE_WIDTH;
         // Columns taken by the 28 axis rows.
-        float axesWidth = Mathf.Ceil(28 / rowsPerColumn) * LINE_WIDTH;
+        float axesWidth = Mathf.Ceil(CJoystick.MAX_AXES / rowsPerColumn) * LINE_WIDTH;
 
         using (var scrollScope = new GUI.ScrollViewScope(labelRect1, _scrollPos, new Rect(0, 0, buttonsWidth + axesWidth, labelRect1.height - 25))) {
             _scrollPos = scrollScope.scrollPosition;
@@ -71,7 +71,7 @@ public class CRawInputTester : MonoBehaviour {
             labelRect1.x = 0;
             labelRect1.y = 0;
 
-            for (int i = 0; i < 20; i++) {
+            for (int i = 0; i < CJoystick.MAX_BUTTONS; i++) {
                     GUI.Label(labelRect1, "Button " + i + ": " + Input.GetKey(CJoystick.JOYSTICK_BUTTONS[_joystickNum][i]));
                     labelRect1.y += LINE_HEIGHT;
 
@@ -87,7 +87,7 @@ public class CRawInputTester : MonoBehaviour {
             labelRect1.y = 0;
             // Axes always start in a fresh column after the buttons.
             labelRect1.x += LINE_WIDTH;
-            for (int i = 0; i < 28; i++) {
+            for (int i = 0; i < CJoystick.MAX_AXES; i++) {
                 GUI.Label(labelRect1, "Axis " + i + ": " + Input.GetAxis(CJoystick.JOYSTICK_AXES[_joystickNum][i] + ""));
                 labelRect1.y += LINE_HEIGHT;
 
