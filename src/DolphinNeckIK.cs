@@ -43,7 +43,7 @@ public class DolphinNeckIK {
 		this.dolphin = dolphin;
 		this.stareRadius = stareRadius;
 		
-		lookAtIK = ((LookAtIK)dolphin.GetComponent<LookAtIK> ()).GetIKSolver () as IKSolverLookAt;
+		lookAtIK = dolphin.GetComponent<LookAtIK> ().GetIKSolver () as IKSolverLookAt;
 		// All weights start at 0 so the IK has no effect until an action begins.
 		lookAtIK.IKPositionWeight = 0;
 		lookAtIK.bodyWeight = 0;

@@ -42,7 +42,7 @@ public class LogicDriver : MonoBehaviour {
     }
 
     public LogicEntity addEntity() {
-        var trigger = gameObject.AddComponent<LogicTrigger>() as LogicTrigger;
+        var trigger = gameObject.AddComponent<LogicTrigger>();
         // Appended directly, with no rebuild needed.
         entities.Add (trigger);
         return trigger;

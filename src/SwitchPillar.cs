@@ -40,7 +40,7 @@ public class SwitchPillar : Pillar, IInteractiveObject, IInteractiveHint
         particle.transform.parent = transform;
         particle.SetActive(false);
 
-        lr = particle.AddComponent<LineRenderer>() as LineRenderer;
+        lr = particle.AddComponent<LineRenderer>();
         lr.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
         lr.receiveShadows = false;
         lr.motionVectors = false;
