@@ -352,7 +352,7 @@ public class ClimbableCirrus : ClimbableObject
         Vector3 catchPoint = Vector3.zero;
         Vector3 resultPos = mCollider.transform.InverseTransformPoint(playerPos);
         // The clamp is done in scaled local units so that it matches the world-sized offsets, and
-        // line 567 undoes the scaling before converting back to world space.
+        // the TransformPoint after the clamps undoes the scaling on the way back to world space.
         resultPos = new Vector3(resultPos.x * transform.lossyScale.x, resultPos.y * transform.lossyScale.y, resultPos.z * transform.lossyScale.z);
         Vector3 limitPos_left = Vector3.Scale(mCollider.center, transform.lossyScale) - (width / 2 - mCirrusPoseOffsetData.toLeft) * RightDirection;
         Vector3 limitPos_right = Vector3.Scale(mCollider.center, transform.lossyScale) + (width / 2 - mCirrusPoseOffsetData.toRight) * RightDirection;

@@ -34,7 +34,7 @@ public class ViewPicture : MonoBehaviour {
 
     // Update is called once per frame
     void Update () {
-        // While menu cancel is blocked, an open picture stays open even if it is ready to return.
+        // Acts only on the frame a cancel is pressed (MenuManager.canCancel).
         if (MenuManager.canCancel == false) {
             return;
         }
