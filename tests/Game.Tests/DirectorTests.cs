@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
-using static DirectorTests2;
+using static DirectorSaveTests;
 
 /// The Director scene as the host builds it, booted behind the Steam check: pausing, game over, hints and the
 /// generated pause menu, driven by keys as a player presses them.
@@ -24,7 +24,7 @@ public class DirectorTests : FrameTest
             var cam = PlayerScene.BuildHere().CameraRig.transform.Find("Main Camera");
             PlayerScene.Child(cam.gameObject, "Quad").SetActive(false);
         });
-        DirectorTests2.Boot();
+        DirectorSaveTests.Boot();
         Const.director.loadScene("Chapter1");
         StepUntil(() => Playing("Chapter1"));
         return GameUI.instance;

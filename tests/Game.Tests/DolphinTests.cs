@@ -67,7 +67,7 @@ public class DolphinTests : FrameTest
         RunFor(1.5f);
         Assert.True(dolphin.transform.position.x > start.x + 5, "pushed away from the camera, it swims along the camera's forward");
         Assert.True(Vector3.Angle(Vector3.right, dolphin.transform.forward) < 2, "and turns to it");
-        AiCameraFlowScene2.Near(water.GetMountPoint().position, player.position, 0.001f);
+        BossEnemyCameraScene.Near(water.GetMountPoint().position, player.position, 0.001f);
         Press("XButton");
         Assert.Same(water.GetMountPoint(), player.parent);
 
@@ -75,7 +75,7 @@ public class DolphinTests : FrameTest
         RunFor(0.2f);
         Press("XButton");
         Assert.Null(player.parent);
-        AiCameraFlowScene2.Near(right.transform.position, player.position, 0.001f);
+        BossEnemyCameraScene.Near(right.transform.position, player.position, 0.001f);
         Assert.False(rig.Pgva.GetDisableControl());
         Assert.False(rig.Body.isKinematic);
         Assert.Equal(DolphinWaterState.WaterInternalState.Box, water.CurStatus);
@@ -195,7 +195,7 @@ public class DolphinTests : FrameTest
         Assert.InRange(solver.IKPositionWeight, 0.99f, 1f);
         Assert.InRange(solver.bodyWeight, 0.99f, 1f);
         Assert.InRange(solver.headWeight, 0.99f, 1f);
-        AiCameraFlowScene2.Near(target.position, solver.IKPosition, 0.01f);
+        BossEnemyCameraScene.Near(target.position, solver.IKPosition, 0.01f);
         Assert.True(Vector3.Angle(Vector3.up, head.up) < 1, $"the head rolls level: {head.up}");
         Assert.False(use.GetComponent<Animator>().GetBool("isMoving"));
 
@@ -221,7 +221,7 @@ public class DolphinTests : FrameTest
         var (use, solver) = NeckRig(DolphinNeckUse.TestType.Look, target);
         RunFor(3f);
         // Beside the body at the target's side, 3 neck lengths (rounded up) ahead and 2 up.
-        AiCameraFlowScene2.Near(new Vector3(4, 2, 3), solver.IKPosition, 0.01f);
+        BossEnemyCameraScene.Near(new Vector3(4, 2, 3), solver.IKPosition, 0.01f);
         Assert.InRange(solver.bodyWeight, 0.99f, 1f);
         Assert.InRange(solver.headWeight, 0f, 0.01f);
         Assert.True(use.GetComponent<Animator>().GetBool("isMoving"));
@@ -238,7 +238,7 @@ public class DolphinTests : FrameTest
     [Fact]
     public void TheThirdPersonCameraStopsWhileThePlayerFallsOrDiesAndFollowsAgainOnceHeStandsOnGround()
     {
-        var cam = AiCameraFlowScene2.ThirdPerson(out var player, out _);
+        var cam = BossEnemyCameraScene.ThirdPerson(out var player, out _);
         // The player's ground probes: two rays down from his feet, in the group PlayerStateDetect reads.
         var probes = new GameObject("Detectors");
         probes.SetActive(false);
@@ -260,7 +260,7 @@ public class DolphinTests : FrameTest
         var health = Const.playerGlobalVariableAgent.PlayerHealthFSM.FsmVariables;
         Box(Vector3.zero, new Vector3(4, 1, 4));
         RunFor(0.5f);
-        AiCameraFlowScene2.Near(new Vector3(0, 2, -3), cam.transform.position);
+        BossEnemyCameraScene.Near(new Vector3(0, 2, -3), cam.transform.position);
 
         int k = 0;
         foreach (var flag in new[] { "IsFall", "IsDead" })
@@ -274,7 +274,7 @@ public class DolphinTests : FrameTest
             Assert.True(at == cam.transform.position, flag + ": it waits while he is in the air");
             Box(player.position, new Vector3(4, 1, 4));
             RunFor(3f);
-            AiCameraFlowScene2.Near(player.position + new Vector3(0, 2, -3), cam.transform.position);
+            BossEnemyCameraScene.Near(player.position + new Vector3(0, 2, -3), cam.transform.position);
         }
         Assert.Empty(Engine.Exceptions);
     }

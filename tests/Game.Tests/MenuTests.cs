@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 using static MenuAssets;
 using static MenuScene;
 
-/// The generated menus (issue 14): built from ButtonsDefinitions in the Director scene's pause holder or in a main
+/// The generated menus: built from ButtonsDefinitions in the Director scene's pause holder or in a main
 /// menu canvas, driven by keys through HardInputManager and the EventSystem, stepped by the frame loop.
 public class MenuTests : FrameTest
 {

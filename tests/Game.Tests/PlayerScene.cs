@@ -138,7 +138,7 @@ public static class PlayerScene
 
     static void BuildPlayer(PlayerRig rig, Vector3 at, Action<PlayerRig> configure)
     {
-        // Camera rig: ThirdPersonCamera (off: the camera's own issue) holding the main camera.
+        // Camera rig: ThirdPersonCamera (off: the camera tests build their own in BossEnemyCameraScene.ThirdPerson) holding the main camera.
         rig.CameraRig = new GameObject("CameraRig");
         rig.CameraRig.AddComponent<ThirdPersonCamera>().enabled = false;
         var cam = Child(rig.CameraRig, "Main Camera");
@@ -349,7 +349,7 @@ public static class PlayerScene
         rig.FromStanding(slide, "Slide");
         rig.Link(slide, idle, "End");
 
-        // The climbing machines PlayerGlobalVariableAgent finds by name (their entries are the climbing issue's).
+        // The climbing machines PlayerGlobalVariableAgent finds by name (ClimbScene fills in their states).
         foreach (var (name, type) in new[] { ("ClimbEdgeState", typeof(ClimbEdgeState)), ("ClimbCliffState", typeof(ClimbCliffState)),
             ("ClimbCirrusState", typeof(ClimbCirrusState)), ("ClimbLadderState", typeof(ClimbLadderState)), ("ClimbRattanState", typeof(FastMatchingState.ClimbRattanState)) })
         {

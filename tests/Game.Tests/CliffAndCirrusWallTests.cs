@@ -3,10 +3,10 @@ using UnityEngine;
 using Xunit;
 using static PlayerScene;
 using static ClimbScene;
-using static ClimbScene2;
+using static RattanCirrusCliffScene;
 using static ClimbingTests;
 
-public class ClimbingTests4 : FrameTest
+public class CliffAndCirrusWallTests : FrameTest
 {
     /// The ground jump's edge search also catches a cliff (PlayerState 9); its limits (AnimCheckClimb) let the stick
     /// shimmy him along it and the top-out lift him onto the wall, both by the clips' root motion.
@@ -16,7 +16,7 @@ public class ClimbingTests4 : FrameTest
         Floor();
         Ground(new Vector3(0, 2.6f, 0.9f), new Vector3(4f, 2.6f, 1f), name: "Wall");
         var cliff = Cliff(new Vector3(0, 2.6f, 0.4f), 4f);
-        var rig = Player2();
+        var rig = ClimbingPlayer();
         Press("AButton");
         RunFor(1f);
         Assert.Equal(9, rig.PlayerState);
@@ -38,7 +38,7 @@ public class ClimbingTests4 : FrameTest
         Floor();
         Ground(new Vector3(0, 2.6f, 0.9f), new Vector3(4f, 2.6f, 1f), name: "Wall");
         Cliff(new Vector3(0, 2.6f, 0.4f), 4f);
-        var rig = Player2();
+        var rig = ClimbingPlayer();
         Press("AButton");
         RunFor(1f);
         Assert.True(rig.InState("Cliff_Idle"), rig.Current);
@@ -97,7 +97,7 @@ public class ClimbingTests4 : FrameTest
     /// triggers, as its inspector would set) and hangs there.
     internal static PlayerRig HangOnCirrus()
     {
-        var rig = Player2(more: r => r.Detectors.GetComponentsInChildren<DetectorPhysics>().First(d => d.name == "ClimbForward").queryTriggerInteraction = QueryTriggerInteraction.Collide);
+        var rig = ClimbingPlayer(more: r => r.Detectors.GetComponentsInChildren<DetectorPhysics>().First(d => d.name == "ClimbForward").queryTriggerInteraction = QueryTriggerInteraction.Collide);
         Press("AButton");
         RunFor(1f);
         Assert.Equal(10, rig.PlayerState);

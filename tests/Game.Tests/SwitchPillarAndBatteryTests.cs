@@ -1,12 +1,12 @@
 using UnityEngine;
 using Xunit;
-using static InteractableTests2;
+using static MechanismTests;
 using static MechanismScene;
 using static PlayerScene;
 
 /// Switch pillars and two-way switches used through the player's buttons, with the player built as a chapter
 /// scene holds it.
-public class InteractableTests3 : FrameTest
+public class SwitchPillarAndBatteryTests : FrameTest
 {
     [Fact]
     public void BStartsAimingASwitchPillarItsXGrabsAndReturnsTheCoreAndYLeaves()

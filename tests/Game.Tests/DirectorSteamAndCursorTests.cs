@@ -2,10 +2,10 @@ using Steamworks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static DirectorTests2;
+using static DirectorSaveTests;
 
 /// Steam's stats, health pieces and the cursor in the booted Director, behind the Steam check that each test passes itself.
-public class DirectorTests3 : FrameTest
+public class DirectorSteamAndCursorTests : FrameTest
 {
     [Fact]
     public void AnAchievementAndTheStatsItChangesAreStoredOnSteam()

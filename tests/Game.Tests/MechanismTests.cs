@@ -7,7 +7,7 @@ using static InteractableScene;
 
 /// Mechanisms the player uses (InteractiveChecker, the interactables, InteractiveAnimationPlay and
 /// InterActiveEndControl) and aiming from a switch pillar, with the player built as a chapter scene holds it.
-public class InteractableTests2 : FrameTest
+public class MechanismTests : FrameTest
 {
     static void NoExceptions() => Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
 

@@ -3,9 +3,9 @@ using UnityEngine;
 using Xunit;
 using static PlayerScene;
 using static ClimbScene;
-using static ClimbScene2;
+using static RattanCirrusCliffScene;
 
-public class ClimbingTests3 : FrameTest
+public class FreeJumpCirrusAndSwimTests : FrameTest
 {
     static void NoExceptions() => Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
     static void Press(string button) { Button(button, true); RunFor(0.05f); Button(button, false); }
@@ -21,7 +21,7 @@ public class ClimbingTests3 : FrameTest
     {
         Floor();
         var edge = Edge(new Vector3(0, 2.6f, 0.4f), 0.6f);
-        var rig = Player2(more: r => r.Link(r.State("JumpDown"), r.Machine("FallState"), "PlayerState", 4));
+        var rig = ClimbingPlayer(more: r => r.Link(r.State("JumpDown"), r.Machine("FallState"), "PlayerState", 4));
         Press("AButton");
         RunFor(1f);
         Assert.True(rig.InState("ClimbIdle"), rig.Current);
@@ -60,7 +60,7 @@ public class ClimbingTests3 : FrameTest
     {
         Floor();
         Cirrus(new Vector3(0, 0.5f, 0.3f));
-        var rig = Player2(more: r => r.Detectors.GetComponentsInChildren<DetectorPhysics>().First(d => d.name == "ClimbForward").queryTriggerInteraction = QueryTriggerInteraction.Collide);
+        var rig = ClimbingPlayer(more: r => r.Detectors.GetComponentsInChildren<DetectorPhysics>().First(d => d.name == "ClimbForward").queryTriggerInteraction = QueryTriggerInteraction.Collide);
         Press("AButton");
         RunFor(1f);
         NoExceptions();

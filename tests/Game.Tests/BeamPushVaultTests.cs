@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 using static PlayerScene;
 
-/// The player's ground jobs past the first set: balance beam, push, vault, edge drop, wind and god mode.
-public class GroundMovementTests2 : FrameTest
+/// The player's ground jobs: balance beam, push, vault, edge drop, wind and god mode.
+public class BeamPushVaultTests : FrameTest
 {
     static void NoExceptions() => Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
     static T Smb<T>(PlayerRig rig, string state) where T : StateMachineBehaviour => (T)rig.State(state).behaviours.First(b => b is T);

@@ -10,7 +10,7 @@ using static AiCameraFlowScene;
 
 /// Scene pieces for the bosses, enemies, cameras and idle tests: the music object, the player's agent, FSMs holding
 /// flags, enemies with their "Brain" trees, and the boss health bar as the chapter's canvas holds it.
-static class AiCameraFlowScene2
+static class BossEnemyCameraScene
 {
     /// Wwise state ids the music object posts: group*10 + index, so a test reads which state of a group is set.
     public const int StageGroup = 1, BossGroup = 2, CameraGroup = 3;

@@ -5,11 +5,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static AiCameraFlowScene;
-using static AiCameraFlowScene2;
+using static BossEnemyCameraScene;
 
 /// The bosses, the enemies' glue and combat music, the third-person camera, scripted shots and the idle timer, each
 /// run through the game's own classes by the frame loop.
-public class AiCameraFlowTests2 : FrameTest
+public class BossEnemyCameraTests : FrameTest
 {
     [Fact]
     public void FlyingBossTurnsTowardThePlayerAtThirteenDegreesASecondAndSinksIntoTheDeadZoneAndBack()

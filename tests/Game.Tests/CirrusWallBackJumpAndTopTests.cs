@@ -2,11 +2,11 @@ using UnityEngine;
 using Xunit;
 using static PlayerScene;
 using static ClimbScene;
-using static ClimbScene2;
+using static RattanCirrusCliffScene;
 using static ClimbingTests;
-using static ClimbingTests4;
+using static CliffAndCirrusWallTests;
 
-public class ClimbingTests5 : FrameTest
+public class CirrusWallBackJumpAndTopTests : FrameTest
 {
     /// On a cirrus wall LB arms the backward jump and A makes it: onto the ledge chained behind him, or, with none,
     /// a free jump that lands him standing behind, facing away from the wall.

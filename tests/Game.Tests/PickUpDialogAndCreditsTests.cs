@@ -8,7 +8,7 @@ using static MenuControllerScene;
 
 /// The pick-up dialog's pause, resume and close on the A button (with a set-up player and a started GameUI),
 /// and the credits' achievement (with Steam running for a local user), through the game's own classes.
-public class MenuControllerTests2 : FrameTest
+public class PickUpDialogAndCreditsTests : FrameTest
 {
     // ---------- pick-up dialog ----------
 

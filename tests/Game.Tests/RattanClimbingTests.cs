@@ -3,9 +3,9 @@ using UnityEngine;
 using Xunit;
 using static PlayerScene;
 using static ClimbScene;
-using static ClimbScene2;
+using static RattanCirrusCliffScene;
 
-public class ClimbingTests2 : FrameTest
+public class RattanClimbingTests : FrameTest
 {
     static void NoExceptions() => Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Distinct()));
 
@@ -14,7 +14,7 @@ public class ClimbingTests2 : FrameTest
     {
         Floor();
         var rattan = Rattan(new Vector3(0, 1.2f, 0.5f));
-        var rig = Player2();
+        var rig = ClimbingPlayer();
         Stick(0, 1);
         RunFor(0.1f);
         Assert.Equal(14, rig.PlayerState);
@@ -46,7 +46,7 @@ public class ClimbingTests2 : FrameTest
     public void AQteStateSetsPlayerState12AndMovesThePlayerByItsClip()
     {
         Floor();
-        var rig = Player2(more: r => QteMachine(r));
+        var rig = ClimbingPlayer(more: r => QteMachine(r));
         rig.Animator.SetTrigger("Break");
         RunFor(1f);
         NoExceptions();
@@ -62,7 +62,7 @@ public class ClimbingTests2 : FrameTest
     {
         var a = Edge(new Vector3(0, 2.6f, 0.4f), 0.6f);
         a.rightChains = new[] { side };
-        var rig = Player2();
+        var rig = ClimbingPlayer();
         Press("AButton");
         RunFor(1f);
         Assert.True(rig.InState("ClimbIdle"), rig.Current);
@@ -101,7 +101,7 @@ public class ClimbingTests2 : FrameTest
         var far = Edge(new Vector3(9f, 2.6f, 0.4f), name: "Far");
         var ladder = Ladder(new Vector3(2f, 0, 0.5f));
         var cirrus = Cirrus(new Vector3(-3f, 0f, 0.3f));
-        var rig = Player2();
+        var rig = ClimbingPlayer();
         cirrus.rightChains = new ClimbableObject[] { far, ladder };
         Assert.Same(ladder, cirrus.getCatchClimbObject(JumpToDirection.Right, new Vector3(-1.8f, 1f, 0.1f)));
         Assert.Equal(2f, rig.Animator.GetFloat("JumpType"));
@@ -115,7 +115,7 @@ public class ClimbingTests2 : FrameTest
     {
         Floor();
         Rattan(new Vector3(0, 1.2f, 0.5f));
-        var rig = Player2();
+        var rig = ClimbingPlayer();
         Stick(0, 0.6f);
         RunFor(0.05f);
         Assert.Equal(14, rig.PlayerState);

@@ -5,10 +5,10 @@ using static ClimbScene;
 
 /// More of the chapter scene's climbing parts, on top of ClimbScene: the rattan machine (climb, exit at the foot, jump
 /// off), the cirrus machine, the cliff's moves, a QTE machine, and the rattans and cirrus walls a test places.
-public static class ClimbScene2
+public static class RattanCirrusCliffScene
 {
     /// The player of ClimbScene with the rattan, cirrus and QTE machines filled in.
-    public static PlayerRig Player2(Vector3 at = default, System.Action<PlayerRig> more = null) => Player(at, rig =>
+    public static PlayerRig ClimbingPlayer(Vector3 at = default, System.Action<PlayerRig> more = null) => Player(at, rig =>
     {
         foreach (var p in new[] { "canMoveUp", "canMoveDown" }) rig.Controller.AddParameter(p, AnimatorControllerParameterType.Bool);
         ThrowDetector11(rig);

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// Area saves, save lists and continue through the booted Director, behind the Steam check that each test passes itself.
-public class DirectorTests2 : FrameTest
+public class DirectorSaveTests : FrameTest
 {
     internal static void StepUntil(System.Func<bool> done)
     {
