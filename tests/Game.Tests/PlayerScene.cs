@@ -83,7 +83,7 @@ public static class PlayerScene
 {
     public const int PlayerLayer = 9, BalanceLayer = 20, SlopeLayer = 21, YellowBlockLayer = 22, InteractiveLayer = 23, ClimbGrabLayer = 24;
     /// Every layer but Ignore Raycast and the player's own.
-    public static readonly int DetectMask = ~((1 << 2) | (1 << PlayerLayer));
+    public static readonly int DetectMask = ~(Physics.IgnoreRaycastLayer | (1 << PlayerLayer));
 
     static readonly string[] FloatParams = { "Forward", "TurnOnMove", "TurnInPlace", "TurnSpeed", "TurnLeg", "IdleLeg", "MoveLeg", "RapidLeg",
         "AngleOnMove", "SlopeAngle", "JumpSpeed", "JumpType", "Transit", "hSpeed", "vSpeed", "LadderSpeed", "jumpInAirMult", "TurnLR" };
