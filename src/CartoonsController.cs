@@ -126,37 +126,7 @@ public class CartoonsController : MonoBehaviour
                     // characters.
                     cratoonContent.GetComponent<I18NUI>().setText(CartoonInfosArray[i].content.Replace("\r", string.Empty));
 
-                    // Makes sure the data singletons exist when a pickup is reached before they
-                    // are set up.
-                    if (Data.instance == null)
-                    {
-                        Data.instance = new Data();
-                    }
-
-                    if (AllDataStores.instance == null)
-                    {
-                        AllDataStores.instance = new AllDataStores();
-                    }
-
-                    if (HandleData.instance == null)
-                    {
-                        HandleData.instance = new HandleData();
-                    }
-
-                    if (CollectionData.instance == null)
-                    {
-                        CollectionData.instance = new CollectionData();
-                    }
-
-
-                    // Saved collection data is read from file once before the first new entry is
-                    // added.
-                    if (HandleData.instance.canReadFileToData)
-                    {
-                        HandleData.instance.ReadFileToCollectionData();
-                        HandleData.instance.canReadFileToData = false;
-                    }
-
+                    PrepareCollectionData();
 
                     CollectionData.instance.AddElementInCartoons(CartoonInfosArray[i].title);
                     CollectionData.instance.AddElementInCartoons2(CartoonInfosArray[i].title);
@@ -179,31 +149,7 @@ public class CartoonsController : MonoBehaviour
                     title.color = Color.green;
                     contentHP.GetComponent<I18NUI>().setText(BloodCellInfosArray[i].content.Replace("\r", string.Empty));
 
-                    if (Data.instance == null)
-                    {
-                        Data.instance = new Data();
-                    }
-
-                    if (AllDataStores.instance == null)
-                    {
-                        AllDataStores.instance = new AllDataStores();
-                    }
-
-                    if (HandleData.instance == null)
-                    {
-                        HandleData.instance = new HandleData();
-                    }
-
-                    if (CollectionData.instance == null)
-                    {
-                        CollectionData.instance = new CollectionData();
-                    }
-
-                    if (HandleData.instance.canReadFileToData)
-                    {
-                        HandleData.instance.ReadFileToCollectionData();
-                        HandleData.instance.canReadFileToData = false;
-                    }
+                    PrepareCollectionData();
 
                     // A piece already collected only shows its text and does not add health again.
                     if (CollectionData.instance.bloodCells.ContainsKey(BloodCellInfosArray[i].title))
@@ -240,34 +186,7 @@ public class CartoonsController : MonoBehaviour
                     title.color = new Color(1f, 0.706f, 0, 1);
                     cardContent.GetComponent<I18NUI>().setText(CardInfosArray[i].content.Replace("\r", string.Empty));
 
-                    if (Data.instance == null)
-                    {
-                        Data.instance = new Data();
-                    }
-
-                    if (AllDataStores.instance == null)
-                    {
-                        AllDataStores.instance = new AllDataStores();
-                    }
-
-                    if (HandleData.instance == null)
-                    {
-                        HandleData.instance = new HandleData();
-                    }
-
-                    if (CollectionData.instance == null)
-                    {
-                        CollectionData.instance = new CollectionData();
-                    }
-
-
-                    if (HandleData.instance.canReadFileToData)
-                    {
-                        HandleData.instance.ReadFileToCollectionData();
-                        HandleData.instance.canReadFileToData = false;
-                    }
-
-
+                    PrepareCollectionData();
 
                     CollectionData.instance.AddElementInCards(CardInfosArray[i].title);
 
@@ -275,6 +194,39 @@ public class CartoonsController : MonoBehaviour
                     loadNextScene = true;
                 }
             }
+        }
+    }
+
+    /// <summary>
+    /// Makes sure the data singletons exist when a pickup is reached before they are set up, and
+    /// reads the saved collection data from file once before the first new entry is added.
+    /// </summary>
+    void PrepareCollectionData()
+    {
+        if (Data.instance == null)
+        {
+            Data.instance = new Data();
+        }
+
+        if (AllDataStores.instance == null)
+        {
+            AllDataStores.instance = new AllDataStores();
+        }
+
+        if (HandleData.instance == null)
+        {
+            HandleData.instance = new HandleData();
+        }
+
+        if (CollectionData.instance == null)
+        {
+            CollectionData.instance = new CollectionData();
+        }
+
+        if (HandleData.instance.canReadFileToData)
+        {
+            HandleData.instance.ReadFileToCollectionData();
+            HandleData.instance.canReadFileToData = false;
         }
     }
 
