@@ -354,10 +354,11 @@ public class ClimbableCirrus : ClimbableObject
         // The clamp is done in scaled local units so that it matches the world-sized offsets, and
         // the TransformPoint after the clamps undoes the scaling on the way back to world space.
         resultPos = new Vector3(resultPos.x * transform.lossyScale.x, resultPos.y * transform.lossyScale.y, resultPos.z * transform.lossyScale.z);
-        Vector3 limitPos_left = Vector3.Scale(mCollider.center, transform.lossyScale) - (width / 2 - mCirrusPoseOffsetData.toLeft) * RightDirection;
-        Vector3 limitPos_right = Vector3.Scale(mCollider.center, transform.lossyScale) + (width / 2 - mCirrusPoseOffsetData.toRight) * RightDirection;
-        Vector3 limitPos_down = Vector3.Scale(mCollider.center, transform.lossyScale) - (heigth / 2 - mCirrusPoseOffsetData.toFeet) * UpDirection;
-        Vector3 limitPos_up = Vector3.Scale(mCollider.center, transform.lossyScale) + (heigth / 2 - mCirrusPoseOffsetData.toHands) * UpDirection;
+        Vector3 scaledCenter = Vector3.Scale(mCollider.center, transform.lossyScale);
+        Vector3 limitPos_left = scaledCenter - (width / 2 - mCirrusPoseOffsetData.toLeft) * RightDirection;
+        Vector3 limitPos_right = scaledCenter + (width / 2 - mCirrusPoseOffsetData.toRight) * RightDirection;
+        Vector3 limitPos_down = scaledCenter - (heigth / 2 - mCirrusPoseOffsetData.toFeet) * UpDirection;
+        Vector3 limitPos_up = scaledCenter + (heigth / 2 - mCirrusPoseOffsetData.toHands) * UpDirection;
 
         //横向限制
         if (resultPos.x >= limitPos_left.x && resultPos.x <= limitPos_right.x)
