@@ -97,8 +97,7 @@ public class ClearAllSpecifySword : MonoBehaviour
         List<GameObject> LineGather = new List<GameObject>();
         // A copy is needed because Prim removes entries, and the removals must not touch
         // FastenSwordGather.
-        List<GameObject> SwordGather = new List<GameObject>(Const.playerGlobalVariableAgent.FastenSwordGather.ToArray());///不能直接赋引用，里面有remove函数
-        SwordGather.RemoveAll(s => s == null);
+        List<GameObject> SwordGather = Const.playerGlobalVariableAgent.FastenSwordGather.FindAll(s => s != null);///不能直接赋引用，里面有remove函数
         // The first remaining sword, if any, becomes the tree root.
         if (SwordGather.Count > 0)
         {

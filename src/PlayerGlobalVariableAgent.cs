@@ -1555,8 +1555,7 @@ public class PlayerGlobalVariableAgent : MonoBehaviour
     private void SwordLineUpdate()
     {
         List<GameObject> LineGather = new List<GameObject>();
-        List<GameObject> SwordGather = new List<GameObject>(FastenSwordGather.ToArray());
-        SwordGather.RemoveAll(s => s == null);
+        List<GameObject> SwordGather = FastenSwordGather.FindAll(s => s != null);
         int Count = 0;
         for (int i = 0; i < SwordGather.Count; i++)
         {

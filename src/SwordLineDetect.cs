@@ -39,8 +39,7 @@ public class SwordLineDetect : MonoBehaviour
             LineGather = new List<GameObject>();
             // Works on a copy, so the tree building below can empty SwordGather without touching
             // the player's list.
-            SwordGather = new List<GameObject>(playVar.FastenSwordGather.ToArray());
-            SwordGather.RemoveAll(s => s == null);
+            SwordGather = playVar.FastenSwordGather.FindAll(s => s != null);
             if (SwordGather.Count == 0)
             {
                 playVar.FastenSwordGather.Add(this.gameObject);
@@ -90,8 +89,7 @@ public class SwordLineDetect : MonoBehaviour
         else
         {
             LineGather = new List<GameObject>();
-            SwordGather = new List<GameObject>(Const.playerGlobalVariableAgent.FastenSwordGather.ToArray());
-            SwordGather.RemoveAll(s => s == null);
+            SwordGather = Const.playerGlobalVariableAgent.FastenSwordGather.FindAll(s => s != null);
             if (SwordGather.Count == 0)
             {
                 Const.playerGlobalVariableAgent.FastenSwordGather.Add(this.gameObject);
