@@ -99,7 +99,7 @@ public class SwordLineDetect : MonoBehaviour
                 int count = 0;
                 for (int iter = 0; iter < SwordGather.Count; iter++)
                 {
-                    if (SwordGather[iter] != null && SwordGather[iter].GetComponent<SwordLineDetect>().CanBeDelete)
+                    if (SwordGather[iter].GetComponent<SwordLineDetect>().CanBeDelete)
                     {
                         count++;
                     }
@@ -108,7 +108,7 @@ public class SwordLineDetect : MonoBehaviour
                 {
                     for (int iter = 0; iter < SwordGather.Count; iter++)
                     {
-                        if (SwordGather[iter] != null && SwordGather[iter].GetComponent<SwordLineDetect>().CanBeDelete)
+                        if (SwordGather[iter].GetComponent<SwordLineDetect>().CanBeDelete)
                         {
                             PlayMakerFSM sword = SwordGather[iter].transform.parent.Find(NAME_SWORDDETECT).gameObject.FindFSM(NAME_BOMBSWORD);
                             sword.SendEvent(EVENT_DESTRUCT);
