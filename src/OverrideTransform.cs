@@ -20,11 +20,11 @@ public class OverrideTransform : MonoBehaviour {
 		
 		if (usePosition) {
 			
-			// Zero counts as unset; the source is recorded only with this capture.
+			sourcePosition = transform.localPosition;
+			// Zero counts as unset.
 			if (targetPosition == Vector3.zero) {
 				
 				targetPosition = transform.position;
-				sourcePosition = transform.localPosition;
 			}
 		}
 		
@@ -43,7 +43,10 @@ public class OverrideTransform : MonoBehaviour {
 		targetPosition = Vector3.zero; 
 		targetRotation = Quaternion.identity;
 		
-		transform.localPosition = sourcePosition;
+		if (usePosition) {
+			
+			transform.localPosition = sourcePosition;
+		}
 	}
 	
 	void Start () {

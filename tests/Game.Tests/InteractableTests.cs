@@ -513,6 +513,11 @@ public class InteractableTests : FrameTest
         loose.SetActive(false);
         loose.AddComponent<SetOriginalTransform>();
         loose.SetActive(true);
+        var arm = Go("Arm", new Vector3(7, 5, 5), parent.transform);
+        arm.SetActive(false);
+        var pose = arm.AddComponent<OverrideTransform>();
+        (pose.targetPosition, pose.useRotation) = (new Vector3(0, 9, 0), false);
+        arm.SetActive(true);
         var a = Box(Go("A"), Vector3.one);
         var b = Box(Go("B"), Vector3.one);
         var c = Box(Go("C"), Vector3.one);
@@ -536,6 +541,10 @@ public class InteractableTests : FrameTest
         Assert.Equal(hand.transform.rotation, held.transform.rotation);
         Assert.Null(loose.transform.parent);
         Assert.Equal(Vector3.zero, loose.transform.position);
+        // A pose with its target set in the inspector starts from where its object stands, and leaves it there when turned off.
+        Assert.Equal(new Vector3(7, 5, 5), arm.transform.position);
+        pose.enabled = false;
+        Assert.Equal(new Vector3(7, 5, 5), arm.transform.position);
         Assert.True(Physics.GetIgnoreCollision(a, b) && Physics.GetIgnoreCollision(a, c));
         Assert.False(Physics.GetIgnoreCollision(b, c));
         Assert.Equal(new Vector3(200, 150, 5), marker.transform.localPosition);
