@@ -171,6 +171,7 @@ public class SpiderHalfTrajectory : IEnumerator<Vector3>
     {
         CurrentTime = 0;
         stepPosition = this.StartPosition;
+        yVel = Vector3.Dot(yAxis, yVelAcc) > 0 ? Vector3.zero : -yVelAcc * TotalTime;
     }
 
     public void Dispose()

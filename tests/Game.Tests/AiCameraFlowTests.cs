@@ -213,7 +213,7 @@ public class AiCameraFlowTests : FrameTest
     }
 
     [Fact]
-    public void SpiderHalfTrajectoryFallsFromRestAlongAProjectedTraceAndLeavesNoSidewaysDriftFromAnEarlierTrace()
+    public void SpiderHalfTrajectoryFallsFromRestAlongAProjectedTraceReplaysItAfterAResetAndLeavesNoSidewaysDriftFromAnEarlierTrace()
     {
         var trace = new SpiderHalfTrajectory { DoesShowLog = false };
         trace.SetTrace(Vector3.zero, new Vector3(0, 2, 3), Vector3.right, Vector3.up);
@@ -222,13 +222,17 @@ public class AiCameraFlowTests : FrameTest
 
         Engine.Step();
         Assert.True(trace.MoveNext());
-        Assert.True(trace.Current.y < 5 && trace.Current.x > 0, "falls from rest while moving forward");
+        Vector3 firstStep = trace.Current;
+        Assert.True(firstStep.y < 5 && firstStep.x > 0, "falls from rest while moving forward");
         while (trace.MoveNext())
         {
             Assert.Equal(0f, trace.Current.z, 4);
             Engine.Step();
         }
         Assert.Equal(trace.EndPosition, trace.Current);
+        trace.Reset();
+        trace.MoveNext();
+        Assert.Equal(firstStep, trace.Current);
 
         trace.SetProjTrace(new Vector3(0, 5, 0), Vector3.zero, 45, Vector3.right, Vector3.up);
         Engine.Step();
