@@ -696,9 +696,7 @@ public class DataStore : MonoBehaviour
                     //如果参数前加了这个，那么就去拿保存
                     if (customAttibutes.Length != 0)
                     {
-                        // The type is taken from the value, not from the field declaration, so a
-                        // field that holds null cannot be typed here.
-                        if (value.GetType() == typeof(string))
+                        if (t_field.FieldType == typeof(string))
                         {
                             if (!string_TempDic.ContainsKey(name))
                             {
@@ -709,7 +707,7 @@ public class DataStore : MonoBehaviour
                                 string_TempDic[name] = (string)value;
                             }
                         }
-                        else if (value.GetType() == typeof(int))
+                        else if (t_field.FieldType == typeof(int))
                         {
                             if (!int_TempDic.ContainsKey(name))
                             {
@@ -720,7 +718,7 @@ public class DataStore : MonoBehaviour
                                 int_TempDic[name] = (int)value;
                             }
                         }
-                        else if (value.GetType() == typeof(float))
+                        else if (t_field.FieldType == typeof(float))
                         {
                             if (!float_TempDic.ContainsKey(name))
                             {
@@ -731,7 +729,7 @@ public class DataStore : MonoBehaviour
                                 float_TempDic[name] = (float)value;
                             }
                         }
-                        else if (value.GetType() == typeof(bool))
+                        else if (t_field.FieldType == typeof(bool))
                         {
                             if (!bool_TempDic.ContainsKey(name))
                             {
@@ -742,7 +740,7 @@ public class DataStore : MonoBehaviour
                                 bool_TempDic[name] = (bool)value;
                             }
                         }
-                        else if (value.GetType() == typeof(Vector3))
+                        else if (t_field.FieldType == typeof(Vector3))
                         {
                             Vector3 temp = (Vector3)value;
                             // Values pass through SerializableVector3 and SerializableQuaternion
@@ -757,7 +755,7 @@ public class DataStore : MonoBehaviour
                                 vector3_TempDic[name] = (Vector3)new_Value;
                             }
                         }
-                        else if (value.GetType() == typeof(Quaternion))
+                        else if (t_field.FieldType == typeof(Quaternion))
                         {
                             Quaternion temp = (Quaternion)value;
                             SerializableQuaternion new_Value = new SerializableQuaternion(temp.x, temp.y, temp.z, temp.w);
@@ -901,7 +899,7 @@ public class DataStore : MonoBehaviour
             describePath = Data.instance.guidDic[guid];
         }
 
-        else if (historyGuids.Length > 0 && !getDescribePath)
+        else if (historyGuids.Length > 0 && !getDescribePath && historyGuids.Any(Data.instance.guidDic.ContainsKey))
         {
             // 根据guid读取数据失败，尝试用历史guid读取
 
@@ -1116,10 +1114,7 @@ public class DataStore : MonoBehaviour
                     //如果参数前加了这个，那么就去拿保存
                     if (customAttibutes.Length != 0)
                     {
-                        // As on save, the branch follows the runtime type of the current value. A
-                        // field that holds null is never typed, so its saved value is never
-                        // applied.
-                        if (value.GetType() == typeof(string))
+                        if (t_field.FieldType == typeof(string))
                         {
                             if (describePath.comp_StringVar_Val.ContainsKey(objName))
                             {
@@ -1130,7 +1125,7 @@ public class DataStore : MonoBehaviour
                                 }
                             }
                         }
-                        else if (value.GetType() == typeof(int))
+                        else if (t_field.FieldType == typeof(int))
                         {
                             if (describePath.comp_IntVar_Val.ContainsKey(objName))
                             {
@@ -1141,7 +1136,7 @@ public class DataStore : MonoBehaviour
                                 }
                             }
                         }
-                        else if (value.GetType() == typeof(float))
+                        else if (t_field.FieldType == typeof(float))
                         {
                             if (describePath.comp_FloatVar_Val.ContainsKey(objName))
                             {
@@ -1152,7 +1147,7 @@ public class DataStore : MonoBehaviour
                                 }
                             }
                         }
-                        else if (value.GetType() == typeof(bool))
+                        else if (t_field.FieldType == typeof(bool))
                         {
                             if (describePath.comp_BoolVar_Val.ContainsKey(objName))
                             {
@@ -1163,7 +1158,7 @@ public class DataStore : MonoBehaviour
                                 }
                             }
                         }
-                        else if (value.GetType() == typeof(Vector3))
+                        else if (t_field.FieldType == typeof(Vector3))
                         {
                             if (describePath.comp_Vector3Var_Val.ContainsKey(objName))
                             {
@@ -1176,7 +1171,7 @@ public class DataStore : MonoBehaviour
                                 }
                             }
                         }
-                        else if (value.GetType() == typeof(Quaternion))
+                        else if (t_field.FieldType == typeof(Quaternion))
                         {
                             if (describePath.comp_QuaternionVar_Val.ContainsKey(objName))
                             {

@@ -199,6 +199,7 @@ static class SaveScene
         respawn.position = new Vector3(0, 1, 21);
         respawn.rotation = Quaternion.Euler(0, 90, 0);
         checkpoint.AddComponent<SaveGame>().resurrectionPoint = respawn;
+        checkpoint.AddComponent<Signpost>();
         var cpStore = checkpoint.AddComponent<DataStore>();
         cpStore.guid = "checkpoint-guid";
         cpStore.historyGuids = new string[0];
@@ -277,4 +278,10 @@ public class EnableCounter : MonoBehaviour
 {
     public int enables;
     void OnEnable() => enables++;
+}
+
+/// A level script with a field marked for saving, as a scene's own scripts mark theirs; it holds no text.
+public class Signpost : MonoBehaviour
+{
+    [DataStoreSave] public string text;
 }

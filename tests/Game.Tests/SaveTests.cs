@@ -385,7 +385,7 @@ public class SaveTests : FrameTest
     {
         Director();
         PlayToCheckpoint();
-        foreach (var (guid, history) in new[] { ("new-guid", new[] { "lever-guid" }), ("new-guid", new string[0]) })
+        foreach (var (guid, history) in new[] { ("new-guid", new[] { "lever-guid" }), ("new-guid", new string[0]), ("new-guid", new[] { "old-guid" }) })
         {
             Engine.Reset();
             FreshRun();
